@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AI_A_Idle : MonoBehaviour
+{
+    public string idle;
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component class.
+/// </summary>
+public class HealthBar : MonoBehaviour
+{
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to Footwork.
+/// </summary>
+public class Shoulderwork : Footwork {
+
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class WeaponContacts : MonoBehaviour {
+    public enum WeaponContactType { Miss, Hit, Block, Parry, Evade, Sidestep };
+
+    private Combatant _combatant;
+    private Combatant combatant {
+        get { return _combatant != null ? _combatant : _combatant = Hierarchy.GetComponentInParents<Combatant>(transform); }
+    }
+
+    public CombatAttackCollider collider_Horizontal;
+    public CombatAttackCollider collider_Vertical;
+
+    /// <summary>
+    /// Power attacks ignore block and parry. If out of both zones they fall through to the vertical
+    /// and horizontal checks.
+    /// </summary>
+    public WeaponContactType CheckWeaponContact(CombatActionType input) {
+        CombatActionType opponentInput = combatant.opponent.currentCombatAction;
+
+        bool vertical = FightingInput.IsVerticalAttack(input);
+        bool vert1Kz = collider_Vertical.opponentInKillzone;
+        bool horz1Kz = collider_Horizontal.opponentInKillzone;
+        bool horizontal = FightingInput.IsHorizontalAttack(input);
+        bool power = FightingInput.IsPowerAttack(input);
+
+        if (power) {
+            if (vert1Kz || horz1Kz) {
+                if (opponentInput == CombatActionType.Sidestep)
+                    return WeaponContactType.Sidestep;
+                if (opponentInput == CombatActionType.Evade)
+                    return WeaponContactType.Evade;
+                return WeaponContactType.Hit;
+            }
+        }
+
+        if (vertical) {
+            if (vert1Kz) {
+                if (opponentInput == CombatActionType.Parry)
+                    return WeaponContactType.Parry;
+                if (opponentInput == CombatActionType.Block)
+                    return WeaponContactType.Block;
+                if (opponentInput == CombatActionType.Sidestep)
+                    return WeaponContactType.Sidestep;
+                if (opponentInput == CombatActionType.Evade)
+                    return WeaponContactType.Evade;
+                return WeaponContactType.Hit;
+            }
+            else if (!vert1Kz) {
+                // Outside the zone, only an evade reports anything other than Miss.
+                if (opponentInput == CombatActionType.Sidestep)
+                    return WeaponContactType.Miss;
+                if (opponentInput == CombatActionType.Evade)
+                    return WeaponContactType.Evade;
+                return WeaponContactType.Miss;
+            }
+        }
+        else if (horizontal && horz1Kz) {
+            if (opponentInput == CombatActionType.Parry)
+                return WeaponContactType.Parry;
+            if (opponentInput == CombatActionType.Block)
+                return WeaponContactType.Block;
+            return WeaponContactType.Hit;
+        }
+
+        return WeaponContactType.Miss;
+    }
+
+}
