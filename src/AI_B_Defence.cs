@@ -71,7 +71,7 @@ public class AI_B_Defence : AI_State {
             if (isPowerAttack) { Debug.Log("That was a power attack! EVADE!");
 
                 // Retreat or advance from power attacks...
-                MoveDirectionType desiredWalk = opponentReading.opponentFooting == OpponentReading.OpponentFooting.Forward ? MoveDirectionType.Retreat : MoveDirectionType.Advance;
+                MoveDirectionType desiredWalk = opponentReading.opponentFooting == Footwork.Footing.Left ? MoveDirectionType.Retreat : MoveDirectionType.Advance;
                 travelInput.SetWalkInput(desiredWalk);
 
             } else if (FightingInput.IsHorizontalAttack(lastOpponentAction)) {
@@ -84,7 +84,7 @@ public class AI_B_Defence : AI_State {
                 // vertical attacks.
                 bool sideStep = Random.value < difficultySettings.chanceAtSidestepVertical;
                 if (sideStep) {
-                    MoveDirectionType desiredWalk = opponentReading.opponentFooting == OpponentReading.OpponentFooting.Forward ? MoveDirectionType.Retreat : MoveDirectionType.Advance;
+                    MoveDirectionType desiredWalk = opponentReading.opponentFooting == Footwork.Footing.Left ? MoveDirectionType.Retreat : MoveDirectionType.Advance;
                     travelInput.SetWalkInput(desiredWalk);
                 } else {
                     fightingInput.SetCombatInput(CombatActionType.Block);

@@ -72,7 +72,7 @@ public class ActionAxis : MonoBehaviour {
 		if (!Application.isPlaying) return;
 
 		foreach (var c in this.combatantManager.combatants) {
-			Gizmos.color = c.colour == PlayerColour.Type.Red ? Color.red : Color.blue;
+			Gizmos.color = c.colour == Combatant.Colour.Red ? Color.red : Color.blue;
 			GizmosUtils.DrawPolyStarXZ(Math.FlattenY(c.worldPosition), 0.3f, 6);
 		}
 

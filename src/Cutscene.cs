@@ -64,7 +64,7 @@ public class Cutscene : MonoBehaviour
 			}
 			else
 			{
-				yield return control.CrossFade(script, shots[i].cutDuration, shots[i].layer, shots[i].easingType);
+				yield return control.CrossFade(script, shots[i].cutDuration, shots[i].layer, shots[i].easingType, true);
 			}
 			
 			if (shots[i].endOnBlack)

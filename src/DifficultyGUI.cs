@@ -69,7 +69,7 @@ public class DifficultyGUI : MonoBehaviour
             if (_playerIsAI == value) return;
             
             _playerIsAI = value; 
-            playerOpponent.GetComponentInChildren<BrainToggler>().SetControlMode(value ? ControlMode.AI : ControlMode.player);
+            playerOpponent.GetComponentInChildren<BrainToggler>().SetControlMode(value ? ControlMode.AI : ControlMode.Player1);
             
         }
     }

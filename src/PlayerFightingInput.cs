@@ -36,8 +36,8 @@ public class PlayerFightingInput : MonoBehaviour {
     private Dictionary<KeyCode, CombatActionType> keyBinds2 = new Dictionary<KeyCode, CombatActionType>();
     Dictionary<KeyCode, CombatActionType> inputBinds
     {
-        // Any control mode other than Keyboard1 reads the second pad's binds.
-        get { return combatant.controlMode == Combatant.ControlMode.Keyboard1 ? keyBinds1 : keyBinds2; }
+        // Any control mode other than Player1 reads the second pad's binds.
+        get { return combatant.controlMode == ControlMode.Player1 ? keyBinds1 : keyBinds2; }
     }
 
     private TravelInput _playerTravelInput;

@@ -42,7 +42,7 @@ public class PlayerTravelInput : MonoBehaviour, IResettable
     public ArenaEdgeAwareness edgeAwareness;
 
     public string playerPrefix {
-        get { return combatant.controlMode == Combatant.ControlMode.Keyboard1 ? "P1_" : "P2_"; }
+        get { return combatant.controlMode == ControlMode.Player1 ? "P1_" : "P2_"; }
     }
 
     Vector3 rawInput = Vector3.zero;

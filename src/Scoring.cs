@@ -160,7 +160,7 @@ public class Scoring : MonoBehaviour
 		// attacks counts only landed hits; the receiver's hits counts hits taken.
 		if(hitEvent.contactType == WeaponContacts.WeaponContactType.Hit)
 			attackerLog.attacks++;
-		if(hitEvent.contactType == WeaponContacts.WeaponContactType.NoContact)
+		if(hitEvent.contactType == WeaponContacts.WeaponContactType.Miss)
 			attackerLog.misses++;
 
 		var receiverLog = playerLogs[hitEvent.receiver];

@@ -253,11 +253,11 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 		foreground.alignment = alignment;
 		foreground.transform.position = new Vector3(offset.x, offset.y, 0);
 		for(int i = 0; i < dropshadows.Count; i++) {
-			GUIText text = dropshadows[i];
+			GUIText shadow = dropshadows[i];
 			
-			text.alignment = alignment;
+			shadow.alignment = alignment;
 			
-			text.transform.position = new Vector3(offset.x, offset.y, 0);
+			shadow.transform.position = new Vector3(offset.x, offset.y, 0);
 		}
 	}
 

@@ -1,0 +1,19 @@
+// Project class missing from the first commit: the fighting actions a fighter can input, perform or receive.
+public enum CombatActionType {
+	None = 0,
+	AttackHorizontal,
+	AttackVertical,
+	PowerAttackHorizontal,
+	PowerAttackVertical,
+	CounterHorizontal,
+	CounterVertical,
+	EvadedCounter,
+	Block,
+	Parry,
+	Evade,
+	Sidestep,
+	TakeHit,
+	KnockDown,
+	HorizontalCounter = CounterHorizontal,
+	VerticalCounter = CounterVertical
+}

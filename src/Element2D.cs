@@ -1,0 +1,71 @@
+// Project class missing from the first commit: one named rectangle of a screen's GUI layout (screen pixels), looked up through Master2D.
+using UnityEngine;
+
+public class Element2D : MonoBehaviour {
+	public string identifier;
+	public Rect rect;
+	public GUIContent content = new GUIContent(string.Empty);
+	public StyleType style;
+	public int depth;
+	public TableSettings tableSettings = new TableSettings();
+	public AspectSettings aspectSettings = new AspectSettings();
+	public bool lockPosition;
+	public bool wasClicked;
+
+	float hoverScale = 1;
+
+	void Awake() {
+		// Master2D finds its elements by this tag.
+		gameObject.tag = "Element2D";
+	}
+
+	void Start() {
+		tableSettings.UpdateArrays();
+	}
+
+	/// <summary>
+	/// Moves the anchor point with the screen and scales the size by the smaller of the two factors,
+	/// so the element keeps its aspect. Child elements follow their parent.
+	/// </summary>
+	public void OnResolutionChanged(int oldWidth, int oldHeight) {
+		if (oldWidth > 0 && oldHeight > 0 && (oldWidth != Screen.width || oldHeight != Screen.height)) {
+			float sx = Screen.width / (float)oldWidth;
+			float sy = Screen.height / (float)oldHeight;
+			Vector2 a = aspectSettings.anchor;
+			Rect r = rect;
+			r.x = (r.x + r.width * a.x) * sx - r.width * a.x;
+			r.y = (r.y + r.height * a.y) * sy - r.height * a.y;
+			float s = Mathf.Min(sx, sy);
+			rect = aspectSettings.ScaleAroundAnchor(r, new Vector2(s, s));
+		}
+		tableSettings.UpdateArrays();
+		foreach (Transform child in transform) {
+			Element2D element = child.GetComponent<Element2D>();
+			if (element != null) {
+				element.OnResolutionChanged(oldWidth, oldHeight);
+			}
+		}
+	}
+
+	public void SetGUIMatrix() {
+		SetScale(1);
+	}
+
+	/// <summary>
+	/// Grows the element around its anchor towards scaleOnHover while the mouse is over it, taking
+	/// about scaleTime seconds.
+	/// </summary>
+	public void SetGUIMatrix(float scaleOnHover, float scaleTime) {
+		if (Event.current.type == EventType.Repaint) {
+			float target = rect.Contains(Event.current.mousePosition) ? scaleOnHover : 1;
+			hoverScale = Mathf.Lerp(hoverScale, target, Mathf.Clamp01(Time.deltaTime / scaleTime));
+		}
+		SetScale(hoverScale);
+	}
+
+	void SetScale(float s) {
+		float px = rect.x + rect.width * aspectSettings.anchor.x;
+		float py = rect.y + rect.height * aspectSettings.anchor.y;
+		GUI.matrix = Matrix4x4.TRS(new Vector3(px * (1 - s), py * (1 - s), 0), Quaternion.identity, new Vector3(s, s, 1));
+	}
+}

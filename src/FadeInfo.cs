@@ -1,0 +1,10 @@
+// Project class missing from the first commit: the target and length of a fade, handed to a DoFade coroutine.
+public class FadeInfo {
+	public float targetValue;
+	public float duration;
+
+	public FadeInfo(float targetValue, float duration) {
+		this.targetValue = targetValue;
+		this.duration = duration;
+	}
+}

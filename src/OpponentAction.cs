@@ -1,0 +1,5 @@
+// Project class missing from the first commit: opponent actions OpponentReading reports.
+public enum OpponentAction {
+	OpensMyParryWindow,
+	Blocks
+}

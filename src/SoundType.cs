@@ -1,0 +1,4 @@
+// Project class missing from the first commit: the sound a button makes.
+public enum SoundType {
+	Normal
+}
