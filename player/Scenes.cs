@@ -5,11 +5,14 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Scenes {
+public static partial class Scenes {
 	public static void Register() {
 		EngineHost.AddScene("Initialization", Initialization);
 		EngineHost.AddScene("MainMenu", MainMenu);
-		EngineHost.AddScene("CharacterSelectionScreen", () => { });
+		EngineHost.AddScene("CharacterSelectionScreen", CharacterSelection);
+		EngineHost.AddScene("LoadingScene", Loading);
+		EngineHost.AddScene(FightSceneName, Fight);
+		EngineHost.AddScene("ResultScreen", Result);
 	}
 
 	// Shared assets, made once as a project's assets are.
@@ -38,16 +41,16 @@ public static class Scenes {
 		});
 	}
 
-	static GameObject Object(string name, string tag = null, Transform parent = null) {
+	internal static GameObject Object(string name, string tag = null, Transform parent = null) {
 		var go = new GameObject(name);
 		if (tag != null) go.tag = tag;
 		if (parent != null) go.transform.parent = parent;
 		return go;
 	}
-	static T Add<T>(string name, string tag = null) where T : Component { return Object(name, tag).AddComponent<T>(); }
+	internal static T Add<T>(string name, string tag = null) where T : Component { return Object(name, tag).AddComponent<T>(); }
 
 	/// <summary>Element2D rectangles: identifier, x, y, width, height in the 950x500 design space.</summary>
-	static void Layout(params object[] table) {
+	internal static void Layout(params object[] table) {
 		for (int i = 0; i < table.Length; i += 5) {
 			var e = Add<Element2D>((string)table[i], "Element2D");
 			e.identifier = (string)table[i];
@@ -55,11 +58,11 @@ public static class Scenes {
 		}
 	}
 
-	static void Camera() {
+	internal static void Camera() {
 		Add<Camera>("Main Camera", "MainCamera");
 	}
 
-	static SharedGUI SharedGUI() {
+	internal static SharedGUI SharedGUI() {
 		var shared = Add<SharedGUI>("SharedGUI", "SharedGUI");
 		shared.button = Texture("button");
 		shared.buttonHover = Texture("buttonHover");

@@ -14,11 +14,6 @@ public class Element2D : MonoBehaviour {
 
 	float hoverScale = 1;
 
-	void Awake() {
-		// Master2D finds its elements by this tag.
-		gameObject.tag = "Element2D";
-	}
-
 	void Start() {
 		tableSettings.UpdateArrays();
 	}

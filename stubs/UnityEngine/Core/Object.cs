@@ -103,6 +103,7 @@ namespace UnityEngine {
 		static object CopyValue(object v, Dictionary<Object, Object> map) {
 			if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+			if (v is GUIStyle style) return new GUIStyle(style);
 			if (v is Array a) {
 				Array n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++) n.SetValue(CopyValue(a.GetValue(i), map), i);

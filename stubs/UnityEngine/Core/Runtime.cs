@@ -173,10 +173,13 @@ namespace UnityEngine {
 			}
 		}
 		static void CallOnGUI() {
-			foreach (MonoBehaviour b in Live().OrderByDescending(x => x.guiDepth)) {
+			EventType type = Event.current.type;
+			bool input = type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.KeyDown || type == EventType.KeyUp;
+			// Drawn back to front (higher depth first); input goes to the front-most first.
+			foreach (MonoBehaviour b in input ? Live().OrderBy(x => x.guiDepth) : Live().OrderByDescending(x => x.guiDepth)) {
 				MethodInfo m = FindMethod(b.GetType(), "OnGUI", 0);
 				if (m == null || !IsLive(b)) continue;
-				GUI.depth = 0;
+				GUI.ResetState();
 				Invoke(b, m, null);
 				b.guiDepth = GUI.depth;
 			}

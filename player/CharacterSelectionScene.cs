@@ -1,0 +1,5 @@
+// The character selection scene.
+public static partial class Scenes {
+	static void CharacterSelection() {
+	}
+}
