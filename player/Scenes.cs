@@ -72,16 +72,18 @@ public static partial class Scenes {
 		return shared;
 	}
 
-	// Build index 0: the page's parameters and the initializers, then the next scene.
+	// Build index 0: the page's parameters and the initializers, then the next scene. The initializers share one object,
+	// which FontChecker keeps across scene loads; Achievements finds the loader there by its tag.
 	static void Initialization() {
 		var go = Object("Initialization");
 		go.AddComponent<InitializationScene>();
 		var init = go.AddComponent<LevelInitialization>();
-		var fonts = Add<FontChecker>("FontChecker");
+		var initializers = Object("Initializers", "AchievementsLoader");
+		var fonts = initializers.AddComponent<FontChecker>();
 		fonts.originalFonts = new[] { Font("Regular") };
 		fonts.swapFont = Font("Swap");
 		fonts.styleAssets = new List<GUIStyleAsset> { Style("button", 20), Style("releaseDate") };
-		init.initializers = new List<Initializer> { Add<Localization>("Localization"), fonts };
+		init.initializers = new List<Initializer> { initializers.AddComponent<Localization>(), fonts, initializers.AddComponent<AchievementsLoader>() };
 	}
 
 	// Build index 1: the main menu.

@@ -15,7 +15,7 @@ namespace UnityEngine {
 
 		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-		public override bool Equals(object o) { return o is Object other ? this == other : o == null && destroyed; }
+		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
 		public override int GetHashCode() { return id; }
 
 		public static bool operator ==(Object a, Object b) {

@@ -87,7 +87,7 @@ namespace UnityEngine {
 		internal static string pendingLevel;
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		public static void AddScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 		internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.Key == name); }
@@ -224,7 +224,7 @@ namespace UnityEngine {
 		}
 
 		internal static MethodInfo FindMethod(Type type, string name, int args) {
-			string key = type.FullName + "." + name + "/" + args;
+			var key = (type, name, args);
 			if (methods.TryGetValue(key, out MethodInfo found)) return found;
 			MethodInfo zero = null, one = null;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && (zero == null || one == null); t = t.BaseType) {
