@@ -41,15 +41,18 @@ public static class Program {
 				Frames(page, Seconds(w, 1));
 				break;
 			case "key":
-				var key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
-				Input.SetKey(key, true);
+				// Keys held together are joined by '+' and released last first, a frame apart (LeftShift+Alpha0).
+				KeyCode[] keys = Array.ConvertAll(w[1].Split('+'), k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true));
+				foreach (KeyCode k in keys) Input.SetKey(k, true);
 				Frames(page, System.Math.Max(1, Seconds(w, 2)));
-				Input.SetKey(key, false);
-				Frames(page, 1);
+				for (int i = keys.Length - 1; i >= 0; i--) { Input.SetKey(keys[i], false); Frames(page, 1); }
 				break;
 			case "click":
-				if (!Master2D.HasElement2D(w[1])) { Console.WriteLine("no element " + w[1]); break; }
-				Rect r = Master2D.Rectangle(w[1]);
+				// A table cell is named as ButtonManager subscribes it: "name(column,row)".
+				var cell = System.Text.RegularExpressions.Regex.Match(w[1], @"^(.+)\((\d+),(\d+)\)$");
+				string id = cell.Success ? cell.Groups[1].Value : w[1];
+				if (!Master2D.HasElement2D(id)) { Console.WriteLine("no element " + w[1]); break; }
+				Rect r = cell.Success ? Master2D.Rectangle(id, int.Parse(cell.Groups[2].Value), int.Parse(cell.Groups[3].Value)) : Master2D.Rectangle(id);
 				Input.SetMousePosition(new Vector3(r.x + r.width / 2, Screen.height - (r.y + r.height / 2), 0));
 				Input.SetMouseButton(0, true);
 				Frames(page, 1);
@@ -59,6 +62,10 @@ public static class Program {
 			case "show":
 				Console.WriteLine("scene " + EngineHost.CurrentScene);
 				foreach (var d in GUI.Draws) Console.WriteLine("  " + d);
+				break;
+			case "page":
+				// The page's own script, e.g. page GetUnity().SendMessage('PauseScreen', 'SetPaused', 'true')
+				page.Eval(line.Trim().Substring(4));
 				break;
 			case "quit":
 				return;

@@ -733,7 +733,7 @@ public class CharSelectionScreen : MonoBehaviour
 		
 		if (!String.IsNullOrEmpty(playerCharName) && !String.IsNullOrEmpty(cpuCharName)) {
 			string playerName = translator.Translate (playerCharName);
-			string cpuName = translator.Translate (cpuCharName);
+			string cpuName = translator.Translate (cpuCharName.ToLower ());
 			
 			string vsString = translator.Translate (playerName.ToLower ()).ToUpper () + " " + translator.Translate ("vs") + " " + cpuName.ToUpper ();
 			

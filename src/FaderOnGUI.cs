@@ -54,11 +54,11 @@ public static class FaderOnGUI {
 		alpha = 0;
 	}
 
-	// The overlay's GameObject survives scene loads; it is made again if something destroyed it.
+	// The overlay belongs to the scene that made it, so a scene that does not fade in (the loading screen) starts clear;
+	// the next fade makes it again.
 	static Overlay Show() {
 		if (overlay == null) {
 			GameObject go = new GameObject("FaderOnGUI");
-			Object.DontDestroyOnLoad(go);
 			overlay = go.AddComponent<Overlay>();
 		}
 		return overlay;

@@ -131,6 +131,7 @@ public class LoadingScreen : MonoBehaviour {
 			yield return new WaitForSeconds ( 0.1f );
 		}
 
+		progress = 1f;
 		loaded = true;
 	}
 

@@ -36,17 +36,15 @@ public class UnlocksData : JSORM {
 		if (string.IsNullOrEmpty(www.error))
 		{
 			var unlocked = new HashSet<string> ();
+			var locked = new HashSet<string> ();
 
 			try {
 				Parse(www.text, false);
-				// Cleared only after parsing succeeds, so a parse exception keeps the previous
-				// set.
-				_locked.Clear();
 
 				foreach (var unlockData in results)
 				{
 					if (unlockData.progress < unlockData.max_progress)
-						_locked.Add(unlockData.unlocks);
+						locked.Add(unlockData.unlocks);
 					if (unlockData.progress == unlockData.max_progress)
 						unlocked.Add(unlockData.unlocks);
 				}
@@ -54,9 +52,12 @@ public class UnlocksData : JSORM {
 				// A name with any completed entry stays unlocked even if another entry for it is
 				// still in progress.
 				foreach (var dwarf in unlocked) {
-					if (_locked.Contains(dwarf))
-						_locked.Remove(dwarf);
+					if (locked.Contains(dwarf))
+						locked.Remove(dwarf);
 				}
+				// Replaced only once the results have been read, so an exception keeps the previous
+				// set.
+				_locked = locked;
 				failed = false;
 			}catch(Exception e){
 				DoNothing(e);}

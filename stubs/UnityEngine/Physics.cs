@@ -41,6 +41,17 @@ public static class Physics {
 		if (ignore) ignored.Add(Pair(a, b)); else ignored.Remove(Pair(a, b));
 	}
 
+	// The project's layer collision matrix (Unity keeps it in its physics settings): pairs of layers that never touch.
+	static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+	public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
+		var p = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+		if (ignore) ignoredLayers.Add(p); else ignoredLayers.Remove(p);
+	}
+	static bool LayersIgnored(Collider a, Collider b) {
+		int x = a.gameObject.layer, y = b.gameObject.layer;
+		return ignoredLayers.Contains(x < y ? (x, y) : (y, x));
+	}
+
 	static List<BoxCollider> Live() => Object.FindObjectsOfType(typeof(BoxCollider)).Cast<BoxCollider>().Where(c => c.enabled).ToList();
 
 	public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask) {
@@ -78,7 +89,7 @@ public static class Physics {
 		for (int i = 0; i < live.Count; i++) {
 			for (int j = i + 1; j < live.Count; j++) {
 				BoxCollider a = live[i], b = live[j];
-				if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject || ignored.Contains(Pair<Collider>(a, b)) || !Overlap(a, b)) continue;
+				if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject || ignored.Contains(Pair<Collider>(a, b)) || LayersIgnored(a, b) || !Overlap(a, b)) continue;
 				var p = Pair(a, b);
 				now.Add(p);
 				if (!touching.Contains(p)) Send("OnTriggerEnter", p);

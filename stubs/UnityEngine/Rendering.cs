@@ -29,6 +29,15 @@ public class Camera : Behaviour {
 	public static Camera mainCamera => main;
 	public static Camera current => main;
 
+	// The frame's render draws nothing, but the camera's scripts hear of it as in Unity.
+	protected internal override void EngineTick() {
+		foreach (string message in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
+			foreach (MonoBehaviour b in GetComponents<MonoBehaviour>()) {
+				var m = EngineHost.FindMethod(b.GetType(), message, 0);
+				if (m != null && EngineHost.IsLive(b)) EngineHost.Invoke(b, m, null);
+			}
+	}
+
 	// Half extents of the view at distance 1 (perspective) or at any distance (orthographic).
 	Vector2 Extent(float z) {
 		float h = orthographic ? orthographicSize : MathF.Tan(fieldOfView * 0.5f * MathF.PI / 180f) * z;
