@@ -11,9 +11,16 @@ public static partial class Scenes {
 		EngineHost.AddScene("MainMenu", MainMenu);
 		EngineHost.AddScene("CharacterSelectionScreen", CharacterSelection);
 		EngineHost.AddScene("LoadingScene", Loading);
-		EngineHost.AddScene(FightSceneName, Fight);
+		EngineHost.AddScene(FightSceneName, () => { Fight(); FightHud(); FightScoring(); FightTutorial(); FightBinding(); FightAids(); });
 		EngineHost.AddScene("ResultScreen", Result);
 	}
+
+	// The fight scene's parts beyond the fighters, each in its own file.
+	static partial void FightHud();
+	static partial void FightScoring();
+	static partial void FightTutorial();
+	static partial void FightBinding();
+	static partial void FightAids();
 
 	// Shared assets, made once as a project's assets are.
 	static readonly Dictionary<string, object> assets = new Dictionary<string, object>();
