@@ -53,6 +53,83 @@ public static partial class Scenes {
 	}
 
 	static void Fight() {
+		Camera();
+		Add<Master2D>("Master2D");
+		Layout("MessageFloater", 225, 150, 500, 90);
+		var ground = Add<BoxCollider>("Ground");
+		ground.gameObject.layer = Fighter.GroundLayer;
+		ground.center = new Vector3(0, -0.5f, 0);
+		ground.size = new Vector3(40, 1, 40);
+		var arena = Add<Arena>("Arena", "Arena");
+		arena.radius = 6;
+		arena.startPosition_blue = Place(Object("StartBlue", null, arena.transform), new Vector3(-1.5f, 0, 0), Vector3.right);
+		arena.startPosition_red = Place(Object("StartRed", null, arena.transform), new Vector3(1.5f, 0, 0), Vector3.left);
+		arena.gameObject.AddComponent<ArenaBoundaries>().arena = arena;
+		Add<ActionAxis>("ActionAxis", "ActionAxis");
+		Add<CutsceneManager>("CutsceneManager", "CutsceneManager");
+
+		// The camera system: the fight camera under the control, the intro cutscenes on a layer above it.
+		var system = Object("CameraSystem", "CameraSystem");
+		var control = Object("CameraControl", "CameraControl", system.transform).AddComponent<CameraControl>();
+		control.mainCamera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+		Place(control.mainCamera.gameObject, new Vector3(0, 3, -8), Vector3.forward);
+		var fightCamera = Object("FightCamera", null, system.transform).AddComponent<CameraFocusOnFighters>();
+		fightCamera.offset = new Vector3(0, 2, -3.5f);
+		fightCamera.lookOffset = new Vector3(0, 1.2f, 0);
+		control.mainScript = fightCamera;
+		Cutscene intro = Cutscene("Intro", system.transform, (new Vector3(-6, 4, -6), new Vector3(0, 2, -5), 2.5f), (new Vector3(5, 2.5f, -4), new Vector3(2, 2, -4), 2.5f));
+		Cutscene nextRound = Cutscene("NextRound", system.transform, (new Vector3(0, 4, -7), Vector3.zero, 1.5f));
+
+		// The message floaters on their pool (countdown, yields and victory).
+		var floater = Object("MessageFloaterPrefab");
+		var icon = floater.AddComponent<HUDIcon>();
+		icon.rectangleSettings.element2DName = "MessageFloater";
+		var f = floater.AddComponent<Floater>();
+		f.element2D = "MessageFloater";
+		f.icon = icon;
+		f.style = new TextGeneratorNew.StyleInfo { _font = Font("Regular"), _fontSize = 48, _color = Color.white };
+		EngineHost.MakePrefab(floater);
+		Add<FloaterPool>("FloaterPool", "FloaterPool").floaters = new[] { new FloaterPool.FloaterInfo { floater = floater, amount = 4 } };
+		var messages = Add<MessageFloaters>("MessageFloaters");
+		messages.floater = floater;
+
+		// The managers: fighters, difficulty, scoring, events and the level phases linked through their unlocks.
+		Transform m = Object("Managers", "Managers").transform;
+		var manager = Object("CombatantManager", "CombatantManager", m).AddComponent<CombatantManager>();
+		manager.arena = arena;
+		manager.flockCreator = Object("Flock", null, m).AddComponent<FlockCreator>();
+		var difficulty = Object("DifficultyGUI", null, m).AddComponent<DifficultyGUI>();
+		difficulty.combatantManager = manager;
+		difficulty.styleAsset = Style("difficulty");
+		difficulty.presets = new List<DifficultyGUI.DifficultyPreset> { Preset(DifficultyGUI.Mode.Easy, 0.4f, 0.2f, 0.35f, 0.3f), Preset(DifficultyGUI.Mode.Normal, 0.6f, 0.4f, 0.2f, 0.4f),
+			Preset(DifficultyGUI.Mode.Hard, 0.8f, 0.6f, 0.15f, 0.5f), Preset(DifficultyGUI.Mode.Epic, 0.9f, 0.8f, 0.1f, 0.6f), Preset(DifficultyGUI.Mode.Showfight, 0.8f, 0.6f, 0.15f, 0.5f) };
+		Object("BindingGame", null, m).AddComponent<BindingGame>();
+		Object("Scoring", null, m).AddComponent<Scoring>().combatantManager = manager;
+		Object("GameEvents", null, m).AddComponent<GameEvents>();
+		GameObject phases = Object("Phases", null, m);
+		var getCharacters = phases.AddComponent<PhaseGetCharacters>();
+		getCharacters.characterProvider = manager.gameObject.AddComponent<CharacterProvider>();
+		getCharacters.combatantManager = manager;
+		getCharacters.characterShadow = Add<CharacterShadow>("CharacterShadow");
+		var materials = phases.AddComponent<PhaseWaitForMaterials>();
+		materials.gameObjects = new List<GameObject> { arena.gameObject };
+		var introPan = phases.AddComponent<IntroPanPhase>();
+		introPan.cutscene = intro;
+		introPan.cutsceneNextRounds = nextRound;
+		var countDown = phases.AddComponent<CountDownPhase>();
+		countDown.gameCam = fightCamera;
+		countDown.floater = messages;
+		countDown.startOffset = new Vector3(0, 4, -7);
+		countDown.startLookOffset = new Vector3(0, 1, 0);
+		var bout = phases.AddComponent<GamePhase>();
+		bout.floater = bout.victoryFloater = messages;
+		var end = phases.AddComponent<GameEndPhase>();
+		LevelPhase[] chain = { getCharacters, materials, introPan, countDown, bout, end };
+		for (int i = 0; i < chain.Length; i++) {
+			chain[i].unlocks = new List<LevelPhase>(i + 1 < chain.Length ? new[] { chain[i + 1] } : new LevelPhase[0]);
+			chain[i].deactivates = new List<LevelPhase>();
+			chain[i].unlockOnFailure = new List<LevelPhase>(chain[i] == bout ? new LevelPhase[] { introPan } : new LevelPhase[0]);
+		}
 	}
 
 	static void Result() {
@@ -81,5 +158,33 @@ public static partial class Scenes {
 		screen.statValueStyle = Style("statValue");
 		screen.playerInfoBackground = Texture("playerInfoBackground", 400, 300);
 		screen.portraits = FighterPortraits();
+	}
+
+	static Transform Place(GameObject go, Vector3 position, Vector3 forward) {
+		go.transform.position = position;
+		go.transform.rotation = Quaternion.LookRotation(forward);
+		return go.transform;
+	}
+
+	// A cutscene of pans on camera layer 4, each shot from one spot to the next looking at the arena's centre; a shot
+	// without a destination (Vector3.zero) holds its spot. The first starts on black, the last ends on black.
+	static Cutscene Cutscene(string name, Transform parent, params (Vector3 from, Vector3 to, float seconds)[] shots) {
+		var cutscene = Object(name, null, parent).AddComponent<Cutscene>();
+		cutscene.cutsceneName = name;
+		cutscene.shots = new List<CameraShot>();
+		for (int i = 0; i < shots.Length; i++) {
+			var pan = Object(name + "Shot" + i, null, cutscene.transform).AddComponent<CameraPanToTarget>();
+			pan.originPos = Place(Object("From", null, pan.transform), shots[i].from, -shots[i].from);
+			if (shots[i].to != Vector3.zero) pan.destinationPos = Place(Object("To", null, pan.transform), shots[i].to, -shots[i].to);
+			pan.duration = shots[i].seconds;
+			cutscene.shots.Add(new CameraShot { cameraScript = pan, shotDuration = shots[i].seconds, startOnBlack = i == 0, endOnBlack = i == shots.Length - 1 });
+		}
+		return cutscene;
+	}
+
+	// A difficulty: how often the computer reads an attack right and means to counter, how long its swings are
+	// telegraphed and how often it sidesteps vertical attacks.
+	static DifficultyGUI.DifficultyPreset Preset(DifficultyGUI.Mode mode, float right, float counter, float telegraph, float sidestep) {
+		return new DifficultyGUI.DifficultyPreset { mode = mode, odds = Fighter.Odds(right, counter), telegraphSlowdownDuration = telegraph, chanceAtSidestepVertical = sidestep };
 	}
 }

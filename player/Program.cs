@@ -62,6 +62,14 @@ public static class Program {
 			case "show":
 				Console.WriteLine("scene " + EngineHost.CurrentScene);
 				foreach (var d in GUI.Draws) Console.WriteLine("  " + d);
+				// The HUD camera's visible icons (a text texture shows its text) and the sounds playing.
+				foreach (HUDIcon i in UnityEngine.Object.FindObjectsOfType(typeof(HUDIcon)))
+					if (i.visible) Console.WriteLine("  " + new GUI.DrawRecord { kind = "hud", rect = i.rectangleSettings.rect, enabled = true, color = new Color(1, 1, 1, i.alpha),
+						text = i.texture is RenderTexture ? i.texture.name : null, texture = i.texture is RenderTexture ? null : i.texture.name });
+				foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
+					if (a.isPlaying) Console.WriteLine("  sound " + a.clip.name);
+				foreach (Combatant c in UnityEngine.Object.FindObjectsOfType(typeof(Combatant)))
+					Console.WriteLine("  combatant " + c.colour + " " + c.GetComponent<CharacterInfo>().name + " health " + c.currentHealth + " " + c.currentCombatAction + " at " + c.worldPosition);
 				break;
 			case "page":
 				// The page's own script, e.g. page GetUnity().SendMessage('PauseScreen', 'SetPaused', 'true')

@@ -7,6 +7,7 @@ using UnityEngine;
 
 public static partial class Scenes {
 	public static void Register() {
+		Fighter.Register();
 		EngineHost.AddScene("Initialization", Initialization);
 		EngineHost.AddScene("MainMenu", MainMenu);
 		EngineHost.AddScene("CharacterSelectionScreen", CharacterSelection);

@@ -62,8 +62,7 @@ public class AI_State_Evade : AI_BioState {
 	protected override void OnDeactivate() {
 		base.OnDeactivate();
 		
-		// Stops the parry action, not the sidestep, on exit.
-		blockAction.StopAction();
+		walkAction.StopAction();
 	}
 
 	public override void Behave() {

@@ -54,10 +54,9 @@ public class Achievements {
 	}
 
 	/// <summary>
-	/// Subscriptions hold this instance's delegates, so the finalizer cannot run while they are
-	/// registered; these unsubscribes only matter once something else removes them.
+	/// Called by the owning Scoring when its scene ends, so a later match's events reach only the new instance.
 	/// </summary>
-	~Achievements() {
+	public void Unsubscribe() {
 		GameEvents.onBlock.Unsubscribe(OnBlock);
 		GameEvents.onSideStep.Unsubscribe(OnSideStep);
 		GameEvents.onGameBegin.Unsubscribe(OnGameBegin);

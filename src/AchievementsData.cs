@@ -17,8 +17,8 @@ public class AchievementsData : JSORM {
 	public void LoadFromWWW(WWW www) {
 		if (string.IsNullOrEmpty(www.error))
 		{
-			GameService.loggedIn = true;
 			Parse(www.text, true);
+			GameService.loggedIn = true;
 		} else {
 			GameService.loggedIn = false;
 			results = new List<Achievement> ();

@@ -37,7 +37,7 @@ public class Animator : MonoBehaviour, IEnumerable {
 	}
 
 	public void Stop(string name) {
-		animator.Stop(name);
+		animator.Stop(GetName(name));
 	}
 	
 	public void Blend(string animation, float targetWeight = 1.0f, float fadeLength = 0.3f) {

@@ -38,9 +38,9 @@ public class ArenaEdgeAwareness : MonoBehaviour {
         get {
             float forward = Vector3.Dot(combatant.right, fromCenter.normalized);
 
-            // Compares the combatant's right axis with the outward direction; it advances when
-            // right points inward and retreats otherwise.
-            return forward < 0 ? MoveDirectionType.Advance : MoveDirectionType.Retreat;
+            // Compares the combatant's right axis with the outward direction; it steps left when
+            // right points outward and right otherwise.
+            return forward > 0 ? MoveDirectionType.Left : MoveDirectionType.Right;
         }
     }
 }

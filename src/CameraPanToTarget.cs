@@ -163,12 +163,12 @@ public class CameraPanToTarget : TargetedCameraScript {
     // Script's contribution
     public override void GetPositionAndLookVector(ref Vector3 pos, ref Vector3 forward, ref Vector3 up) {
         // Start and end are re-read every frame, so moving origin or destination during the pan is
-        // followed. This line assumes destination is not null.
+        // followed. With no destination the shot holds the start pose.
         startPosition = origin.transform.position;
         startRotation = origin.transform.rotation;
 
-        destPosition = destination.transform.position;
-        destRotation = destination.transform.rotation;
+        destPosition = destination == null ? startPosition : destination.transform.position;
+        destRotation = destination == null ? startRotation : destination.transform.rotation;
 
         float progress = Mathf.Lerp(0.0f, 1.0f, easedValue);
         currentPosition = Vector3.Lerp(startPosition, destPosition, progress);

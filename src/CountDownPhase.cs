@@ -39,6 +39,9 @@ public class CountDownPhase : LevelPhase{
 	IEnumerator CountDown() {
 		// Registered as a cutscene until just before FightStarted is raised.
 		Hierarchy.GetComponentWithTag<CutsceneManager> ().AddCutscene(this);
+		GameEvents.OnGameStateEvent(GameEventType.ReadyToStart);
+		GameEvents.OnGameStateEvent(GameEventType.GameStart);
+		GameEvents.OnGameStateEvent(GameEventType.RoundStart);
 
 		//for stuff to get in place
 		yield return new WaitForSeconds(0.2f);
@@ -69,6 +72,8 @@ public class CountDownPhase : LevelPhase{
 		
 		Hierarchy.GetComponentWithTag<CutsceneManager> ().RemoveCutscene(this);
 		GameEvents.OnGameStateEvent(GameEventType.FightStarted);
+		GameEvents.OnGameStateEvent(GameEventType.FightBegins);
+		GameEvents.OnGameStateEvent(GameEventType.GameStarted);
 
 		// Completes about 2.7 s after activation (0.2 + 0.5 + 2).
 		completed = true;

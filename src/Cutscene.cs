@@ -97,10 +97,10 @@ public class Cutscene : MonoBehaviour
 	}
 	
 	IEnumerator FadeOutKaas(CameraShot shot) {
-		float blackTime = shot.blackTimeStart;
-		float fadeTime = shot.fadeTimeStart;
+		float blackTime = shot.blackTimeEnd;
+		float fadeTime = shot.fadeTimeEnd;
 		float shotDuration = shot.shotDuration;
-		// Example: shotDuration 5, blackTimeStart 1 and fadeTimeStart 0.5 wait 3.5 s, fade over
+		// Example: shotDuration 5, blackTimeEnd 1 and fadeTimeEnd 0.5 wait 3.5 s, fade over
 		// 0.5 s, then hold black.
 		float waitTime = shotDuration - blackTime - fadeTime;
 		

@@ -55,6 +55,11 @@ public class GamePhase : LevelPhase {
 		GameEvents.onCombatantWins.Subscribe(OnCombatantWins);
 	}
 
+	void OnDestroy() {
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+		GameEvents.onCombatantWins.Unsubscribe(OnCombatantWins);
+	}
+
 	private void OnGameEvent(GameEventType eventType) {
 
 		blue = combatantManager.blue;

@@ -33,6 +33,8 @@ public class IntroPanPhase : LevelPhase {
 
     public override void OnActivate () {
         base.OnActivate ();
+        if ( gamePhase.rounds == 0 )
+            GameEvents.OnGameStateEvent(GameEventType.MatchBegan);
         Fader.FadeIn(1f);
         FaderOnGUI.FadeIn(1f);
         // Started by name, so WaitForSkip can stop DoCutscene by name.

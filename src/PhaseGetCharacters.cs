@@ -42,6 +42,7 @@ public class PhaseGetCharacters : LevelPhase
 		yield return null;
 		// Raised before completed, so listeners hear CharactersLoaded before the next phases
 		// start.
+		GameEvents.OnGameStateEvent(GameEventType.Initialize);
 		GameEvents.OnGameStateEvent(GameEventType.CharactersLoaded);
 		completed = true;
 	}

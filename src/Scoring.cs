@@ -83,6 +83,11 @@ public class Scoring : MonoBehaviour
 			});
 	}
 	
+	private void OnDestroy()
+	{
+		achievements.Unsubscribe();
+	}
+
 	private void OnGameEvent(GameEventType gameEvent)
 	{
 		if (gameEvent == GameEventType.GameStarted)

@@ -128,7 +128,7 @@ public class WeaponTrailRenderer : MonoBehaviour
 
 	public void StopTrail()
 	{
-		if (trail.Count > 0)
+		if (on && trail.Count > 0)
 		{
 			// The newest mesh stays in the list while it fades.
 			StartCoroutine("Fade", (TrailMesh) trail.Last.Value);
@@ -144,7 +144,7 @@ public class WeaponTrailRenderer : MonoBehaviour
 			t.fadeColor.a = 1 - timer.progress;
 			yield return null;
 		}
-		trail.RemoveFirst();
+		trail.Remove(t);
 	}
 
 	void OnRenderObject()

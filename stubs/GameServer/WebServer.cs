@@ -132,6 +132,7 @@ namespace GameServer {
 				a.progress = Math.Min(a.max_progress, a.progress + data.GetProperty("amount").GetInt32());
 				bool complete = !wasDone && a.progress >= a.max_progress;
 				int progress = a.progress;
+				Console.WriteLine("[server] achievement " + a.id + ": " + progress + "/" + a.max_progress + (complete ? " complete" : ""));
 				// A repeatable achievement starts over once completed.
 				if (complete && a.repeatable == 1)
 					a.progress = 0;
@@ -141,6 +142,7 @@ namespace GameServer {
 				if (!Signed(req, res, out data))
 					return;
 				scores.Add((data.GetProperty("score").GetInt32(), data.GetProperty("gamemode").GetInt32()));
+				Console.WriteLine("[server] leaderboard: " + string.Join(", ", scores.Select(s => s.score + " (mode " + s.gamemode + ")")));
 				Json(res, 200, new { status = "OK" });
 			} else if (path == "api/unlocked") {
 				// UnlocksData parses numbers as numbers: progress of the mastery achievement against its maximum.

@@ -55,7 +55,12 @@ public class Camera : Behaviour {
 		Vector2 e = Extent(s.z);
 		return t.position + t.right * ((s.x / pixelWidth * 2 - 1) * e.x) + t.up * ((s.y / pixelHeight * 2 - 1) * e.y) + t.forward * s.z;
 	}
-	public void Render() { }
+	// Draws nothing; rendering into a texture names it after the text of the camera's GUIText (as TextGeneratorNew
+	// renders its text), so the player's `show` can tell what a text texture says.
+	public void Render() {
+		GUIText text = targetTexture != null ? GetComponentInChildren<GUIText>() : null;
+		if (text != null) targetTexture.name = text.text;
+	}
 	public void RenderWithShader(Shader shader, string replacementTag) { }
 }
 

@@ -10,7 +10,7 @@ namespace UnityEngine {
 		static int nextId = 1;
 		readonly int id = nextId++;
 		internal bool destroyed;
-		public string name { get; set; }
+		public virtual string name { get; set; }
 		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return id; }
@@ -95,9 +95,14 @@ namespace UnityEngine {
 		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map) {
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (Serialized(f) || (t.Assembly == typeof(Object).Assembly && !f.IsInitOnly)) f.SetValue(to, CopyValue(f.GetValue(from), map));
+					if ((Serialized(f) && SerializableType(f.FieldType)) || (t.Assembly == typeof(Object).Assembly && !f.IsInitOnly)) f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
 			}
+		}
+		// As Unity: a field of a class its serializer does not know (delegates, events, dictionaries) keeps its initial value.
+		static bool SerializableType(Type t) {
+			return t.IsValueType || t.IsArray || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				|| (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true);
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map) {
@@ -116,7 +121,9 @@ namespace UnityEngine {
 				return n;
 			}
 			if (t.IsValueType || !t.IsSerializable || t.Assembly == typeof(Object).Assembly || t.Namespace?.StartsWith("System") == true) return v;
-			object copy = Activator.CreateInstance(t, true);
+			// As Unity's serializer: a class without a parameterless constructor is made without running one.
+			object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				f.SetValue(copy, Serialized(f) ? CopyValue(f.GetValue(v), map) : f.GetValue(v));
 			return copy;
