@@ -1,5 +1,5 @@
-// The fight scene's scoring part: the score and comment floaters on the scene's FloaterPool, and the achievement pop-up
-// (AchievementDisplay) with placeholder pictures and sound. Runs after Fight() while the scene builds.
+// The fight scene's scoring part, added to what Fight() built: Scoring's tag, the score and comment floaters on the
+// scene's FloaterPool, and the achievement pop-up (AchievementDisplay) with placeholder pictures and sound.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -111,7 +111,7 @@ public class TutorialMode : MonoBehaviour {
 	
 	void OnGUI () {
 		Color tempColor = GUI.color;
-		Color colorToAssign = new Color(tempColor.a, tempColor.g, tempColor.b, messageAlpha);
+		Color colorToAssign = new Color(tempColor.r, tempColor.g, tempColor.b, messageAlpha);
 		GUI.color = colorToAssign;
 		
 		Rect r = Master2D.Rectangle("NOTIFICATIONS_BACKGROUND");
@@ -1106,7 +1106,7 @@ public class TutorialMode : MonoBehaviour {
 	/// <summary>
 	/// cpuAttackType is the attack sent by WaitForAttackRow, WaitForParry and DoNiceBlock.
 	/// </summary>
-	private CombatActionType cpuAttackType;
+	private CombatActionType cpuAttackType = CombatActionType.AttackHorizontal;
 	
 	/// <summary>
 	/// The countdown lasts up to 1.5 s and ends early as soon as the player presses block, which
