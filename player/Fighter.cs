@@ -71,6 +71,7 @@ public static class Fighter {
 
 		Add<CharacterRoot>();
 		var combatant = Add<Combatant>();
+		Add<AchievementEvents>();
 		var events = Add<CharacterCombatEvents>();
 		var info = Add<CharacterInfo>();
 		var health = Add<HealthStatus>();
@@ -115,6 +116,10 @@ public static class Fighter {
 		look.boneAlignment = align;
 		align.boneFacing = Vector3.forward;
 		flash.renderer = renderer;
+		// The swoosh of a swing (a clip event), picked by name from the scene's ManagedAudio.
+		var swooshes = Child(r, "Sounds", 0, 1, 0).gameObject.AddComponent<CharacterSounds>();
+		(swooshes.audioPlayer, swooshes.clipNames) = (swooshes.gameObject.AddComponent<AudioPlayer>(), new[] { "swoosh", "swooshHeavy" });
+		Add<CharacterSoundDistributor>().weaponSounds = swooshes;
 
 		// Root motion: clips move the marker, OffsetMotionControl carries it to the root; Grounding keeps it on the ground.
 		Add<OffsetMotionControl>().offsetMarker = motion;
@@ -182,6 +187,14 @@ public static class Fighter {
 		die.deathAnimation = "Death";
 		var idle = Add<AI_Idle>();
 		idle.idleSet = Set("Idle");
+		// The sword bind: into the stance, then the overpower pose held where the balance stands; the fighters are drawn
+		// together until their connection points meet.
+		var bind = Add<AI_BindSwords>();
+		bind.animator = animator;
+		bind.toStanceSet = Set("Bind To Stance");
+		bind.overpowerPose = "Bind Overpower";
+		bind.connectionPoint = Child(r, "BindConnection", 0, 1.2f, 0.75f);
+		Add<SimpleFlockMember>();
 		foreach (AI_Combat c in new AI_Combat[] { attack, block, parry }) {
 			c.animator = animator;
 			c.attackActionPoints = attackPoints;
@@ -223,7 +236,9 @@ public static class Fighter {
 		offence.parryCounterWindow = window;
 		var sidestepping = brain.AddComponent<AI_B_Sidestep>();
 		sidestepping.buttonBash = bash;
-		Prioritizer(brain, "Brain", defence, offence, sidestepping, brain.AddComponent<AI_B_AdvanceRetreat>(), brain.AddComponent<AI_B_Idle>());
+		var bindTaps = brain.AddComponent<AI_B_BindSwords>();
+		bindTaps.fightingInput = fighting;
+		Prioritizer(brain, "Brain", bindTaps, defence, offence, sidestepping, brain.AddComponent<AI_B_AdvanceRetreat>(), brain.AddComponent<AI_B_Idle>());
 
 		// The body's states, always on: what the fighter does with its inputs.
 		GameObject states = Child(r, "Body States", 0, 0, 0).gameObject;
@@ -284,7 +299,11 @@ public static class Fighter {
 		walkState.focusAction = focus;
 		var idleState = states.AddComponent<AI_State_Idle>();
 		idleState.focusAction = focus;
-		Prioritizer(states, "Body", dieState, knockDownState, hitState, blockState, parryState, evadeState, offenceState, sidestepState, walkState, idleState);
+		var bindState = states.AddComponent<AI_State_BindSwords>();
+		bindState.fightingInput = fighting;
+		bindState.focusAction = focus;
+		bindState.bindAction = bind;
+		Prioritizer(states, "Body", dieState, bindState, knockDownState, hitState, blockState, parryState, evadeState, offenceState, sidestepState, walkState, idleState);
 		return root;
 	}
 
@@ -308,13 +327,13 @@ public static class Fighter {
 		Clip("Idle", 2, WrapMode.Loop, still);
 		animation.clip = animation.GetClip(prefix + "Idle");
 		foreach (string attack in new[] { "Attack Horizontal", "Attack Vertical", "Attack Vertical Variation", "Attack Special" }) {
-			Clip(attack, 0.8f, WrapMode.Once, still, "PauseAttack", 0.1f, "OpenOpponentParryWindow", 0.15f, "StartWeaponTrail", 0.35f, "CheckWeaponContact", 0.5f);
+			Clip(attack, 0.8f, WrapMode.Once, still, "PauseAttack", 0.1f, "OpenOpponentParryWindow", 0.15f, "StartWeaponTrail", 0.35f, "WeaponSwoosh", 0.35f, "CheckWeaponContact", 0.5f);
 			Clip(attack + " Swing", 0.4f, WrapMode.Once, still);
 			Clip(attack + " Block", 0.5f, WrapMode.Once, still);
 			Clip(attack + " Parry", 0.7f, WrapMode.Once, still);
 		}
 		foreach (string attack in new[] { "Power Attack Horizontal", "Power Attack Vertical" }) {
-			Clip(attack, 1.2f, WrapMode.Once, still, "PauseAttack", 0.1f, "OpenOpponentParryWindow", 0.3f, "StartWeaponTrail", 0.6f, "CheckWeaponContact", 0.8f);
+			Clip(attack, 1.2f, WrapMode.Once, still, "PauseAttack", 0.1f, "OpenOpponentParryWindow", 0.3f, "StartWeaponTrail", 0.6f, "WeaponSwoosh", 0.6f, "CheckWeaponContact", 0.8f);
 			Clip(attack + " Swing", 0.5f, WrapMode.Once, still);
 			Clip(attack + " Block", 0.6f, WrapMode.Once, still);
 			Clip(attack + " Parry", 0.8f, WrapMode.Once, still);
@@ -336,6 +355,8 @@ public static class Fighter {
 		Clip("Death", 1.5f, WrapMode.Once, still);
 		Clip("Yield Start", 1, WrapMode.Once, still);
 		Clip("Yield Loop", 2, WrapMode.Loop, still);
+		Clip("Bind To Stance", 0.3f, WrapMode.Once, still);
+		Clip("Bind Overpower", 1, WrapMode.ClampForever, still);
 	}
 
 	// Stands in for a root-motion curve: moves the Motion marker by the clip's share of move since the last sample,

@@ -63,13 +63,22 @@ public static class Program {
 				Console.WriteLine("scene " + EngineHost.CurrentScene);
 				foreach (var d in GUI.Draws) Console.WriteLine("  " + d);
 				// The HUD camera's visible icons (a text texture shows its text) and the sounds playing.
-				foreach (HUDIcon i in UnityEngine.Object.FindObjectsOfType(typeof(HUDIcon)))
-					if (i.visible) Console.WriteLine("  " + new GUI.DrawRecord { kind = "hud", rect = i.rectangleSettings.rect, enabled = true, color = new Color(1, 1, 1, i.alpha),
-						text = i.texture is RenderTexture ? i.texture.name : null, texture = i.texture is RenderTexture ? null : i.texture.name });
+				// A bar's fill (its material's _Progress) and a sound's volume below 1 follow them.
+				foreach (HUDIcon i in UnityEngine.Object.FindObjectsOfType(typeof(HUDIcon))) {
+					if (!i.visible) continue;
+					Material m = i.renderer != null ? i.renderer.sharedMaterial : null;
+					Console.WriteLine("  " + new GUI.DrawRecord { kind = "hud", rect = i.rectangleSettings.rect, enabled = true, color = new Color(1, 1, 1, i.alpha),
+						text = i.texture is RenderTexture ? i.texture.name : null, texture = i.texture is RenderTexture ? null : i.texture.name }
+						+ (m != null && m.HasProperty("_Progress") ? " fill=" + Number(m.GetFloat("_Progress")) : ""));
+				}
 				foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
-					if (a.isPlaying) Console.WriteLine("  sound " + a.clip.name);
+					if (a.isPlaying) Console.WriteLine("  sound " + a.clip.name + (a.volume < 1 ? " volume=" + Number(a.volume) : ""));
 				foreach (Combatant c in UnityEngine.Object.FindObjectsOfType(typeof(Combatant)))
 					Console.WriteLine("  combatant " + c.colour + " " + c.GetComponent<CharacterInfo>().name + " health " + c.currentHealth + " " + c.currentCombatAction + " at " + c.worldPosition);
+				// The screen, the time scale, the quality level and the image effects it leaves on.
+				var effects = (QualityDependentImageEffects)UnityEngine.Object.FindObjectOfType(typeof(QualityDependentImageEffects));
+				Console.WriteLine("  screen " + Screen.width + "x" + Screen.height + " time scale " + Number(Time.timeScale) + " quality " + QualitySettings.names[QualitySettings.GetQualityLevel()]
+					+ (effects != null ? " effects" + string.Concat(Array.ConvertAll(Array.FindAll(effects.allEffects, e => e.enabled), e => " " + e.GetType().Name)) : ""));
 				break;
 			case "page":
 				// The page's own script, e.g. page GetUnity().SendMessage('PauseScreen', 'SetPaused', 'true')
@@ -83,6 +92,8 @@ public static class Program {
 			}
 		}
 	}
+
+	static string Number(float f) { return f.ToString("0.######", CultureInfo.InvariantCulture); }
 
 	static int Seconds(string[] w, int at) {
 		float s = w.Length > at ? float.Parse(w[at], CultureInfo.InvariantCulture) : 0f;

@@ -106,6 +106,8 @@ public class BindingGame : MonoBehaviour {
     private void Start() {
         red = this.combatantManager.red;
         blue = this.combatantManager.blue;
+        red.combatEvents.combatEvent.Subscribe(OnRedCombat);
+        blue.combatEvents.combatEvent.Subscribe(OnBlueCombat);
 
         powerBalance = new Dictionary<Combatant, int>();
         powerBalance.Add(red, 50);

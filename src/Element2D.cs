@@ -13,6 +13,10 @@ public class Element2D : MonoBehaviour {
 	public bool wasClicked;
 
 	float hoverScale = 1;
+	// The rectangle as laid out and the screen size it was laid out for: each new size scales from these, so a switch
+	// there and back restores the layout.
+	Rect layout;
+	int layoutWidth, layoutHeight;
 
 	void Start() {
 		tableSettings.UpdateArrays();
@@ -23,11 +27,14 @@ public class Element2D : MonoBehaviour {
 	/// so the element keeps its aspect. Child elements follow their parent.
 	/// </summary>
 	public void OnResolutionChanged(int oldWidth, int oldHeight) {
-		if (oldWidth > 0 && oldHeight > 0 && (oldWidth != Screen.width || oldHeight != Screen.height)) {
-			float sx = Screen.width / (float)oldWidth;
-			float sy = Screen.height / (float)oldHeight;
+		if (layoutWidth == 0) {
+			(layout, layoutWidth, layoutHeight) = (rect, oldWidth, oldHeight);
+		}
+		if (layoutWidth > 0 && layoutHeight > 0 && (oldWidth != Screen.width || oldHeight != Screen.height)) {
+			float sx = Screen.width / (float)layoutWidth;
+			float sy = Screen.height / (float)layoutHeight;
 			Vector2 a = aspectSettings.anchor;
-			Rect r = rect;
+			Rect r = layout;
 			r.x = (r.x + r.width * a.x) * sx - r.width * a.x;
 			r.y = (r.y + r.height * a.y) * sy - r.height * a.y;
 			float s = Mathf.Min(sx, sy);

@@ -41,6 +41,12 @@ public class PlayerHints : MonoBehaviour
 	{
 		player = GetPlayer(ControlMode.Player1);
 		cpuPlayer = GetPlayer(ControlMode.AI);
+		// With both fighters under the computer (Showfight) there is no one to give tips to.
+		if (player == null)
+		{
+			showHints = false;
+			return;
+		}
 		// Tips follow the AI's attacks; the counter tip follows the player's counter window.
 		CharacterCombatEvents aiCombatEvents = cpuPlayer.GetComponentInChildren<CharacterCombatEvents>();
 		aiCombatEvents.combatEvent.Subscribe(OnCombatEvent);
@@ -125,8 +131,7 @@ public class PlayerHints : MonoBehaviour
 	{
 		foreach (Combatant comba in combatantManager.combatants)
 		{
-			// Returns the first combatant with the mode, or null if none, which Start would then
-			// dereference.
+			// Returns the first combatant with the mode, or null if none.
 			if (comba.GetComponentInChildren<BrainToggler>().controlMode == controlMode)
 			{
 				return comba;

@@ -32,9 +32,10 @@ public static class TimeManager {
 		Time.timeScale = scale;
 	}
 
-	// An owner destroyed with its modifier on (a scene loaded while paused) no longer holds time back.
+	// An owner destroyed with its modifier on (a scene loaded while paused) no longer holds time back. Its first step runs
+	// before the first modifier is in, so it waits a frame before it looks.
 	static IEnumerator DropDestroyedOwners() {
-		while (modifiers.Count > 0) {
+		do {
 			yield return null;
 			List<Object> destroyed = new List<Object>();
 			foreach (Object owner in modifiers.Keys) {
@@ -45,6 +46,6 @@ public static class TimeManager {
 			foreach (Object owner in destroyed) {
 				RemoveTimeModifier(owner);
 			}
-		}
+		} while (modifiers.Count > 0);
 	}
 }

@@ -31,8 +31,8 @@ public class AidTests : System.IDisposable {
 		EngineHost.Frame();
 	}
 	static string Shown() { return string.Join("\n", GUI.Draws); }
-	// A test scene's fighters: Thorin (blue) and Balin (red) placed face to face in an arena, and the managers with
-	// TralalaSendCharactersLoaded handing them to the CombatantManager in place of PhaseGetCharacters.
+	// A test scene's fighters: Thorin (blue) and Balin (red) placed face to face in an arena, and the managers (the brain asks
+	// for their BindingGame) with TralalaSendCharactersLoaded handing them to the CombatantManager in place of PhaseGetCharacters.
 	static TralalaSendCharactersLoaded Fighters() {
 		GameEvents.gameStateEvent.Clear();
 		Fighter.Register();
@@ -44,6 +44,7 @@ public class AidTests : System.IDisposable {
 			var managers = new GameObject("Managers") { tag = "Managers" };
 			var manager = managers.AddComponent<CombatantManager>();
 			(manager.arena, manager.flockCreator) = (arena, managers.AddComponent<FlockCreator>());
+			managers.AddComponent<BindingGame>();
 			var tralala = managers.AddComponent<TralalaSendCharactersLoaded>();
 			tralala.combatantManager = manager;
 			tralala.blue = (GameObject)Object.Instantiate(Fighter.Prefab("Thorin"), new Vector3(-1.5f, 0, 0), Quaternion.LookRotation(Vector3.right));

@@ -45,6 +45,7 @@ public class FightRuleTests : IDisposable {
 			new GameObject("CutsceneManager") { tag = "CutsceneManager" }.AddComponent<CutsceneManager>();
 			new GameObject("GameEvents").AddComponent<GameEvents>();
 			new GameObject("Arena") { tag = "Arena" }.AddComponent<Arena>().radius = 6;
+			new GameObject("Managers") { tag = "Managers" }.AddComponent<BindingGame>();
 		});
 	}
 

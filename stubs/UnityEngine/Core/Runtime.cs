@@ -178,7 +178,8 @@ namespace UnityEngine {
 			// Drawn back to front (higher depth first); input goes to the front-most first.
 			foreach (MonoBehaviour b in input ? Live().OrderBy(x => x.guiDepth) : Live().OrderByDescending(x => x.guiDepth)) {
 				MethodInfo m = FindMethod(b.GetType(), "OnGUI", 0);
-				if (m == null || !IsLive(b)) continue;
+				// As Unity, a behaviour enabled during the frame draws once it has started.
+				if (m == null || !IsLive(b) || !b.started) continue;
 				GUI.ResetState();
 				Invoke(b, m, null);
 				b.guiDepth = GUI.depth;
