@@ -27,7 +27,7 @@ public static partial class Scenes {
 		screen.buttonManager = Add<ButtonManager>("ButtonManager", "ButtonManager");
 		screen.characterNames = dwarves;
 		screen.icons = dwarves.Select(d => Texture("icon_" + d.ToLower(), 81, 82)).ToList();
-		screen.portraits = dwarves.Select(d => Texture("portrait_" + d.ToLower(), 300, 230)).ToList();
+		screen.portraits = FighterPortraits().ToList();
 		screen.selected = Texture("selected", 101, 101);
 		screen.background = Texture("background", 950, 500);
 		screen.topbarSpan = Texture("topbarSpan", 950, 50);
