@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes {
-	const string FightSceneName = "HobbitGameScene";
+	public const string FightSceneName = "HobbitGameScene";
 
 	static void Loading() {
 		Camera();

@@ -9,9 +9,12 @@ using UnityEngine;
 public static class Program {
 	public static int Main(string[] args) {
 		string script = null, server = null, query = "language=us&base_url={server}&cdn_url={server}";
+		// The Web Player keeps PlayerPrefs on disk, in the user's local application data unless --prefs names a file.
+		string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WebPlayer", "PlayerPrefs.json");
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--query") query = args[++i];
 			else if (args[i] == "--server") server = args[++i];
+			else if (args[i] == "--prefs") prefs = args[++i];
 			else script = args[i];
 		}
 		string data = Path.Combine(AppContext.BaseDirectory, "data");
@@ -21,6 +24,7 @@ public static class Program {
 			server = web.Start();
 		}
 		EngineHost.DataPath = data;
+		EngineHost.PrefsFile = prefs;
 		EngineHost.AbsoluteURL = server + "index.html";
 		var page = new Page(query.Replace("{server}", server));
 		Scenes.Register();
@@ -42,6 +46,8 @@ public static class Program {
 				break;
 			case "key":
 				// Keys held together are joined by '+' and released last first, a frame apart (LeftShift+Alpha0).
+				string unknown = Array.Find(w[1].Split('+'), k => !Enum.TryParse(k, true, out KeyCode _));
+				if (unknown != null) { Console.WriteLine("no key " + unknown); break; }
 				KeyCode[] keys = Array.ConvertAll(w[1].Split('+'), k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true));
 				foreach (KeyCode k in keys) Input.SetKey(k, true);
 				Frames(page, System.Math.Max(1, Seconds(w, 2)));

@@ -77,6 +77,7 @@ public static partial class Scenes {
 		shared.buttonDown = Texture("buttonDown");
 		shared.buttonStyle = Style("button", 20);
 		shared.clickSound = Sound("click");
+		shared.clickSound.channelId = Channel.Identifier.INTERFACE;
 		return shared;
 	}
 

@@ -49,9 +49,9 @@ public class FloaterPool : MonoBehaviour
 
     public Floater GetFloater(GameObject floater)
     {
-        // A random idle floater is picked. What happens when all are busy depends on Random over
-        // an empty sequence.
-        return floaterPool[floater].Where(fl => !fl.draw).Random();
+        // A random idle floater is picked; with none idle, a busy one is taken over.
+        Floater idle = floaterPool[floater].Where(fl => !fl.draw).Random();
+        return idle != null ? idle : floaterPool[floater].Random();
     }
 
 }

@@ -162,8 +162,6 @@ public class HUDLayers : MonoBehaviour
 	/// </summary>
 	IEnumerator DoFadeAlpha(string id, float from, float to, float time)
 	{
-		// GetAlpha reads the modifier-limited layer alpha, which is not always the value SetAlpha
-		// last stored.
 		if(from < 0.0f)
 			from = this.GetAlpha(id);
 
@@ -223,7 +221,7 @@ public class HUDLayers : MonoBehaviour
 		if(!this.layers.ContainsKey(id))
 			throw new System.Exception("There is no HUDLayer for id '" + id + "'");
 
-		return this.layers[id].layerAlpha;
+		return this.layerInfos[id].alpha;
 	}
 
 	// == External End  ==

@@ -5,22 +5,31 @@ using UnityEngine;
 
 public static class TimeManager {
 	static Dictionary<Object, float> modifiers = new Dictionary<Object, float>();
-	// Time.timeScale as it was before the first modifier (DifficultyGUI sets it directly).
+	// The scale the modifiers apply to: Time.timeScale as others last wrote it (DifficultyGUI sets it directly).
 	static float baseScale = 1;
+	// The scale Apply last set; any other value found in Time.timeScale was written directly.
+	static float appliedScale = 1;
 
 	// Replaces the owner's earlier modifier.
 	public static void AddTimeModifier(Object owner, float scale) {
 		if (modifiers.Count == 0) {
-			baseScale = Time.timeScale;
 			Coroutines.Run(DropDestroyedOwners());
 		}
+		TakeDirectScale();
 		modifiers[owner] = scale;
 		Apply();
 	}
 
 	public static void RemoveTimeModifier(Object owner) {
+		TakeDirectScale();
 		if (modifiers.Remove(owner)) {
 			Apply();
+		}
+	}
+
+	static void TakeDirectScale() {
+		if (modifiers.Count == 0 || Time.timeScale != appliedScale) {
+			baseScale = Time.timeScale;
 		}
 	}
 
@@ -29,14 +38,17 @@ public static class TimeManager {
 		foreach (float modifier in modifiers.Values) {
 			scale *= modifier;
 		}
-		Time.timeScale = scale;
+		Time.timeScale = appliedScale = scale;
 	}
 
-	// An owner destroyed with its modifier on (a scene loaded while paused) no longer holds time back. Its first step runs
-	// before the first modifier is in, so it waits a frame before it looks.
+	// A scale written directly while modifiers are on becomes the new base, with the modifiers kept on top. An owner
+	// destroyed with its modifier on (a scene loaded while paused) no longer holds time back. Its first step runs before
+	// the first modifier is in, so it waits a frame before it looks.
 	static IEnumerator DropDestroyedOwners() {
 		do {
 			yield return null;
+			TakeDirectScale();
+			Apply();
 			List<Object> destroyed = new List<Object>();
 			foreach (Object owner in modifiers.Keys) {
 				if (owner == null) {

@@ -134,9 +134,8 @@ public class AidTests : System.IDisposable {
 	// The fight from the start program: what the game shows of its aids.
 	[Fact]
 	public void TheFightHidesQualityDifficultyAndFrameRateAtStartShowsTheJoysticksAndFTogglesFullScreen() {
-		string output = Play.Run("wait 3\nclick ButtonPlay\nwait 2\nclick CharSelectionGrid(0,0)\nclick TopBarTab2\nclick CharSelectionGrid(1,0)\nclick ButtonPlay\n"
-			+ "wait 3\nclick DifficultySelectorEasy\nwait 4\nshow\nkey F\nkey F");
-		string fight = output.Substring(output.IndexOf("scene HobbitGameScene"));
+		string output = Play.Run(Play.ToLoading + "wait 1\nclick DifficultySelectorEasy\nwait 4\nshow\nkey F\nkey F");
+		string fight = output.Substring(output.IndexOf("scene " + Scenes.FightSceneName));
 		Assert.Contains("label (250,430 230x60) \"Joysticks connected: \"", fight);
 		Assert.DoesNotContain("SHOW", fight);
 		Assert.DoesNotContain("label (25,450", fight);

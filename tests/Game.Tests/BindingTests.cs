@@ -2,8 +2,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The sword bind, in-process on the player's scene table: Thorin (blue, the player) against Balin (the computer) on
-// Easy. The computer attacks on its own schedule, so the player's Z goes down as the computer's attack starts.
+// The fight scene in-process on the player's scene table: Thorin (blue, the player) against Balin (the computer) on
+// Easy. The sword bind: the computer attacks on its own schedule, so the player's Z goes down as the computer's attack
+// starts. And an achievement's pop-up while the hits' score floaters are up.
 [Collection("Engine")]
 public class BindingTests {
 	static BindingTests() { Scenes.Register(); }
@@ -21,7 +22,7 @@ public class BindingTests {
 		(CharSelectionScreen.playerName, CharSelectionScreen.cpuName, DifficultyGUI.mainMode) = ("Thorin", "Balin", DifficultyGUI.Mode.Easy);
 		TutorialMode.tutorialEnabled = false;
 		Time.timeScale = 1;
-		Application.LoadLevel("HobbitGameScene");
+		Application.LoadLevel(Scenes.FightSceneName);
 		page.RunUntil(() => false, 2);
 		bool fighting = false;
 		GameEvents.gameStateEvent.Subscribe(e => fighting |= e == GameEventType.FightStarted);
@@ -93,5 +94,17 @@ public class BindingTests {
 		Assert.Equal((true, false), BothAttack());
 		page.RunUntil(() => Time.time > end + 5.2f, 200);
 		Assert.Equal((true, true), BothAttack());
+	}
+
+	[Fact]
+	public void AnAchievementCompletedWhileEveryScoreFloaterIsBusyStillFloatsItsBonusAndPopsUp() {
+		page.RunUntil(() => false, 2);
+		var floaters = (ScoreFloaters)Object.FindObjectOfType(typeof(ScoreFloaters));
+		for (int i = 0; i < 4; i++) floaters.ShowFloater(65);
+		GameService.onAchievementUnlocked.Invoke(new Achievement { id = 21 }, 250);
+		page.RunUntil(() => false, 30);
+		var shown = Object.FindObjectsOfType(typeof(HUDIcon)).Cast<HUDIcon>().Where(i => i.visible && i.alpha > 0).Select(i => i.texture.name).ToArray();
+		Assert.Contains("+250 ", shown);
+		Assert.Contains("achievement_perfect_score", shown);
 	}
 }

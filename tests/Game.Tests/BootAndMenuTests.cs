@@ -3,9 +3,12 @@ using Xunit;
 public class BootAndMenuTests {
 	[Fact]
 	public void BootAsksThePageDownloadsTheDictionaryAndLoadsTheMenu() {
-		string output = Play.Run("wait 3\nshow");
+		string output = Play.Run("wait 3\nkey Up\nshow");
 		Assert.Contains("[PG] - Parameters received!", output);
-		Assert.True(output.IndexOf("Parameters done!") < output.IndexOf("loading scene MainMenu"));
+		int done = output.IndexOf("Parameters done!");
+		Assert.True(done >= 0 && done < output.IndexOf("loading scene MainMenu"));
+		// A key name KeyCode lacks is answered and the next command read.
+		Assert.Contains("no key Up\n> show", output);
 		Assert.DoesNotContain("Error downloading translator", output);
 		Assert.Contains("scene MainMenu", output);
 	}

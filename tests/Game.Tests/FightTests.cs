@@ -7,8 +7,7 @@ using Xunit;
 
 // The fight from the start program: Thorin (blue, the player) against Balin (red, the computer) on Easy.
 public class FightTests {
-	const string ToFight = "wait 3\nclick ButtonPlay\nwait 2\nclick CharSelectionGrid(0,0)\nclick TopBarTab2\nclick CharSelectionGrid(1,0)\nclick ButtonPlay\n"
-		+ "wait 2\nclick DifficultySelectorEasy\nwait 2\nkey Space\nwait 3\nkey RightArrow 0.5\nshow\n";
+	const string ToFight = Play.ToFight + "key RightArrow 0.5\nshow\n";
 
 	// Blue's and red's health at each show.
 	static (float blue, float red)[] Healths(string output) {

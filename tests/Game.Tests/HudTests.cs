@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -7,10 +8,8 @@ using Xunit;
 
 // The fight's HUD, sound and pause screen from the start program: Thorin (blue, the player) against Balin on Easy.
 public class HudTests {
-	const string ToFight = "wait 3\nclick ButtonPlay\nwait 2\nclick CharSelectionGrid(0,0)\nclick TopBarTab2\nclick CharSelectionGrid(1,0)\nclick ButtonPlay\n"
-		+ "wait 2\nclick DifficultySelectorEasy\nshow\nwait 2\nkey Space\nwait 3\n";
 	// The player blocks again and again (blocks, a parry, the computer's vertical attacks), then attacks until a round is won.
-	static readonly Lazy<string> fight = new Lazy<string>(() => Play.Run(ToFight + string.Concat(Enumerable.Repeat("key C 0.1\nshow\n", 50))
+	static readonly Lazy<string> fight = new Lazy<string>(() => Play.Run(Play.ToFight + string.Concat(Enumerable.Repeat("key C 0.1\nshow\n", 50))
 		+ string.Concat(Enumerable.Repeat("key X 0.1\nwait 0.5\nshow\nwait 0.9\n", 30))));
 
 	static float[] Numbers(string output, string pattern) {
@@ -42,7 +41,7 @@ public class HudTests {
 		Assert.Matches(@"sound impactBlock[^>]*Blue Thorin health \S+ Block", fought);
 		Assert.Matches(@"sound impactHit[^>]*Red Balin health \S+ TakeHit", fought);
 		Assert.Matches(@"sound swoosh", fought);
-		string output = Play.Run(ToFight + "show\nclick AV_AUDIO\nkey X 0.1\nwait 0.4\nshow\nclick AV_AUDIO\nwait 0.1\nshow\n"
+		string output = Play.Run(Play.ToFight + "show\nclick AV_AUDIO\nkey X 0.1\nwait 0.4\nshow\nclick AV_AUDIO\nwait 0.1\nshow\n"
 			+ "click AV_FULLSCREEN\nwait 0.2\nshow\nclick AV_FULLSCREEN\nwait 0.2\nshow");
 		string[] shows = output.Split("> show");
 		Assert.Contains("sound click", shows[1]);
@@ -56,7 +55,9 @@ public class HudTests {
 
 	[Fact]
 	public void ThePauseScreenStopsTimeAndItsButtonsContinueSetTheQualityExitAndStartTheDemo() {
-		string output = Play.Run(ToFight + "key Escape\nwait 0.5\nshow\nwait 2\nshow\nclick PAUSE_CONTINUE_BUTTON\nwait 0.3\nshow\n"
+		// Paused during the intro: the countdown's difficulty scale does not end the pause.
+		string output = Play.Run(Play.ToLoading + "click DifficultySelectorEasy\nshow\nwait 2\nkey Escape\nkey Space\nwait 0.5\nshow\nwait 5\nshow\n"
+			+ "click PAUSE_CONTINUE_BUTTON\nwait 0.3\nshow\nwait 3\n"
 			+ "click AV_SETTINGS\nwait 0.3\nclick PAUSE_GRAPHICSSETTINGS_GREAT_TEXT\nwait 0.1\nshow\nclick PAUSE_GRAPHICSSETTINGS_GOOD_TEXT\nwait 0.1\nshow\n"
 			+ "click PAUSE_MENU_BUTTON\nwait 0.5\nshow\nclick POPUP_NO\nwait 0.5\nshow\nclick PAUSE_DEMO_BUTTON\nwait 0.5\nclick POPUP_YES\nwait 1\nkey Space\nwait 5\nshow\n"
 			+ "key Escape\nwait 0.3\nclick PAUSE_MENU_BUTTON\nwait 0.5\nclick POPUP_YES\nwait 0.5\nshow\nwait 1");
@@ -71,15 +72,27 @@ public class HudTests {
 		Assert.Matches(@"""Are you sure\?""[^>]*button \(345,235 120x45\) ""Yes""[^>]*button \(485,235 120x45\) ""No""", shows[7]);
 		Assert.Matches(@"button \(375,210 200x45\) ""DEMO""\n", shows[8]);
 		// The demo: the fight again with Thorin fighting on his own, then Exit fades to black and leaves for the selection.
-		Assert.Matches(@"loading scene HobbitGameScene[^>]*> key Space\nSHOWFIGHT!", shows[8]);
+		Assert.Matches("loading scene " + Scenes.FightSceneName + @"[^>]*> key Space\nSHOWFIGHT!", shows[8]);
 		Assert.Matches(@"Blue Thorin health \S+ \w+ at \((?!-1\.5, 0\.0, 0\.0)", shows[9]);
 		Assert.Matches(@"texture \(0,0 950x500\) tex=black depth=-1000 alpha=0\.[789]", shows[10]);
 		Assert.Contains("loading scene CharacterSelectionScreen", shows[10]);
 	}
 
 	[Fact]
+	public void AudioAndQualityChosenInOneRunAreTheSettingsOfTheNext() {
+		string prefs = Path.GetTempFileName();
+		try {
+			Play.Run(Play.ToFight + "click AV_AUDIO\nclick AV_SETTINGS\nwait 0.3\nclick PAUSE_GRAPHICSSETTINGS_GOOD_TEXT\nwait 0.1", prefs: prefs);
+			string[] shows = Play.Run(Play.ToFight + "show", prefs: prefs).Split("> show");
+			Assert.Matches(@"tex=audioOff[^>]*sound fightMusic volume=0\n[^>]*quality Good effects\n", shows[2]);
+		} finally {
+			File.Delete(prefs);
+		}
+	}
+
+	[Fact]
 	public void ThePagesSetPausedPausesTheFight() {
-		string output = Play.Run(ToFight + "page GetUnity().SendMessage('PauseScreen', 'SetPaused', 'true')\nwait 0.5\nshow");
+		string output = Play.Run(Play.ToFight + "page GetUnity().SendMessage('PauseScreen', 'SetPaused', 'true')\nwait 0.5\nshow");
 		Assert.Matches(@"""PAUSED""[^>]*time scale 0\.000001 ", output.Split("> show")[2]);
 	}
 }
@@ -124,22 +137,5 @@ public class HudRuleTests {
 		Assert.Equal((0.8f, 0.4f), (voices.GetVolume(), player.source.volume));
 		voices.RemoveVolumeModifier(a);
 		Assert.Equal((1f, 0.5f), (voices.GetVolume(), player.source.volume));
-	}
-
-	[Fact]
-	public void AudioAndQualityChoicesAreSavedAndReadBackAtTheNextStart() {
-		try {
-			GameSettings.SetAudio(GameSettings.AudioMode.off);
-			GameSettings.SetQualitySetting(GameSettings.Quality.Good);
-			Assert.Equal(("0", "0"), (PlayerPrefs.GetString("_audio"), PlayerPrefs.GetString("_quality")));
-			// A new start has the defaults until GameSettings loads the saved choice.
-			(GameSettings.audioMode, GameSettings.quality) = (GameSettings.AudioMode.on, GameSettings.Quality.Fantastic);
-			GameSettings.Load();
-			Assert.Equal((GameSettings.AudioMode.off, GameSettings.Quality.Good, 0), (GameSettings.audioMode, GameSettings.quality, QualitySettings.GetQualityLevel()));
-			Assert.All(new[] { Channel.Identifier.SFX, Channel.Identifier.MUSIC, Channel.Identifier.INTERFACE }, c => Assert.Equal(0, Channel.GetChannel(c).GetVolume()));
-		} finally {
-			GameSettings.SetAudio(GameSettings.AudioMode.on);
-			GameSettings.SetQualitySetting(GameSettings.Quality.Fantastic);
-		}
 	}
 }

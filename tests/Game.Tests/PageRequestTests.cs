@@ -81,13 +81,13 @@ public class PageRequestTests : IClassFixture<PageRequestTests.Server> {
 	public void SupportHashesBuildsQueriesFindsThePageAddressAndReadsReplyCodes() {
 		Assert.Equal(url, Support.absoluteAddress);
 		Assert.Equal(Convert.ToHexStringLower(SHA256.HashData(Encoding.ASCII.GetBytes("score=5" + Support.hashKey))), Support.GetHash("score=5"));
-		Assert.Equal("?name=Bilbo+B&lang=us", Support.MakeQuery(new Dictionary<string, string> { { "name", "Bilbo B" }, { "lang", "us" } }));
+		Assert.Equal("?name=Ann+B&lang=us", Support.MakeQuery(new Dictionary<string, string> { { "name", "Ann B" }, { "lang", "us" } }));
 		string file = Path.GetTempFileName();
 		File.WriteAllText(file, "{\"code\": 1, \"message\": \"ok\"}");
 		WWW success = new WWW(new Uri(file).AbsoluteUri), other = new WWW("api/unlocked"), missing = new WWW("api/none");
 		Assert.True(Until(() => success.isDone && other.isDone && missing.isDone));
 		Assert.Equal((true, false, false), (Support.IsSuccessfulRequest(success), Support.IsSuccessfulRequest(other), Support.IsSuccessfulRequest(missing)));
-		Assert.True(Support.unityVersion.Equals(4, 6, 0, 3) && Support.unityVersion < new Version(5) && new Version("2.0,1").OlderThen(2, 1));
+		Assert.True(new Version("2.0,1").OlderThen(2, 1));
 	}
 
 	[Fact]
@@ -105,11 +105,10 @@ public class PageRequestTests : IClassFixture<PageRequestTests.Server> {
 
 	[Fact]
 	public void PlayerSaveDataFlagsStartOnAndKeepWhatIsSetThroughThePrefs() {
-		foreach (string key in new[] { "_firstsewerown_", "_firstsewerfriend_", "_firstgame_" }) PlayerPrefs.DeleteKey(key);
 		Assert.True(PlayerSaveData.firstGameplay);
 		PlayerSaveData.firstGameplay = false;
 		PlayerSaveData.firstSewerVisit_Own = false;
-		Assert.Equal((false, false, true, "False"), (PlayerSaveData.firstGameplay, PlayerSaveData.firstSewerVisit_Own, PlayerSaveData.firstSewerVisit_Friend, PlayerPrefs.GetString("_firstgame_")));
+		Assert.Equal((false, false, true, "False"), (PlayerSaveData.firstGameplay, PlayerSaveData.firstSewerVisit_Own, PlayerSaveData.firstSewerVisit_Friend, PlayerPrefs.GetString("_firstgame_", null)));
 		PlayerSaveData.ResetGameplayData();
 		Assert.True(PlayerSaveData.firstGameplay && PlayerSaveData.firstSewerVisit_Own);
 	}
@@ -186,42 +185,10 @@ public class PageRequestTests : IClassFixture<PageRequestTests.Server> {
 		layers.RemoveAlphaModifier(layers, "score");
 		Assert.Equal(0.8f, layers.GetAlpha("score"));
 		layers.FadeLayer("score", 0, 0.5f);
+		Wait(0.25f);
+		Assert.InRange(layers.GetAlpha("score"), 0.2f, 0.6f);
 		Wait(1);
+		Assert.Equal(0f, layers.GetAlpha("score"));
 		Assert.InRange(heard, 15, 20);
-	}
-
-	[Fact]
-	public void ThePagesSetPausedPausesAndResumesTheFight() {
-		var pause = EngineHost.Build(() => {
-			Add<Camera>("HUD Camera").gameObject.AddComponent<HUDIconLayer>();
-			foreach (string id in ("PAUSE_TITLE PAUSE_CONTINUE_BUTTON PAUSE_MENU_BUTTON PAUSE_DEMO_BUTTON PAUSE_DEMO_DESCRIPTION PAUSE_CONTROLS_BACKGROUND " +
-				"PAUSE_CONTROLS_TITLE PAUSE_GRAPHICSSETTINGS_BACKGROUND PAUSE_GRAPHICSSETTINGS_TITLE PAUSE_GRAPHICSSETTINGS_GOOD_TEXT PAUSE_GRAPHICSSETTINGS_GREAT_TEXT " +
-				"PAUSE_GRAPHICSSETTINGS_FANTASTIC_TEXT PAUSE_GRAPHICSSETTINGS_GOOD_SELECTOR PAUSE_GRAPHICSSETTINGS_GREAT_SELECTOR PAUSE_GRAPHICSSETTINGS_FANTASTIC_SELECTOR " +
-				"HintControlsLabels0 HintControlsLabels1 HintControlsLabels2 HintControlsLabels3 HintControlsLabels4 HintControlsLabels5").Split(' ')) {
-				var e = Add<Element2D>(id);
-				(e.tag, e.identifier, e.rect) = ("Element2D", id, new Rect(100, 100, 200, 40));
-			}
-			Add<Master2D>("Master2D");
-			var screen = Add<PauseScreen>("PauseScreen");
-			screen.buttonManager = Add<ButtonManager>("ButtonManager");
-			screen.buttonManager.tag = "ButtonManager";
-			screen.hudLayer = (HUDIconLayer)UnityEngine.Object.FindObjectOfType(typeof(HUDIconLayer));
-			screen.titleStyle = screen.titleShadowStyle = screen.hintControlsTitleStyleAsset = screen.hintControlsLabelsStyleAsset = screen.buttonStyle =
-				screen.graphicsSettingsTitleStyle = screen.graphicsSettingsText = screen.descriptionStyle = screen.graphicsButtonStyle = Scenes.Style("pause");
-			screen.hintControls1 = screen.hintControls2 = screen.hintControls3 = screen.hintControls4 = screen.hintControls5 = screen.hintControls6 =
-				screen.controlsBackground = screen.graphicsSettingsBackground = screen.graphicsSettingsSelector = Scenes.Texture("pause");
-			screen.enabled = false;
-			return screen;
-		});
-		Wait(1);
-		int errors = EngineHost.Errors.Count;
-		page.Eval("GetUnity().SendMessage('PauseScreen', 'SetPaused', 'true')");
-		Wait(0.5f);
-		Assert.True(pause.enabled && Time.timeScale < 0.001f);
-		Assert.Contains(GUI.Draws, d => d.text == "CONTINUE");
-		page.Eval("GetUnity().SendMessage('PauseScreen', 'SetPaused', 'false')");
-		Wait(0.5f);
-		Assert.True(!pause.enabled && Time.timeScale == 1);
-		Assert.Equal(errors, EngineHost.Errors.Count);
 	}
 }

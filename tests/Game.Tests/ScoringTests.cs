@@ -8,9 +8,8 @@ using Xunit;
 // Scoring, achievements and the leaderboard from the start program: Thorin (the player) against Balin on Easy, attacking
 // vertically until the match ends. The server stand-in logs each achievement step and its leaderboard.
 public class ScoringTests {
-	static readonly string Bout = "key Space\nwait 3\nkey RightArrow 0.5\n" + string.Concat(Enumerable.Repeat("key X 0.1\nwait 0.5\nshow\nwait 0.9\n", 50));
-	static readonly string Match = "wait 3\nclick ButtonPlay\nwait 2\nclick CharSelectionGrid(0,0)\nclick TopBarTab2\nclick CharSelectionGrid(1,0)\nclick ButtonPlay\n"
-		+ "wait 2\nclick DifficultySelectorEasy\nwait 2\n" + Bout + "show\n";
+	static readonly string Bout = "key RightArrow 0.5\n" + string.Concat(Enumerable.Repeat("key X 0.1\nwait 0.5\nshow\nwait 0.9\n", 50));
+	static readonly string Match = Play.ToFight + Bout + "show\n";
 
 	static int Result(string output, string element) { return int.Parse(Regex.Matches(output, Regex.Escape(element) + " \"(\\d+)\"").Last().Groups[1].Value); }
 	static int[] Steps(string output, int id) { return Regex.Matches(output, @"\[server\] achievement " + id + @": (\d+)/").Select(m => int.Parse(m.Groups[1].Value)).ToArray(); }
@@ -28,7 +27,7 @@ public class ScoringTests {
 	[Fact]
 	public void RoundsBlocksAndSidestepsAdvanceAchievementsAnUnlockPopsUpAndARematchCountsEachEventOnce() {
 		string output = Play.Run(Match.Replace("key RightArrow 0.5\n", "key RightArrow 0.5\nkey C 1\nkey UpArrow 0.3\n")
-			+ "click RESULTSCREEN_REMATCH\nwait 2\n" + Bout);
+			+ "click RESULTSCREEN_REMATCH\nwait 2\nkey Space\nwait 3\n" + Bout);
 		foreach (string s in new[] { "hud (310,395 80x80) tex=achievement_rookie", "hud (400,395 240x30) \"Achievement \\nunlocked! \"",
 			"hud (400,430 240x40) \"Rookie \"", "sound achievementUnlocked", "\"+100 \"", "[server] achievement 20: 1/10", "[server] achievement 18: 1/20" })
 			Assert.Contains(s, output);

@@ -5,8 +5,7 @@ using Xunit;
 // The tutorial from the start program: Thorin (the player) against Balin, the loading screen's Tutorial button, then the
 // intro and the countdown. The notification box's message is the label at NOTIFICATIONS_MESSAGE.
 public class TutorialTests {
-	const string ToTutorial = "wait 3\nclick ButtonPlay\nwait 2\nclick CharSelectionGrid(0,0)\nclick TopBarTab2\nclick CharSelectionGrid(1,0)\nclick ButtonPlay\n"
-		+ "wait 2\nclick DifficultySelectorTutorial\nwait 15\n";
+	const string ToTutorial = Play.ToLoading + "click DifficultySelectorTutorial\nwait 15\n";
 
 	static string[] Messages(string output) {
 		return Regex.Matches(output, @"label \(265,100 420x50\) ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();

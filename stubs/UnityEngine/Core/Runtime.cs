@@ -3,8 +3,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine {
 	public static class Time {
@@ -51,21 +53,20 @@ namespace UnityEngine {
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
+	/// <summary>Kept in the host's PrefsFile (JSON, key to string): read at start, written when a value is set.</summary>
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
-		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int def) { return prefs.TryGetValue(key, out object v) && v is int i ? i : def; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float def) { return prefs.TryGetValue(key, out object v) && v is float f ? f : def; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string def) { return prefs.TryGetValue(key, out object v) && v is string s ? s : def; }
-		public static void SetInt(string key, int v) { prefs[key] = v; }
-		public static void SetFloat(string key, float v) { prefs[key] = v; }
-		public static void SetString(string key, string v) { prefs[key] = v; }
+		static readonly Dictionary<string, string> prefs = new Dictionary<string, string>();
+		public static string GetString(string key, string def) { return prefs.TryGetValue(key, out string v) ? v : def; }
+		public static void SetString(string key, string v) {
+			prefs[key] = v;
+			if (EngineHost.PrefsFile == null) return;
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(EngineHost.PrefsFile)));
+			File.WriteAllText(EngineHost.PrefsFile, JsonSerializer.Serialize(prefs));
+		}
+		internal static void Read(string file) {
+			if (file == null || !File.Exists(file) || new FileInfo(file).Length == 0) return;
+			foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file))) prefs[kv.Key] = kv.Value;
+		}
 	}
 
 	/// <summary>The host's side of the stand-in engine: scene table, frame loop, page calls and logging.</summary>
@@ -77,6 +78,8 @@ namespace UnityEngine {
 		public static Action<string> ExternalEval;
 		public static string AbsoluteURL = "http://127.0.0.1/index.html";
 		public static string DataPath = "data";
+		// The PlayerPrefs file; null keeps them in memory only.
+		public static string PrefsFile;
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static string CurrentScene { get { return Application.loadedLevelName; } }
 
@@ -91,7 +94,10 @@ namespace UnityEngine {
 
 		public static void AddScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 		internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.Key == name); }
-		public static void Start() { LoadNow(scenes[0].Key); }
+		public static void Start() {
+			PlayerPrefs.Read(PrefsFile);
+			LoadNow(scenes[0].Key);
+		}
 
 		/// <summary>Builds objects with Awake held back until the whole build is done, as a scene or prefab loads.</summary>
 		public static T Build<T>(Func<T> build) {
