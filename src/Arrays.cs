@@ -1,8 +1,10 @@
-// Project class missing from the first commit: random picks from arrays and lists, and stepping through enum values.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Random picks from arrays and lists, and stepping through enum values.
+/// </summary>
 public static class Arrays {
 	static int RandomIndex(int count) {
 		return Mathf.Min((int)(UnityEngine.Random.value * count), count - 1);

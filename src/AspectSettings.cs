@@ -1,6 +1,8 @@
-// Project class missing from the first commit: the anchor an Element2D keeps in place when it is scaled.
 using UnityEngine;
 
+/// <summary>
+/// The anchor an Element2D keeps in place when it is scaled.
+/// </summary>
 [System.Serializable]
 public class AspectSettings {
 	/// <summary>

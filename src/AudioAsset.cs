@@ -1,6 +1,8 @@
-// Project class missing from the first commit: a sound clip with the playback settings and channel it is played with.
 using UnityEngine;
 
+/// <summary>
+/// A sound clip with the playback settings and channel it is played with.
+/// </summary>
 public class AudioAsset : ScriptableObject {
 	public AudioClip clip;
 	public Channel.Identifier channelId = Channel.Identifier.SFX;

@@ -1,6 +1,8 @@
-// Project class missing from the first commit: a cubic Bezier curve that can be walked at even speed.
 using UnityEngine;
 
+/// <summary>
+/// A cubic Bezier curve that can be walked at even speed.
+/// </summary>
 public class Bezier {
 	// Segments of the arc-length table built by the constructor; 0 builds none (Reparameterize then returns s).
 	public static float bezierLengthPrecision = 100;

@@ -1,7 +1,9 @@
-// Project class missing from the first commit: the screen's subscribed GUI buttons - mouse hover and clicks, keyboard selection - drawn through HandleButton.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The screen's subscribed GUI buttons (mouse hover and clicks, keyboard selection), drawn through HandleButton.
+/// </summary>
 public class ButtonManager : MonoBehaviour {
 	class Button {
 		public string id;

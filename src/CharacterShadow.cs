@@ -1,6 +1,8 @@
-// Project class missing from the first commit: the shadow rig (a camera looking down on one fighter) that follows its target.
 using UnityEngine;
 
+/// <summary>
+/// The shadow rig (a camera looking down on one fighter) that follows its target.
+/// </summary>
 public class CharacterShadow : MonoBehaviour {
 	GameObject target;
 

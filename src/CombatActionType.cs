@@ -1,4 +1,3 @@
-// Project class missing from the first commit: the fighting actions a fighter can input, perform or receive.
 public enum CombatActionType {
 	None = 0,
 	AttackHorizontal,

@@ -1,6 +1,8 @@
-// Project class missing from the first commit: a drop-down list drawn with GUI buttons.
 using UnityEngine;
 
+/// <summary>
+/// A drop-down list drawn with GUI buttons.
+/// </summary>
 public class ComboBox {
 	public Rect rect;
 

@@ -1,7 +1,9 @@
-// Project class missing from the first commit: runs coroutines for code that has no MonoBehaviour of its own.
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Runs coroutines for code that has no MonoBehaviour of its own.
+/// </summary>
 public static class Coroutines {
 	class Runner : MonoBehaviour {
 	}

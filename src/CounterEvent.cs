@@ -1,5 +1,6 @@
-// Project class missing from the first commit: what happens to a parry or counter window. PlayerHints names the
-// opening MobPunish (the chance to punish), one value under two names.
+/// <summary>
+/// What happens to a parry or counter window. MobPunish is PlayerHints' name for Opened.
+/// </summary>
 public enum CounterEvent {
 	Opened,
 	Used,

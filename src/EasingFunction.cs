@@ -1,7 +1,9 @@
-// Project class missing from the first commit: the easing curves named by EasingType, each mapping 0..1 onto 0..1.
 using System;
 using UnityEngine;
 
+/// <summary>
+/// The easing curves named by EasingType, each mapping 0..1 onto 0..1.
+/// </summary>
 public static class EasingFunction {
 	public class Curve {
 		Func<float, float> curve;

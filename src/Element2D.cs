@@ -1,6 +1,8 @@
-// Project class missing from the first commit: one named rectangle of a screen's GUI layout (screen pixels), looked up through Master2D.
 using UnityEngine;
 
+/// <summary>
+/// One named rectangle of a screen's GUI layout (screen pixels), looked up through Master2D.
+/// </summary>
 public class Element2D : MonoBehaviour {
 	public string identifier;
 	public Rect rect;
@@ -28,7 +30,9 @@ public class Element2D : MonoBehaviour {
 	/// </summary>
 	public void OnResolutionChanged(int oldWidth, int oldHeight) {
 		if (layoutWidth == 0) {
-			(layout, layoutWidth, layoutHeight) = (rect, oldWidth, oldHeight);
+			layout = rect;
+			layoutWidth = oldWidth;
+			layoutHeight = oldHeight;
 		}
 		if (layoutWidth > 0 && layoutHeight > 0 && (oldWidth != Screen.width || oldHeight != Screen.height)) {
 			float sx = Screen.width / (float)layoutWidth;

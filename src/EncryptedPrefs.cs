@@ -1,6 +1,8 @@
-// Project class missing from the first commit: the settings store over PlayerPrefs (values kept as plain strings).
 using UnityEngine;
 
+/// <summary>
+/// The settings store over PlayerPrefs; values are kept as plain strings.
+/// </summary>
 public static class EncryptedPrefs {
 	public static int GetInt(string key, int defaultValue) {
 		int value;

@@ -1,7 +1,9 @@
-// Project class missing from the first commit: an event without arguments; handlers run at once, in subscription order.
 using System;
 using System.Collections.Generic;
 
+/// <summary>
+/// An event without arguments; handlers run at once, in subscription order.
+/// </summary>
 public class EventInfo {
 	List<Action> handlers = new List<Action>();
 

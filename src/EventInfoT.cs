@@ -1,7 +1,9 @@
-// Project class missing from the first commit: an event with one argument; handlers run at once, in subscription order.
 using System;
 using System.Collections.Generic;
 
+/// <summary>
+/// An event with one argument; handlers run at once, in subscription order.
+/// </summary>
 public class EventInfo<T> {
 	List<Action<T>> handlers = new List<Action<T>>();
 

@@ -1,7 +1,9 @@
-// Project class missing from the first commit: an event with two arguments; handlers run at once, in subscription order.
 using System;
 using System.Collections.Generic;
 
+/// <summary>
+/// An event with two arguments; handlers run at once, in subscription order.
+/// </summary>
 public class EventInfo<T1, T2> {
 	List<Action<T1, T2>> handlers = new List<Action<T1, T2>>();
 

@@ -1,4 +1,6 @@
-// Project class missing from the first commit: the target and length of a fade, handed to a DoFade coroutine.
+/// <summary>
+/// The target and length of a fade, handed to a DoFade coroutine.
+/// </summary>
 public class FadeInfo {
 	public float targetValue;
 	public float duration;

@@ -1,7 +1,9 @@
-// Project class missing from the first commit: darkens the 3D view (nothing renders 3D here: it keeps the darkness, 0..1, and its timing).
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Darkens the 3D view. Nothing renders 3D here: it keeps the darkness (0..1) and its timing.
+/// </summary>
 public static class Fader {
 	static float darkness;
 	// Counts fades, so a new fade, Maxxed or Clear ends the one running.

@@ -1,7 +1,9 @@
-// Project class missing from the first commit: a black overlay over all GUI, faded on real time (so it runs while paused).
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// A black overlay over all GUI, faded on real time so it runs while paused.
+/// </summary>
 public static class FaderOnGUI {
 	class Overlay : MonoBehaviour {
 		Texture2D black;

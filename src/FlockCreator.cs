@@ -1,7 +1,9 @@
-// Project class missing from the first commit: keeps the flock's members at least spacing apart on the ground plane.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Keeps the flock's members at least spacing apart on the ground plane.
+/// </summary>
 public class FlockCreator : MonoBehaviour {
 	public float spacing = 1f;
 

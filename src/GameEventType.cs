@@ -1,4 +1,6 @@
-// Project class missing from the first commit: the game states raised through GameEvents.gameStateEvent.
+/// <summary>
+/// The game states raised through GameEvents.gameStateEvent.
+/// </summary>
 public enum GameEventType {
 	Initialize,
 	CharactersLoaded,

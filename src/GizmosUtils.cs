@@ -1,6 +1,8 @@
-// Project class missing from the first commit: editor gizmo shapes on the ground (XZ) plane, drawn with Gizmos.DrawLine.
 using UnityEngine;
 
+/// <summary>
+/// Editor gizmo shapes on the ground (XZ) plane, drawn with Gizmos.DrawLine.
+/// </summary>
 public static class GizmosUtils {
 	/// <summary>
 	/// An arc at the tip of radius around center, spanning angle (a fraction of a full turn) to

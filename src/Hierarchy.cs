@@ -1,7 +1,9 @@
-// Project class missing from the first commit: finds components up the hierarchy or by tag, and destroys objects.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Finds components up the hierarchy or by tag, and destroys objects.
+/// </summary>
 public static class Hierarchy {
 	// The first T on the transform itself or on its nearest ancestor; null when none has one.
 	public static T GetComponentInParents<T>(Transform transform) where T : Component {

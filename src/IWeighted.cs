@@ -1,4 +1,6 @@
-// Project class missing from the first commit: an item with a weight for SLinq's weighted random picks.
+/// <summary>
+/// An item with a weight for SLinq's weighted random picks.
+/// </summary>
 public interface IWeighted {
 	float weight { get; }
 }

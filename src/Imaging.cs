@@ -1,6 +1,8 @@
-// Project class missing from the first commit: shared plain textures and texture/material colour helpers.
 using UnityEngine;
 
+/// <summary>
+/// Shared plain textures and texture/material colour helpers.
+/// </summary>
 public static class Imaging {
 	static Texture2D _blankTexture;
 	static Texture2D _clearTexture;

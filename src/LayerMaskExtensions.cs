@@ -1,4 +1,3 @@
-// Project class missing from the first commit: turns a LayerMask into a layer number.
 using UnityEngine;
 
 public static class LayerMaskExtensions {

@@ -1,8 +1,10 @@
-// Project class missing from the first commit: finds a character's bones and markers by name (case-insensitive), cached.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Finds a character's bones and markers by name (case-insensitive), cached.
+/// </summary>
 public class LimbLookup : MonoBehaviour {
 	Dictionary<string, Transform> limbs;
 

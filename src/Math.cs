@@ -1,6 +1,8 @@
-// Project class missing from the first commit: the game's maths helpers (shadows System.Math in the global namespace).
 using UnityEngine;
 
+/// <summary>
+/// The game's maths helpers; it shadows System.Math in the global namespace.
+/// </summary>
 public static class Math {
 	// The vector projected onto the ground plane (y = 0).
 	public static Vector3 FlattenY(this Vector3 v) {

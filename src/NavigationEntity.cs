@@ -1,6 +1,8 @@
-// Project class missing from the first commit: names the transform that navigation (grounding) moves.
 using UnityEngine;
 
+/// <summary>
+/// Names the transform that navigation (grounding) moves.
+/// </summary>
 public class NavigationEntity : MonoBehaviour {
 	public Transform connectedTransform;
 

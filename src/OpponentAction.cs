@@ -1,4 +1,6 @@
-// Project class missing from the first commit: opponent actions OpponentReading reports.
+/// <summary>
+/// Opponent actions that OpponentReading reports.
+/// </summary>
 public enum OpponentAction {
 	OpensMyParryWindow,
 	Blocks

@@ -1,4 +1,3 @@
-// Project class missing from the first commit: layer helpers.
 using UnityEngine;
 
 public static class Physical {

@@ -1,6 +1,8 @@
-// Project class missing from the first commit: root motion - carries the pelvis's animated horizontal motion to the root transform.
 using UnityEngine;
 
+/// <summary>
+/// Root motion: carries the pelvis's animated horizontal motion to the root transform.
+/// </summary>
 public class RMCComputer : MonoBehaviour {
 	public Transform pelvis;
 	public Transform rootNode;

@@ -1,4 +1,6 @@
-// Project class missing from the first commit: how far the opponent is, from far to near (see RangeFinding).
+/// <summary>
+/// How far the opponent is, from far to near (see RangeFinding).
+/// </summary>
 public enum RangeStatus {
 	Safe,
 	TooFar,

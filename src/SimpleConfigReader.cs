@@ -1,8 +1,10 @@
-// Project class missing from the first commit: downloads a JSON object file (URL relative to the page) and reads its values by key.
 using System;
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Downloads a JSON object file (URL relative to the page) and reads its values by key.
+/// </summary>
 public class SimpleConfigReader {
 	public class Data {
 		Hashtable table;

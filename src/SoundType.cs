@@ -1,4 +1,3 @@
-// Project class missing from the first commit: the sound a button makes.
 public enum SoundType {
 	Normal
 }

@@ -1,3 +1,2 @@
-// Project namespace missing from the first commit: ElementSorter and HUDUtils import it; they take nothing from it.
 namespace StickyUtils {
 }

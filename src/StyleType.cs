@@ -1,4 +1,6 @@
-// Project class missing from the first commit: which GUISkin style an Element2D uses (identifier: the style named like the element).
+/// <summary>
+/// Which GUISkin style an Element2D uses (identifier: the style named like the element).
+/// </summary>
 public enum StyleType {
 	none,
 	box,

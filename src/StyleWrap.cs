@@ -1,4 +1,6 @@
-// Project class missing from the first commit: how table styles wrap past the last column or row.
+/// <summary>
+/// How table styles wrap past the last column or row.
+/// </summary>
 public enum StyleWrap {
 	clamp,
 	repeat

@@ -1,6 +1,8 @@
-// Project class missing from the first commit: UV offsets of the cells of a sprite sheet.
 using UnityEngine;
 
+/// <summary>
+/// UV offsets of the cells of a sprite sheet.
+/// </summary>
 public class TextureMapper {
 	// UV size of one cell.
 	public float width;

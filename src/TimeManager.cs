@@ -1,8 +1,10 @@
-// Project class missing from the first commit: slows or speeds game time by the product of its owners' modifiers.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Slows or speeds game time by the product of its owners' modifiers.
+/// </summary>
 public static class TimeManager {
 	static Dictionary<Object, float> modifiers = new Dictionary<Object, float>();
 	// Time.timeScale as it was before the first modifier (DifficultyGUI sets it directly).

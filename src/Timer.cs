@@ -1,7 +1,9 @@
-// Project class missing from the first commit: a countdown on game time (or real time) that reads true while running.
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// A countdown on game time (or real time) that reads true while running.
+/// </summary>
 public struct Timer {
 	float start;
 	float duration;

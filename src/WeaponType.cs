@@ -1,4 +1,6 @@
-// Project class missing from the first commit: the kind of weapon, which picks a fighter's impact sounds.
+/// <summary>
+/// The kind of weapon; it picks a fighter's impact sounds.
+/// </summary>
 public enum WeaponType {
 	Sword,
 	Axe
