@@ -49,25 +49,22 @@ namespace GameServer {
 			}
 		}
 
-		// Port 0 picks a free loopback port; returns the base url "http://127.0.0.1:PORT/".
-		public string Start(string host = "127.0.0.1", int port = 0) {
+		// Picks a free loopback port; returns the base url "http://127.0.0.1:PORT/".
+		public string Start() {
 			for (int attempt = 0; ; attempt++) {
-				int p = port;
-				if (p == 0) {
-					TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-					probe.Start();
-					p = ((IPEndPoint)probe.LocalEndpoint).Port;
-					probe.Stop();
-				}
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int p = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
 				listener = new HttpListener();
-				listener.Prefixes.Add("http://" + host + ":" + p + "/");
+				listener.Prefixes.Add("http://127.0.0.1:" + p + "/");
 				try {
 					listener.Start();
-					BaseUrl = "http://" + host + ":" + p + "/";
+					BaseUrl = "http://127.0.0.1:" + p + "/";
 					break;
 				} catch (HttpListenerException) {
 					listener.Close();
-					if (port != 0 || attempt > 5)
+					if (attempt > 5)
 						throw;
 				}
 			}

@@ -14,7 +14,6 @@ public sealed class AnimationEvent {
 	public int intParameter { get; set; }
 	public string stringParameter { get; set; }
 	public Object objectReferenceParameter { get; set; }
-	public AnimationEvent() { }
 	/// <summary>Host API: an event calling functionName when the clip's time passes time.</summary>
 	public AnimationEvent(string functionName, float time) { this.functionName = functionName; this.time = time; }
 }
@@ -22,12 +21,10 @@ public sealed class AnimationEvent {
 public class AnimationClip : Object {
 	readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
 	public float length { get; set; }
-	public float frameRate { get; set; } = 30f;
 	public WrapMode wrapMode { get; set; }
 	public AnimationEvent[] events => eventList.ToArray();
 	/// <summary>Host hook standing in for curves: called with the animated GameObject and the state's clip time whenever the state is sampled.</summary>
 	public Action<GameObject, float> sample;
-	public AnimationClip() { }
 	/// <summary>Host API: a placeholder clip with a name and a length in seconds.</summary>
 	public AnimationClip(string name, float length, WrapMode wrapMode = WrapMode.Default) { this.name = name; this.length = length; this.wrapMode = wrapMode; }
 	public void AddEvent(AnimationEvent e) { eventList.Add(e); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
@@ -82,7 +79,6 @@ public class Animation : Behaviour, IEnumerable {
 		return true;
 	}
 	public void CrossFade(string name) { CrossFade(name, 0.3f, PlayMode.StopSameLayer); }
-	public void CrossFade(string name, float fadeLength) { CrossFade(name, fadeLength, PlayMode.StopSameLayer); }
 	public void CrossFade(string name, float fadeLength, PlayMode mode) {
 		AnimationState s = this[name];
 		if (s == null) return;
@@ -90,8 +86,6 @@ public class Animation : Behaviour, IEnumerable {
 		Start(s);
 		s.FadeTo(1, fadeLength, false);
 	}
-	public void Blend(string name) { Blend(name, 1f, 0.3f); }
-	public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
 	public void Blend(string name, float targetWeight, float fadeLength) {
 		AnimationState s = this[name];
 		if (s == null) return;

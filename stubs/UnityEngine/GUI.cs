@@ -10,10 +10,6 @@ namespace UnityEngine {
 	public class Event {
 		public static Event current { get; set; }
 		public EventType type;
-		public int button, clickCount;
-		public KeyCode keyCode;
-		public char character;
-		public bool shift, control, alt;
 		internal Vector2 screenPos;
 		// GUI coordinates: top-left origin, through the inverse of GUI.matrix and inside the open scroll views.
 		public Vector2 mousePosition { get { return GUI.ToLocal(screenPos); } }
@@ -37,7 +33,7 @@ namespace UnityEngine {
 			}
 		}
 		public static List<DrawRecord> Draws = new List<DrawRecord>();
-		public static Color color = Color.white, contentColor = Color.white, backgroundColor = Color.white;
+		public static Color color = Color.white;
 		public static bool enabled = true;
 		public static int depth;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
@@ -77,18 +73,15 @@ namespace UnityEngine {
 
 		internal static void RunFrame(Action callAllOnGUI) {
 			var events = new List<Event> { new Event { type = EventType.Layout } };
-			if (Input.GetMouseButtonDown(0)) events.Add(new Event { type = EventType.MouseDown, clickCount = 1 });
-			if (Input.GetMouseButtonUp(0)) events.Add(new Event { type = EventType.MouseUp, clickCount = 1 });
-			foreach (KeyCode k in Input.keysDown) events.Add(new Event { type = EventType.KeyDown, keyCode = k });
-			foreach (KeyCode k in Input.keysUp) events.Add(new Event { type = EventType.KeyUp, keyCode = k });
+			if (Input.GetMouseButtonDown(0)) events.Add(new Event { type = EventType.MouseDown });
+			if (Input.GetMouseButtonUp(0)) events.Add(new Event { type = EventType.MouseUp });
+			foreach (KeyCode k in Input.keysDown) events.Add(new Event { type = EventType.KeyDown });
+			foreach (KeyCode k in Input.keysUp) events.Add(new Event { type = EventType.KeyUp });
 			events.Add(new Event { type = EventType.Repaint });
 			Vector3 m = Input.mousePosition;
 			try {
 				foreach (Event e in events) {
 					e.screenPos = new Vector2(m.x, Screen.height - m.y);
-					e.shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-					e.control = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-					e.alt = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
 					if (e.type == EventType.Repaint) Draws.Clear();
 					ResetState();
 					Event.current = e;
@@ -103,7 +96,7 @@ namespace UnityEngine {
 
 		// The defaults every OnGUI starts from (the skin too, as in Unity).
 		internal static void ResetState() {
-			color = contentColor = backgroundColor = Color.white;
+			color = Color.white;
 			enabled = true;
 			matrix = Matrix4x4.identity;
 			depth = 0;
@@ -143,8 +136,6 @@ namespace UnityEngine {
 
 		public static void Box(Rect r, string text) { Box(r, new GUIContent(text), skin.box); }
 		public static void Box(Rect r, string text, GUIStyle style) { Box(r, new GUIContent(text), style); }
-		public static void Box(Rect r, Texture image) { Box(r, new GUIContent(image), skin.box); }
-		public static void Box(Rect r, Texture image, GUIStyle style) { Box(r, new GUIContent(image), style); }
 		public static void Box(Rect r, GUIContent c) { Box(r, c, skin.box); }
 		public static void Box(Rect r, GUIContent c, GUIStyle style) { Record("box", r, c.text, c.image ?? style.normal.background); }
 
@@ -214,9 +205,6 @@ namespace UnityEngine {
 		}
 		static RectOffset Copy(RectOffset r) { return new RectOffset { left = r.left, right = r.right, top = r.top, bottom = r.bottom }; }
 
-		// Unity looks a style up by name in the current skin.
-		public static implicit operator GUIStyle(string styleName) { return GUI.skin.GetStyle(styleName); }
-
 		// Fixed glyph box: 0.6 x fontSize wide, 1.2 x fontSize high (fontSize 0 = 12).
 		float glyph { get { return fontSize > 0 ? fontSize : 12; } }
 		public Vector2 CalcSize(GUIContent c) {
@@ -224,13 +212,6 @@ namespace UnityEngine {
 			float w = lines.Length == 0 ? 0 : lines.Max(l => l.Length) * glyph * 0.6f, h = lines.Length * glyph * 1.2f;
 			if (c.image != null) { w += c.image.width; h = Mathf.Max(h, c.image.height); }
 			return new Vector2(w + padding.left + padding.right, h + padding.top + padding.bottom);
-		}
-		public float CalcHeight(GUIContent c, float width) {
-			Vector2 size = CalcSize(c);
-			if (!wordWrap || width <= 0 || string.IsNullOrEmpty(c.text)) return size.y;
-			float inner = Mathf.Max(1, width - padding.left - padding.right);
-			int lines = c.text.Split('\n').Sum(l => Mathf.Max(1, Mathf.CeilToInt(l.Length * glyph * 0.6f / inner)));
-			return lines * glyph * 1.2f + padding.top + padding.bottom;
 		}
 
 		public void Draw(Rect position, GUIContent content, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) {
@@ -240,18 +221,13 @@ namespace UnityEngine {
 	}
 
 	public class GUIContent {
-		public static GUIContent none { get { return new GUIContent(""); } }
-		public string text, tooltip;
+		public string text;
 		public Texture image;
-		public GUIContent() : this("") {}
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; text = ""; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
 	}
 
 	public class GUISkin : ScriptableObject {
-		public Font font;
 		public GUIStyle box = new GUIStyle { name = "box" }, button = new GUIStyle { name = "button" }, toggle = new GUIStyle { name = "toggle" };
 		public GUIStyle label = new GUIStyle { name = "label" }, textField = new GUIStyle { name = "textfield" }, textArea = new GUIStyle { name = "textarea" };
 		public GUIStyle horizontalScrollbar = new GUIStyle { name = "horizontalscrollbar" }, verticalScrollbar = new GUIStyle { name = "verticalscrollbar" };
@@ -265,23 +241,15 @@ namespace UnityEngine {
 			GUIStyle[] builtIn = { box, button, toggle, label, textField, textArea, horizontalScrollbar, verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton, verticalScrollbarDownButton };
 			return builtIn.Concat(customStyles ?? new GUIStyle[0]).FirstOrDefault(s => s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase));
 		}
-		public GUIStyle GetStyle(string styleName) {
-			GUIStyle s = FindStyle(styleName);
-			if (s == null) Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
-			return s ?? GUIStyle.none;
-		}
 	}
 
 	public class Font : Object {
 		Material _material;
-		public Font() {}
 		public Font(string name) { this.name = name; }
 		public Material material { get { return _material ?? (_material = new Material("GUI/Text Shader")); } set { _material = value; } }
 	}
 
 	public class TextAsset : Object {
-		public TextAsset() {}
-		public TextAsset(string text) { this.text = text; }
 		public string text { get; set; }
 	}
 

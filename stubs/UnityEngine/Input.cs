@@ -39,7 +39,6 @@ namespace UnityEngine {
 			if (a.mouseAxis >= 0) return (a.mouseAxis == 0 ? mouseDelta.x : mouseDelta.y) * a.sensitivity;
 			return ((a.positive != null && held.Contains(a.pos)) ? 1f : 0f) - ((a.negative != null && held.Contains(a.neg)) ? 1f : 0f);
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		static Dictionary<string, Axis> Load() {
 			string json = File.ReadAllText(Path.Combine(EngineHost.DataPath, "InputManager.json"));

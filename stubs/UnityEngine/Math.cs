@@ -9,23 +9,12 @@ public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public static Vector2 zero => new Vector2(0, 0);
-	public static Vector2 one => new Vector2(1, 1);
 	public static Vector2 up => new Vector2(0, 1);
-	public static Vector2 right => new Vector2(1, 0);
-	public float this[int i] { get => i == 0 ? x : i == 1 ? y : throw new IndexOutOfRangeException(); set { if (i == 0) x = value; else if (i == 1) y = value; else throw new IndexOutOfRangeException(); } }
-	public float sqrMagnitude => x * x + y * y;
-	public float magnitude => MathF.Sqrt(sqrMagnitude);
-	public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-	public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 	public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 	public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-	public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
 	public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-	public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
-	public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-	public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 	public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 	public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
 	public override int GetHashCode() => HashCode.Combine(x, y);
@@ -35,19 +24,12 @@ public struct Vector2 {
 public struct Vector3 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-	public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 	public static Vector3 zero => new Vector3(0, 0, 0);
 	public static Vector3 one => new Vector3(1, 1, 1);
 	public static Vector3 up => new Vector3(0, 1, 0);
-	public static Vector3 down => new Vector3(0, -1, 0);
 	public static Vector3 left => new Vector3(-1, 0, 0);
 	public static Vector3 right => new Vector3(1, 0, 0);
 	public static Vector3 forward => new Vector3(0, 0, 1);
-	public static Vector3 back => new Vector3(0, 0, -1);
-	public float this[int i] {
-		get => i switch { 0 => x, 1 => y, 2 => z, _ => throw new IndexOutOfRangeException() };
-		set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException(); } }
-	}
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => MathF.Sqrt(sqrMagnitude);
 	public Vector3 normalized => Normalize(this);
@@ -55,18 +37,11 @@ public struct Vector3 {
 	public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1E-05f ? v / m : zero; }
 	public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 	public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-	public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 	public static float Angle(Vector3 from, Vector3 to) => MathF.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1, 1)) * Mathf.Rad2Deg;
-	public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 	public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
 	public static Vector3 Project(Vector3 v, Vector3 onNormal) {
 		float d = Dot(onNormal, onNormal);
 		return d < float.Epsilon ? zero : onNormal * Dot(v, onNormal) / d;
-	}
-	public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta) {
-		Vector3 d = target - current;
-		float m = d.magnitude;
-		return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta;
 	}
 	// Spherical interpolation of direction, linear of length (as Unity's).
 	public static Vector3 Slerp(Vector3 a, Vector3 b, float t) {
@@ -100,22 +75,12 @@ public struct Vector3 {
 public struct Vector4 {
 	public float x, y, z, w;
 	public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-	public Vector4(float x, float y, float z) : this(x, y, z, 0) {}
 	public static Vector4 zero => new Vector4(0, 0, 0, 0);
-	public static Vector4 one => new Vector4(1, 1, 1, 1);
 	public float sqrMagnitude => Dot(this, this);
-	public float magnitude => MathF.Sqrt(sqrMagnitude);
 	public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-	public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
 	public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-	public static Vector4 operator -(Vector4 a) => new Vector4(-a.x, -a.y, -a.z, -a.w);
-	public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-	public static Vector4 operator *(float d, Vector4 a) => a * d;
-	public static Vector4 operator /(Vector4 a, float d) => new Vector4(a.x / d, a.y / d, a.z / d, a.w / d);
 	public static bool operator ==(Vector4 a, Vector4 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
 	public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
-	public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
-	public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
 	public override bool Equals(object o) => o is Vector4 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w);
 	public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 	public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
@@ -246,58 +211,23 @@ public struct Matrix4x4 {
 		set { if ((uint)i > 15) throw new IndexOutOfRangeException(); Unsafe.Add(ref m00, i) = value; }
 	}
 	public float this[int row, int col] { get => this[row + col * 4]; set => this[row + col * 4] = value; }
-	public static Matrix4x4 zero => new Matrix4x4();
 	public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
 	public Vector4 GetColumn(int c) => new Vector4(this[0, c], this[1, c], this[2, c], this[3, c]);
-	public Vector4 GetRow(int r) => new Vector4(this[r, 0], this[r, 1], this[r, 2], this[r, 3]);
-	// Gauss-Jordan with partial pivoting; a singular matrix gives zero, as Unity.
-	public Matrix4x4 inverse {
-		get {
-			var a = new double[4, 8];
-			for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) a[r, c] = this[r, c]; a[r, r + 4] = 1; }
-			for (int c = 0; c < 4; c++) {
-				int p = c;
-				for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
-				if (Math.Abs(a[p, c]) < 1e-12) return zero;
-				for (int k = 0; k < 8; k++) (a[c, k], a[p, k]) = (a[p, k], a[c, k]);
-				double d = a[c, c];
-				for (int k = 0; k < 8; k++) a[c, k] /= d;
-				for (int r = 0; r < 4; r++) {
-					if (r == c || a[r, c] == 0) continue;
-					double f = a[r, c];
-					for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
-				}
-			}
-			var m = new Matrix4x4();
-			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
-			return m;
-		}
-	}
 	public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
 		Vector3 r = q * Vector3.right * s.x, u = q * Vector3.up * s.y, f = q * Vector3.forward * s.z;
 		return new Matrix4x4 { m00 = r.x, m10 = r.y, m20 = r.z, m01 = u.x, m11 = u.y, m21 = u.z, m02 = f.x, m12 = f.y, m22 = f.z, m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1 };
 	}
-	public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-	public static Matrix4x4 Scale(Vector3 s) => new Matrix4x4 { m00 = s.x, m11 = s.y, m22 = s.z, m33 = 1 };
 	public static Matrix4x4 Perspective(float fov, float aspect, float near, float far) {
 		float c = 1 / MathF.Tan(fov * Mathf.Deg2Rad / 2), d = near - far;
 		return new Matrix4x4 { m00 = c / aspect, m11 = c, m22 = (far + near) / d, m23 = 2 * far * near / d, m32 = -1 };
 	}
 	public static Matrix4x4 Ortho(float l, float r, float b, float t, float n, float f) => new Matrix4x4 {
 		m00 = 2 / (r - l), m11 = 2 / (t - b), m22 = -2 / (f - n), m03 = -(r + l) / (r - l), m13 = -(t + b) / (t - b), m23 = -(f + n) / (f - n), m33 = 1 };
-	public Vector3 MultiplyPoint(Vector3 v) {
-		Vector3 p = MultiplyPoint3x4(v);
-		float w = 1 / (m30 * v.x + m31 * v.y + m32 * v.z + m33);
-		return p * w;
-	}
-	public Vector3 MultiplyPoint3x4(Vector3 v) => new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
-	public Vector3 MultiplyVector(Vector3 v) => new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
 	public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) {
 		var m = new Matrix4x4();
 		for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
 		return m;
 	}
-	public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(Vector4.Dot(m.GetRow(0), v), Vector4.Dot(m.GetRow(1), v), Vector4.Dot(m.GetRow(2), v), Vector4.Dot(m.GetRow(3), v));
 	public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.GetColumn(0) == b.GetColumn(0) && a.GetColumn(1) == b.GetColumn(1) && a.GetColumn(2) == b.GetColumn(2) && a.GetColumn(3) == b.GetColumn(3);
 	public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !(a == b);
 	public override bool Equals(object o) => o is Matrix4x4 m && GetColumn(0).Equals(m.GetColumn(0)) && GetColumn(1).Equals(m.GetColumn(1)) && GetColumn(2).Equals(m.GetColumn(2)) && GetColumn(3).Equals(m.GetColumn(3));
@@ -310,35 +240,18 @@ public struct Matrix4x4 {
 }
 
 public static class Mathf {
-	public const float PI = MathF.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
+	public const float Infinity = float.PositiveInfinity;
 	public const float Deg2Rad = MathF.PI / 180f, Rad2Deg = 180f / MathF.PI, Epsilon = float.Epsilon;
 	public static float Sin(float f) => MathF.Sin(f);
-	public static float Cos(float f) => MathF.Cos(f);
-	public static float Tan(float f) => MathF.Tan(f);
-	public static float Asin(float f) => MathF.Asin(f);
-	public static float Acos(float f) => MathF.Acos(f);
-	public static float Atan(float f) => MathF.Atan(f);
-	public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-	public static float Sqrt(float f) => MathF.Sqrt(f);
 	public static float Pow(float f, float p) => MathF.Pow(f, p);
-	public static float Exp(float f) => MathF.Exp(f);
-	public static float Log(float f) => MathF.Log(f);
-	public static float Log(float f, float b) => MathF.Log(f, b);
-	public static float Log10(float f) => MathF.Log10(f);
 	public static float Abs(float f) => MathF.Abs(f);
-	public static int Abs(int i) => Math.Abs(i);
 	public static float Min(float a, float b) => a < b ? a : b;
-	public static float Min(params float[] v) { if (v.Length == 0) return 0; float m = v[0]; foreach (float f in v) if (f < m) m = f; return m; }
 	public static int Min(int a, int b) => a < b ? a : b;
-	public static int Min(params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (int i in v) if (i < m) m = i; return m; }
 	public static float Max(float a, float b) => a > b ? a : b;
-	public static float Max(params float[] v) { if (v.Length == 0) return 0; float m = v[0]; foreach (float f in v) if (f > m) m = f; return m; }
 	public static int Max(int a, int b) => a > b ? a : b;
-	public static int Max(params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (int i in v) if (i > m) m = i; return m; }
 	public static float Ceil(float f) => MathF.Ceiling(f);
 	public static float Floor(float f) => MathF.Floor(f);
 	public static float Round(float f) => MathF.Round(f);
-	public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 	public static int FloorToInt(float f) => (int)MathF.Floor(f);
 	public static int RoundToInt(float f) => (int)MathF.Round(f);
 	public static float Sign(float f) => f >= 0 ? 1 : -1;
@@ -346,13 +259,7 @@ public static class Mathf {
 	public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 	public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-	public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
-	public static float MoveTowards(float current, float target, float maxDelta) => Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 	public static float Repeat(float t, float length) => t - Floor(t / length) * length;
-	public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
-	public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360); return d > 180 ? d - 360 : d; }
-	public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
-	public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8);
 }
 
 public struct Rect {
@@ -369,7 +276,6 @@ public struct Rect {
 	public float yMax { get => m_Y + m_H; set => m_H = value - m_Y; }
 	public Vector2 center { get => new Vector2(m_X + m_W / 2, m_Y + m_H / 2); set { m_X = value.x - m_W / 2; m_Y = value.y - m_H / 2; } }
 	public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-	public bool Contains(Vector3 p) => Contains((Vector2)p);
 	public static bool operator ==(Rect a, Rect b) => a.m_X == b.m_X && a.m_Y == b.m_Y && a.m_W == b.m_W && a.m_H == b.m_H;
 	public static bool operator !=(Rect a, Rect b) => !(a == b);
 	public override bool Equals(object o) => o is Rect r && this == r;
@@ -389,31 +295,21 @@ public struct Color {
 	public static Color yellow => new Color(1, 0.921568632f, 0.0156862754f, 1);
 	public static Color cyan => new Color(0, 1, 1, 1);
 	public static Color magenta => new Color(1, 0, 1, 1);
-	public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-	public static Color grey => gray;
 	public static Color clear => new Color(0, 0, 0, 0);
 	public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
 	public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-	public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-	public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
 	public static Color operator *(Color a, float f) => new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-	public static Color operator *(float f, Color a) => a * f;
-	public static Color operator /(Color a, float f) => new Color(a.r / f, a.g / f, a.b / f, a.a / f);
 	public static bool operator ==(Color a, Color b) => (Vector4)a == (Vector4)b;
 	public static bool operator !=(Color a, Color b) => !(a == b);
 	public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-	public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
 	public override bool Equals(object o) => o is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
 	public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 	public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 }
 
-// Seeded and deterministic, so runs of the player repeat; set seed to change the sequence.
+// Seeded and deterministic, so runs of the player repeat.
 public static class Random {
-	static int s_Seed;
 	static System.Random rng = new System.Random(0);
-	public static int seed { get => s_Seed; set { s_Seed = value; rng = new System.Random(value); } }
 	public static float value => (float)rng.NextDouble();
 	public static float Range(float min, float max) => min + (max - min) * value;
-	public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 }

@@ -25,8 +25,6 @@ public class BoxCollider : Collider {
 
 public struct RaycastHit {
 	public Vector3 point { get; set; }
-	public Vector3 normal { get; set; }
-	public float distance { get; set; }
 	public Collider collider { get; set; }
 	public Transform transform => collider != null ? collider.transform : null;
 }
@@ -65,19 +63,18 @@ public static class Physics {
 			if ((layerMask & (1 << b.gameObject.layer)) == 0) continue;
 			b.Box(out Vector3 c, out Vector3[] u, out float[] e);
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			Vector3 n = Vector3.zero;
 			bool miss = false;
 			for (int i = 0; i < 3 && !miss; i++) {
 				float o = Vector3.Dot(origin - c, u[i]), d = Vector3.Dot(dir, u[i]);
 				if (Math.Abs(d) < 1e-8f) { miss = Math.Abs(o) > e[i]; continue; }
 				float t1 = (-e[i] - o) / d, t2 = (e[i] - o) / d;
-				if (Math.Min(t1, t2) > tmin) { tmin = Math.Min(t1, t2); n = u[i] * -Math.Sign(d); }
+				if (Math.Min(t1, t2) > tmin) tmin = Math.Min(t1, t2);
 				tmax = Math.Min(tmax, Math.Max(t1, t2));
 			}
 			// As Unity, a ray that starts inside a collider does not hit it.
 			if (miss || tmin < 0 || tmin > tmax || tmin > best) continue;
 			best = tmin;
-			hit = new RaycastHit { point = origin + dir * tmin, normal = n, distance = tmin, collider = b };
+			hit = new RaycastHit { point = origin + dir * tmin, collider = b };
 		}
 		return hit.collider != null;
 	}

@@ -13,7 +13,6 @@ public class Camera : Behaviour {
 	public bool orthographic { get; set; }
 	public bool isOrthoGraphic { get => orthographic; set => orthographic = value; }
 	public float orthographicSize { get; set; } = 5f;
-	public float depth { get; set; }
 	public int cullingMask { get; set; } = -1;
 	public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 	public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -163,11 +162,6 @@ public class Texture2D : Texture {
 	public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; name = ""; }
 	internal void SetSize(int w, int h) { width = w; height = h; pixels = null; }
 	public void SetPixels(Color[] colors) { if (colors.Length == width * height) pixels = (Color[])colors.Clone(); }
-	public void SetPixel(int x, int y, Color c) {
-		if (x < 0 || y < 0 || x >= width || y >= height) return;
-		if (pixels == null) { pixels = new Color[width * height]; Array.Fill(pixels, Color.white); }
-		pixels[y * width + x] = c;
-	}
 	public Color GetPixel(int x, int y) => pixels == null ? Color.white : pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
 	public Color GetPixelBilinear(float u, float v) => GetPixel((int)MathF.Floor(u * width), (int)MathF.Floor(v * height));
 	public void Apply() { }
@@ -191,11 +185,7 @@ public static class GL {
 }
 
 public static class Graphics {
-	public static void Blit(Texture source, RenderTexture dest) { }
-	public static void Blit(Texture source, Material mat) { }
-	public static void Blit(Texture source, Material mat, int pass) { }
 	public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-	public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
 }
 
 public static class QualitySettings {

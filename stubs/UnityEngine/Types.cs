@@ -55,21 +55,18 @@ public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default =
 public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
 public sealed class AddComponentMenu : Attribute {
-	public AddComponentMenu(string menuName) { componentMenu = menuName; }
-	public string componentMenu { get; }
+	public AddComponentMenu(string menuName) {}
 }
 public sealed class ExecuteInEditMode : Attribute {}
 public sealed class HideInInspector : Attribute {}
 public sealed class SerializeField : Attribute {}
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 public sealed class RequireComponent : Attribute {
-	public Type m_Type0;
-	public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+	public RequireComponent(Type requiredComponent) {}
 }
 [AttributeUsage(AttributeTargets.Field)]
 public sealed class TooltipAttribute : Attribute {
-	public readonly string tooltip;
-	public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+	public TooltipAttribute(string tooltip) {}
 }
 
 // Layer names as the game's project settings would have them (the built-in ones plus those the scripts ask for).
@@ -81,19 +78,14 @@ public struct LayerMask {
 	public static implicit operator int(LayerMask m) => m.m_Mask;
 	public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
 	public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-	public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 }
 
 public struct Resolution {
 	public int width { get; set; }
 	public int height { get; set; }
-	public int refreshRate { get; set; }
 }
 
 public class RectOffset {
 	public int left, right, top, bottom;
 	public RectOffset() {}
-	public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-	public int horizontal => left + right;
-	public int vertical => top + bottom;
 }

@@ -12,7 +12,6 @@ namespace UnityEngine;
 public class WWWForm {
 	readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 	public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-	public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value))));
 	public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
 }

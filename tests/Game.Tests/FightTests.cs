@@ -193,7 +193,7 @@ public class FightRuleTests : IDisposable {
 		Wait(6);
 		Assert.Equal(new[] { GameEventType.CharacterLost, GameEventType.CharacterKneeled, GameEventType.CharacterYielded }, events);
 		Assert.True(animator.IsPlaying("Yield Loop"));
-		blue.gameObject.BroadcastMessage("ResetForRematch");
+		blue.gameObject.BroadcastMessage("ResetForRematch", SendMessageOptions.RequireReceiver);
 		Wait(0.1f);
 		Assert.False(animator.IsPlaying("Yield Loop"));
 		Assert.Equal(100f, blue.currentHealth);

@@ -131,7 +131,7 @@ public class HudRuleTests {
 		try {
 			GameSettings.SetAudio(GameSettings.AudioMode.off);
 			GameSettings.SetQualitySetting(GameSettings.Quality.Good);
-			Assert.Equal(("0", "0"), (PlayerPrefs.GetString("_audio"), PlayerPrefs.GetString("_quality")));
+			Assert.Equal(("0", "0"), (PlayerPrefs.GetString("_audio", ""), PlayerPrefs.GetString("_quality", "")));
 			// A new start has the defaults until GameSettings loads the saved choice.
 			(GameSettings.audioMode, GameSettings.quality) = (GameSettings.AudioMode.on, GameSettings.Quality.Fantastic);
 			GameSettings.Load();

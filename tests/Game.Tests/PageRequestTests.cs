@@ -105,11 +105,12 @@ public class PageRequestTests : IClassFixture<PageRequestTests.Server> {
 
 	[Fact]
 	public void PlayerSaveDataFlagsStartOnAndKeepWhatIsSetThroughThePrefs() {
-		foreach (string key in new[] { "_firstsewerown_", "_firstsewerfriend_", "_firstgame_" }) PlayerPrefs.DeleteKey(key);
+		// An empty value reads as an unset key (EncryptedPrefs parses GetString(key, "")).
+		foreach (string key in new[] { "_firstsewerown_", "_firstsewerfriend_", "_firstgame_" }) PlayerPrefs.SetString(key, "");
 		Assert.True(PlayerSaveData.firstGameplay);
 		PlayerSaveData.firstGameplay = false;
 		PlayerSaveData.firstSewerVisit_Own = false;
-		Assert.Equal((false, false, true, "False"), (PlayerSaveData.firstGameplay, PlayerSaveData.firstSewerVisit_Own, PlayerSaveData.firstSewerVisit_Friend, PlayerPrefs.GetString("_firstgame_")));
+		Assert.Equal((false, false, true, "False"), (PlayerSaveData.firstGameplay, PlayerSaveData.firstSewerVisit_Own, PlayerSaveData.firstSewerVisit_Friend, PlayerPrefs.GetString("_firstgame_", "")));
 		PlayerSaveData.ResetGameplayData();
 		Assert.True(PlayerSaveData.firstGameplay && PlayerSaveData.firstSewerVisit_Own);
 	}

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		public int layer { get; set; }
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types) {
 			this.name = name;
 			transform = (Transform)AddComponentInternal(typeof(Transform));
@@ -52,7 +51,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
 		public Component GetComponent(Type t) { return components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() where T : class { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() where T : class { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component GetComponentInChildren(Type t) {
@@ -74,8 +72,6 @@ namespace UnityEngine {
 			foreach (Transform child in transform.children) child.gameObject.Collect(list, includeInactive);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public static GameObject Find(string name) {
 			if (name.Contains("/")) {
 				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
@@ -85,27 +81,20 @@ namespace UnityEngine {
 			return Live().FirstOrDefault(g => g.name == name);
 		}
 		public static GameObject FindWithTag(string tag) { return Live().FirstOrDefault(g => g.tag == tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Live().Where(g => g.tag == tag).ToArray(); }
 		static IEnumerable<GameObject> Live() { return EngineHost.sceneObjects.ToArray().Where(g => g.activeInHierarchy); }
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) {
 			if (!Deliver(method, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
-		public void SendMessageUpwards(string method) { SendMessageUpwards(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string method, object value) { SendMessageUpwards(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string method, SendMessageOptions options) { SendMessageUpwards(method, null, options); }
 		public void SendMessageUpwards(string method, object value, SendMessageOptions options) {
 			bool any = false;
 			for (Transform t = transform; t != null; t = t.parent) any |= t.gameObject.Deliver(method, value);
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
 		public void BroadcastMessage(string method, object value, SendMessageOptions options) {
 			if (!Broadcast(method, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + method + " has no receiver!");
@@ -142,30 +131,13 @@ namespace UnityEngine {
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-		public Component GetComponent(string t) { return gameObject.GetComponent(t); }
 		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type t) { return gameObject.GetComponentInChildren(t); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 		public void SendMessage(string m) { gameObject.SendMessage(m); }
-		public void SendMessage(string m, object v) { gameObject.SendMessage(m, v); }
-		public void SendMessage(string m, SendMessageOptions o) { gameObject.SendMessage(m, o); }
-		public void SendMessage(string m, object v, SendMessageOptions o) { gameObject.SendMessage(m, v, o); }
-		public void SendMessageUpwards(string m) { gameObject.SendMessageUpwards(m); }
-		public void SendMessageUpwards(string m, object v) { gameObject.SendMessageUpwards(m, v); }
 		public void SendMessageUpwards(string m, object v, SendMessageOptions o) { gameObject.SendMessageUpwards(m, v, o); }
-		public void BroadcastMessage(string m) { gameObject.BroadcastMessage(m); }
-		public void BroadcastMessage(string m, object v) { gameObject.BroadcastMessage(m, v); }
-		public void BroadcastMessage(string m, SendMessageOptions o) { gameObject.BroadcastMessage(m, o); }
-		public void BroadcastMessage(string m, object v, SendMessageOptions o) { gameObject.BroadcastMessage(m, v, o); }
 
 		/// <summary>Called by the frame loop once per frame after LateUpdate on live, enabled components of active objects.</summary>
 		protected internal virtual void EngineTick() { }

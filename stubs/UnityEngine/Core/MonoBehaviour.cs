@@ -31,7 +31,6 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
 		internal int guiDepth;
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -43,12 +42,5 @@ namespace UnityEngine {
 		}
 		public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, methodName); }
 		public void StopAllCoroutines() { EngineHost.StopRoutines(this, null); }
-
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-		IEnumerator InvokeLater(string methodName, float time) {
-			yield return new WaitForSeconds(time);
-			MethodInfo m = EngineHost.FindMethod(GetType(), methodName, 0);
-			if (m != null) EngineHost.Invoke(this, m, null);
-		}
 	}
 }

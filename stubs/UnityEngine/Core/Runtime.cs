@@ -10,8 +10,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
@@ -34,7 +32,6 @@ namespace UnityEngine {
 		}
 		public static bool CanStreamedLevelBeLoaded(int index) { return index >= 0 && index < EngineHost.scenes.Count; }
 		public static bool CanStreamedLevelBeLoaded(string name) { return EngineHost.SceneIndex(name) >= 0; }
-		public static float GetStreamProgressForLevel(int index) { return CanStreamedLevelBeLoaded(index) ? 1f : 0f; }
 		public static float GetStreamProgressForLevel(string name) { return CanStreamedLevelBeLoaded(name) ? 1f : 0f; }
 		public static void ExternalCall(string function, params object[] args) { EngineHost.ExternalCall?.Invoke(function, args); }
 		public static void ExternalEval(string script) { EngineHost.ExternalEval?.Invoke(script); }
@@ -53,18 +50,7 @@ namespace UnityEngine {
 
 	public static class PlayerPrefs {
 		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
-		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int def) { return prefs.TryGetValue(key, out object v) && v is int i ? i : def; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float def) { return prefs.TryGetValue(key, out object v) && v is float f ? f : def; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string def) { return prefs.TryGetValue(key, out object v) && v is string s ? s : def; }
-		public static void SetInt(string key, int v) { prefs[key] = v; }
-		public static void SetFloat(string key, float v) { prefs[key] = v; }
 		public static void SetString(string key, string v) { prefs[key] = v; }
 	}
 

@@ -27,11 +27,7 @@ namespace UnityEngine {
 			}
 		}
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform t) { for (Transform p = this; p != null; p = p.parent) if (p == t) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 		public Transform Find(string name) {
 			Transform t = this;
 			foreach (string part in name.Split('/')) {
@@ -50,7 +46,6 @@ namespace UnityEngine {
 			get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
 			set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale {
 			get {
@@ -68,7 +63,6 @@ namespace UnityEngine {
 				return parentField == null ? m : parentField.localToWorldMatrix * m;
 			}
 		}
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
@@ -77,22 +71,12 @@ namespace UnityEngine {
 			Vector3 v = localRotation * Mul(localScale, p) + localPosition;
 			return parentField == null ? v : parentField.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p) {
 			if (parentField != null) p = parentField.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 up) { LookAt(target.position, up); }
-		public void LookAt(Vector3 point) { LookAt(point, Vector3.up); }
-		public void LookAt(Vector3 point, Vector3 up) {
-			Vector3 d = point - position;
-			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, up);
-		}
 		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
@@ -100,6 +84,5 @@ namespace UnityEngine {
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void Translate(Vector3 v) { position += TransformDirection(v); }
 	}
 }
