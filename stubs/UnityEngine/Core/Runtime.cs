@@ -12,8 +12,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
@@ -36,7 +34,6 @@ namespace UnityEngine {
 		}
 		public static bool CanStreamedLevelBeLoaded(int index) { return index >= 0 && index < EngineHost.scenes.Count; }
 		public static bool CanStreamedLevelBeLoaded(string name) { return EngineHost.SceneIndex(name) >= 0; }
-		public static float GetStreamProgressForLevel(int index) { return CanStreamedLevelBeLoaded(index) ? 1f : 0f; }
 		public static float GetStreamProgressForLevel(string name) { return CanStreamedLevelBeLoaded(name) ? 1f : 0f; }
 		public static void ExternalCall(string function, params object[] args) { EngineHost.ExternalCall?.Invoke(function, args); }
 		public static void ExternalEval(string script) { EngineHost.ExternalEval?.Invoke(script); }
