@@ -30,6 +30,10 @@ public static class Bundles {
 		var token = downloadCache[bundle];
 		token.mainAsset = mainAsset;
 	}
+
+	public static void Remove(string bundle) {
+		downloadCache.Remove(bundle);
+	}
 	
 	public static WWW Load(string bundle) {
 		var prefUri = Paths.ToCDNURI("bundles/"+bundle+".bundle");

@@ -72,8 +72,12 @@ public class CharacterProvider : MonoBehaviour {
                 yield return null;
             }
 
+            // A failed download drops the cache entry, so a later request loads again, and
+            // finishes the handle without a prefab.
+            if ( !string.IsNullOrEmpty(download.error) )
+                Bundles.Remove(name);
             // A main asset that is not a GameObject throws, leaving h.finished false.
-            if ( download.assetBundle.mainAsset is GameObject ) {
+            else if ( download.assetBundle.mainAsset is GameObject ) {
                 mainAsset = download.assetBundle.mainAsset as GameObject;
                 Bundles.Assign(name, mainAsset);
             }

@@ -128,8 +128,8 @@ public class ParameterGetter : MonoBehaviour
 		// Our query will be encoded with special characters, se we need to correct it.
 		string query2 = WWW.UnEscapeURL(query);
 		
-		// The whole query is unescaped before splitting, so an escaped '&' or '=' inside a value
-		// will split it.
+		// The page escapes the whole query, so each key and value is unescaped once more after
+		// splitting, and an escaped '&' or '=' inside a value stays in it.
 		string[] variables = query2.Split('&');
 		foreach (var v in variables)
 		{
@@ -139,7 +139,7 @@ public class ParameterGetter : MonoBehaviour
 			if (columns.Length == 2) // Validate that that is what we expect.
 			{
 				// Store the variables in the dictionary.
-				_parameters.Add(columns[0].Trim(), columns[1].Trim());
+				_parameters[WWW.UnEscapeURL(columns[0]).Trim()] = WWW.UnEscapeURL(columns[1]).Trim();
 			}
 		}
 		

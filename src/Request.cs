@@ -54,11 +54,11 @@ public abstract class Request<T>
 		IEnumerator process = DoHandle();
 		// Cancel is checked before each step, so DoHandle stops at its next yield and the rest of
 		// it never runs.
-		while (state != RequestState.CANCELLED && process.MoveNext())
+		while (state != RequestState.CANCELLED && (state == RequestState.PAUSED || process.MoveNext()))
 		{
 			
-			// While paused, the current step's yielded value is replaced by a frame wait, and the
-			// step is not advanced again until unpaused.
+			// While paused, the loop waits a frame at a time without advancing the step, until
+			// unpaused.
 			if (state == RequestState.PAUSED)
 			{
 				yield return null;

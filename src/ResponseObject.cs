@@ -1,6 +1,6 @@
 using System.Collections;
 
-public class ResponseObject : UnityEngine.MonoBehaviour
+public class ResponseObject
 {
 	public ResponseObject(ResponseCode code, string message, object data)
 	{

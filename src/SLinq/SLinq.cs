@@ -18,15 +18,15 @@ namespace SLinq
 		static System.Random rnd { get { return _rnd = _rnd ?? new System.Random(); } }
 
 		/// <summary>
-		/// A null or empty source gives default(T). Example: 4 items give max 3, and NextDouble()*3
-		/// is rounded to an index from 0 to 3.
+		/// A null or empty source gives default(T). Example: 4 items give max 3, and Next(4) gives
+		/// each index from 0 to 3 as often.
 		/// </summary>
 		public static T Random<T>(this IEnumerable<T> that)
 		{
 			int max = Count(that) - 1;
 			if (max < 0)
 				return default(T);
-			return Index(that, (int)Math.Round(rnd.NextDouble() * max));
+			return Index(that, rnd.Next(max + 1));
 		}
 
 		public static T WeightedRandomNotSame<T>(this IEnumerable<T> that, Func<T, float> weightSelector)
@@ -76,7 +76,7 @@ namespace SLinq
 		{
 			if (!Any(that))
 				return default(T);
-			var sumOfWeight = Sum(that, i => i.weight);
+			var sumOfWeight = Sum(that, i => i.Equals(item) ? 0 : i.weight);
 			var rndWeightValue = (float)rnd.NextDouble() * sumOfWeight;
 			foreach (var it in that)
 			{
@@ -323,7 +323,7 @@ namespace SLinq
 		public static IEnumerable<TResult> Cast<TResult>(this System.Collections.IEnumerable that)
 		{
 			foreach (var item in that)
-				yield return (TResult)Convert.ChangeType(item, typeof(TResult));
+				yield return item is TResult ? (TResult)item : (TResult)Convert.ChangeType(item, typeof(TResult));
 		}
 
 		public static Dictionary<TKey, TValue> ToDictionary<TSource, TKey, TValue>(this IEnumerable<TSource> that, Func<TSource, TKey> keySelector, Func<TSource, TValue> valueSelector)
@@ -393,8 +393,10 @@ namespace SLinq
 		public static T Last<T>(this IEnumerable<T> that)
 		{
 			var enu = that.GetEnumerator();
-			while (enu.MoveNext()) ;
-			return enu.Current;
+			T last = default(T);
+			while (enu.MoveNext())
+				last = enu.Current;
+			return last;
 		}
 
 		/// <summary>
@@ -479,7 +481,7 @@ namespace SLinq
 					set2 = true;
 				}
 			}
-			if (t.Equals(t2))
+			if (!set || t.Equals(t2))
 				return default(T);
 			else
 				return t;
@@ -518,7 +520,7 @@ namespace SLinq
 					set2 = true;
 				}
 			}
-			if (k.Equals(k2))
+			if (!set || set2 && k.Equals(k2))
 				return default(TSource);
 			else
 				return t;

@@ -63,6 +63,39 @@ public class PageRequestTests : IClassFixture<PageRequestTests.Server> {
 		Assert.Null(GameObject.Find("JSRequest_" + request.id));
 	}
 
+	class Steps : Request<int> {
+		protected override IEnumerator DoHandle() { for (result = 0; result < 30; result++) yield return null; }
+	}
+
+	[Fact]
+	public void APausedRequestHoldsItsStepUntilUnpaused() {
+		var request = new Steps();
+		request.Start();
+		Wait(0.2f);
+		request.Pause();
+		int held = request.result;
+		Wait(2);
+		Assert.Equal((RequestState.PAUSED, held), (request.state, request.result));
+		request.Unpause();
+		Assert.True(Until(() => request.state == RequestState.DONE));
+	}
+
+	[Fact]
+	public void APageParameterKeepsAnEscapedAmpersandAndEqualsSign() {
+		ParameterGetter.instance.ReceiveParameters(Uri.EscapeDataString("player=Ann%26Bo%3D1&lang=us"));
+		Assert.Equal(("Ann&Bo=1", "us"), (ParameterGetter.GetParameter("player"), ParameterGetter.GetParameter("lang")));
+	}
+
+	[Fact]
+	public void AFailedCharacterDownloadFinishesItsHandleAndALaterRequestLoadsAgain() {
+		var provider = Add<CharacterProvider>("CombatantManager");
+		provider.GetDwarf("Nobody", out DwarfHandle first);
+		Assert.True(Until(() => first.finished));
+		provider.GetDwarf("Nobody", out DwarfHandle again);
+		Assert.True(Until(() => again.finished));
+		Assert.Null(again.prefab);
+	}
+
 	class UnlockedRequest : WWWRequest<Hashtable> {
 		protected override WWW CreateRequest() { return new WWW(Support.absoluteAddress + "api/unlocked"); }
 		protected override Hashtable ParseResponse(string message) { return (Hashtable)JSON.JsonDecode(message); }

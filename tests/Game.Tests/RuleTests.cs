@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using SLinq;
 using UnityEngine;
 using Xunit;
 
@@ -32,5 +34,19 @@ public class RuleTests {
 		e.Invoke(1);
 		e.Invoke(2);
 		Assert.Equal(new[] { "a1", "b1", "c1", "a2", "b2", "c2", "late2" }, calls);
+	}
+
+	class Weighted : IWeighted { public float weight { get; set; } }
+
+	[Fact]
+	public void SLinqPicksEvenlyLeavesTheExcludedOutAndReadsLastCastAndBestUniqueAsLinqDoes() {
+		var picks = new int[3];
+		for (int i = 0; i < 3000; i++) picks[new[] { 0, 1, 2 }.Random()]++;
+		Assert.All(picks, n => Assert.InRange(n, 850, 1150));
+		Weighted light = new Weighted { weight = 1 }, heavy = new Weighted { weight = 3 };
+		for (int i = 0; i < 20; i++) Assert.Same(light, new[] { light, heavy }.WeightedRandomNotSame(heavy));
+		Assert.Equal((3, 3), (new List<int> { 1, 2, 3 }.Last(), new[] { 1, 2, 3 }.Last()));
+		Assert.Same(heavy, new ArrayList { heavy }.Cast<IWeighted>().First());
+		Assert.Equal((null, null, "a"), (new List<string>().BestUnique(), new List<string>().BestUnique(s => s), new[] { "a" }.BestUnique(s => 0)));
 	}
 }
