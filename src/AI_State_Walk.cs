@@ -25,6 +25,10 @@ public class AI_State_Walk : AI_BioState {
         GameEvents.gameStateEvent.Subscribe(OnGameEvent);
     }
 
+    void OnDestroy() {
+        GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+    }
+
     void OnGameEvent(GameEventType eventType) {
         if (eventType == GameEventType.FightStarted) gameStarted = true;
     }

@@ -90,12 +90,12 @@ public class AI_TakeHit : MonoBehaviour {
 
 		combatEvents.DispatchCombatEvent(combatType);
 		
-		// anis is still dereferenced after the log when the clip is missing.
+		// A missing clip is logged and the hit ends at once, as nothing plays.
 		AnimationState anis = animator[currentAnim];
 		if (anis==null) {
 			Debug.Log ("Anim '"+currentAnim+"' could not be found for some reason!");
 		}
-		anis.normalizedTime=0;
+		else anis.normalizedTime=0;
 		
 		animator.CrossFade(currentAnim, 0.2f);
 		// Now we need to wait for this animation to end.

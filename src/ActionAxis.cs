@@ -41,6 +41,10 @@ public class ActionAxis : MonoBehaviour {
 		GameEvents.gameStateEvent.Subscribe(OnGameEvent);
 	}
 
+	void OnDestroy () {
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+
 	void OnGameEvent(GameEventType gameEvent) {
 		if (gameEvent == GameEventType.MatchBegan) {
 			Recalculate();

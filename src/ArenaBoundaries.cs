@@ -16,6 +16,10 @@ public class ArenaBoundaries : MonoBehaviour {
 		enabled = false;
 	}
 
+	void OnDestroy () {
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+	}
+
 	void OnGameEvent(GameEventType gameEvent) {
 		if (gameEvent == GameEventType.MatchBegan)
 			enabled = true;

@@ -97,6 +97,10 @@ public class BindingGame : MonoBehaviour {
         GameEvents.gameStateEvent.Subscribe(OnGameEvent);
     }
 
+    private void OnDestroy() {
+        GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+    }
+
     private void OnGameEvent(GameEventType gameEvent) {
         if(gameEvent == GameEventType.GameStart) {
             enabled = true;
@@ -159,6 +163,7 @@ public class BindingGame : MonoBehaviour {
     /// Resets the balance to 50/50 so that a second bind does not carry over the last result.
     /// </summary>
     public void StartGame() {
+        inProgress = true;
         distribution = 0.5f;
         powerBalance[red] = 50;
         powerBalance[blue] = 50;

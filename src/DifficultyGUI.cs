@@ -89,6 +89,11 @@ public class DifficultyGUI : MonoBehaviour
         GameEvents.gameStateEvent.Subscribe(OnGameEvent);	    	    
     }
 
+    void OnDestroy()
+    {
+        GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+    }
+
     void OnGameEvent(GameEventType gameEvent)
     {
         if (gameEvent == GameEventType.ReadyToStart)
@@ -97,6 +102,7 @@ public class DifficultyGUI : MonoBehaviour
             // differ from the last round.
             playerOpponent = combatantManager.red.isPlayer ? combatantManager.red : combatantManager.blue;
             cpuOpponent = combatantManager.red.isPlayer ? combatantManager.blue : combatantManager.red;
+            _cpuDifficulty = _playerDifficulty = null;
             // The indexer throws if no preset exists for currentMode.
             ToggleTo(allPresets[currentMode]);
         }
@@ -169,9 +175,11 @@ public class DifficultyGUI : MonoBehaviour
         
         if (GUI.Button(s, preset.mode.ToString()))
         {
-            // The player is set back to human first, so leaving Showfight gives control back; only
-            // Showfight turns the AI on again.
+            // The player is set back to human and both fighters made vulnerable first, so leaving
+            // Showfight gives control back and lets fights end; only Showfight turns both on again.
             playerIsAI = false;
+            playerOpponent.GetComponentInChildren<HealthStatus>().invulnerable = false;
+            cpuOpponent.GetComponentInChildren<HealthStatus>().invulnerable = false;
             ToggleTo(preset);
 
             if (preset.mode == Mode.Showfight)
@@ -200,8 +208,8 @@ public class DifficultyGUI : MonoBehaviour
         if (preset.mode == Mode.Showfight)
         {
             Debug.Log("SHOWFIGHT!");
-            // Invulnerability is only switched on here and is never cleared when another mode is
-            // chosen.
+            // Invulnerability is only switched on here; choosing another mode from the menu clears
+            // it first.
             playerOpponent.GetComponentInChildren<HealthStatus>().invulnerable = true;
             cpuOpponent.GetComponentInChildren<HealthStatus>().invulnerable = true;
         }

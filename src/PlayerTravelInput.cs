@@ -54,6 +54,11 @@ public class PlayerTravelInput : MonoBehaviour, IResettable
         GameEvents.gameStateEvent.Subscribe(OnGameEvent);
     }
 
+    void OnDestroy()
+    {
+        GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+    }
+
     void OnGameEvent(GameEventType eventType)
     {
         if (eventType == GameEventType.FightStarted)

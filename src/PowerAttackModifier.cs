@@ -26,7 +26,7 @@ public class PowerAttackModifier : DamageModifier
 			powerAttackType == PowerAttackType.PowerAttackVertical && combatant.currentCombatAction == CombatActionType.PowerAttackVertical ||
 			powerAttackType == PowerAttackType.AnyPowerAttack)
 		{
-			hitEvent.weaponDamage = 20;
+			hitEvent.weaponDamage *= powerMultiplier;
 		}
 		return hitEvent;
 	}

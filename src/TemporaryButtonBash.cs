@@ -67,6 +67,8 @@ public class TemporaryButtonBash : MonoBehaviour
     {
         StopCoroutine("TempButtonBash");
         StopCoroutine("TempSidestepping");
+        StopCoroutine("DoRageMode");
+        inRage = false;
         desiredMoveDirection = MoveDirectionType.None;
         desiredActionType = CombatActionType.None;
         enabled = false;

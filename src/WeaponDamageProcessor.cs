@@ -17,8 +17,7 @@ public class WeaponDamageProcessor : MonoBehaviour
 	
 	public CombatHitEvent Modify(CombatHitEvent hitEvent)
 	{
-		// Runs in list order, each modifier seeing the previous result. Order matters because some
-		// modifiers multiply damage while others assign it outright.
+		// Runs in list order, each modifier seeing the previous result and scaling its damage.
 		for (int i = 0; i < damageModifiers.Count; i++)
 		{
 			DamageModifier mod = damageModifiers[i];

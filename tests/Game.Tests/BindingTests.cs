@@ -4,7 +4,7 @@ using Xunit;
 
 // The fight scene in-process on the player's scene table: Thorin (blue, the player) against Balin (the computer) on
 // Easy. The sword bind: the computer attacks on its own schedule, so the player's Z goes down as the computer's attack
-// starts. And an achievement's pop-up while the hits' score floaters are up.
+// starts. And an achievement's pop-up while the hits' score floaters are up, and the difficulty menu after a show fight.
 [Collection("Engine")]
 public class BindingTests {
 	static BindingTests() { Scenes.Register(); }
@@ -48,6 +48,14 @@ public class BindingTests {
 		Assert.True(page.RunUntil(() => redAttack > since, (int)(seconds * 30)), "the computer attacks");
 		Press(KeyCode.Z);
 		return System.Math.Abs(blueAttack - redAttack) < 0.1f;
+	}
+
+	void Click(float x, float y) {
+		Input.SetMousePosition(new Vector3(x, Screen.height - y, 0));
+		Input.SetMouseButton(0, true);
+		page.RunUntil(() => false, 1);
+		Input.SetMouseButton(0, false);
+		page.RunUntil(() => false, 1);
 	}
 
 	bool TapShown() { return GUI.Draws.Any(d => d.text == "TAP TAP TAP!!" && d.color.a > 0); }
@@ -106,5 +114,26 @@ public class BindingTests {
 		var shown = Object.FindObjectsOfType(typeof(HUDIcon)).Cast<HUDIcon>().Where(i => i.visible && i.alpha > 0).Select(i => i.texture.name).ToArray();
 		Assert.Contains("+250 ", shown);
 		Assert.Contains("achievement_perfect_score", shown);
+	}
+
+	// The pause screen's demo reloads the fight in Showfight, both fighters invulnerable; Easy from the difficulty menu
+	// (its SHOW button, then the first preset) lets a hit cost health again.
+	[Fact]
+	public void EasyChosenFromTheDifficultyMenuAfterTheShowfightLetsHitsCostHealth() {
+		DifficultyGUI.mainMode = DifficultyGUI.Mode.Showfight;
+		Application.LoadLevel(Scenes.FightSceneName);
+		page.RunUntil(() => false, 2);
+		var manager = GameObject.FindWithTag("Managers").GetComponentInChildren<CombatantManager>();
+		Assert.True(page.RunUntil(() => manager.red != null));
+		Press(KeyCode.Space);
+		Assert.True(page.RunUntil(() => manager.red.GetComponentInChildren<HealthStatus>().invulnerable, 600));
+		var menu = manager.transform.parent.GetComponentInChildren<DifficultyGUI>();
+		// Its Start, at the first enable, disables it once more.
+		for (int i = 0; i < 2; i++) { menu.enabled = true; page.RunUntil(() => false, 1); }
+		Click(125, 10);
+		Click(125, 45);
+		Assert.Equal(DifficultyGUI.Mode.Easy, DifficultyGUI.mainMode);
+		manager.red.OnReceiveWeaponImpact(new CombatHitEvent(manager.blue, manager.red, CombatActionType.AttackVertical, WeaponContacts.WeaponContactType.Hit, 12));
+		Assert.True(manager.red.currentHealth < 100);
 	}
 }

@@ -99,7 +99,7 @@ public class FightRuleTests : IDisposable {
 			red.combatEvents.DispatchCombatEvent(attack);
 			return processor.GetHitEvent(red, blue, attack, WeaponContacts.WeaponContactType.Hit).weaponDamage;
 		}
-		Assert.Equal(new[] { 10f, 12f, 20f, 15f }, new[] { CombatActionType.AttackHorizontal, CombatActionType.AttackVertical, CombatActionType.PowerAttackHorizontal,
+		Assert.Equal(new[] { 10f, 12f, 18f, 15f }, new[] { CombatActionType.AttackHorizontal, CombatActionType.AttackVertical, CombatActionType.PowerAttackHorizontal,
 			CombatActionType.EvadedCounter }.Select(Damage));
 		// A horizontal attack after parrying a vertical one crosses it (once); each counter used raises the tier.
 		red.OnReceiveWeaponImpact(new CombatHitEvent(blue, red, CombatActionType.AttackVertical, WeaponContacts.WeaponContactType.Parry, 10));
@@ -117,6 +117,16 @@ public class FightRuleTests : IDisposable {
 		Wait(0.7f);
 		blue.OnReceiveWeaponImpact(hit);
 		Assert.Equal(76f, blue.currentHealth);
+	}
+
+	[Fact]
+	public void AHitWhoseClipTheFighterLacksEndsAtOnceSoLaterHitsAreTakenToo() {
+		var hit = blue.GetComponentInChildren<AI_TakeHit>();
+		hit.hitAnimations = new StancedAnimationSet { clip_Left = "Take Hit Missing", clip_Right = "Take Hit Missing" };
+		blue.OnReceiveWeaponImpact(new CombatHitEvent(red, blue, CombatActionType.AttackVertical, WeaponContacts.WeaponContactType.Hit, 12));
+		Wait(0.1f);
+		Assert.False(hit.isBusy);
+		Assert.Equal(CombatActionType.None, blue.currentCombatAction);
 	}
 
 	[Fact]
