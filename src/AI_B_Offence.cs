@@ -53,8 +53,8 @@ public class AI_B_Offence : AI_State {
         // Wait within range before reading parry logic...
         if (rangeFinding.rangeStatus == RangeStatus.TooFar || rangeFinding.rangeStatus == RangeStatus.Safe) return false;
 
-        // counterTimeout is set only by a Blocks event, so it is null until the opponent has
-        // blocked once.
+        // counterTimeout is set only by a Blocks event; until the opponent has blocked once it
+        // reads as expired.
         if (parryCounterWindow.wantsToCounter && counterTimeout.expired) return true;
 
         if (buttonBash.desiredActionType != CombatActionType.None) return true;
