@@ -178,10 +178,10 @@ public class CameraControl : MonoBehaviour {
 		}
 		
 		// When the total weight is below 1, the remainder keeps the camera's previous pose.
-		pos = Vector3.Lerp(pos, blendedPos, totalBlend);
-		fwd = Vector3.Lerp(fwd, blendedFwd, totalBlend);
-		up = Vector3.Lerp(up, blendedUp, totalBlend);
-		blendedFOV = Mathf.Lerp(blendedFOV, blendFOV, totalBlend);
+		pos = pos * (1 - totalBlend) + blendedPos;
+		fwd = fwd * (1 - totalBlend) + blendedFwd;
+		up = up * (1 - totalBlend) + blendedUp;
+		blendedFOV = blendedFOV * (1 - totalBlend) + blendFOV;
 		
 		Vector3 totalOffset = Vector3.zero;
 		

@@ -102,6 +102,7 @@ public class CameraLayer {
 	/// Reaching weight 0 clears the layer's scripts.
 	/// </summary>
 	IEnumerator FadeLayer(float w, float duration, bool useTimeScale) {
+		fading = true;
 		float from = weight;
 		float to = w;
 		
@@ -112,6 +113,7 @@ public class CameraLayer {
 		}
 		
 		weight = w;
+		fading = false;
 		if(weight == 0) {
 			ForceTo(null);
 		}

@@ -151,6 +151,7 @@ public class CameraPanToTarget : TargetedCameraScript {
 
                 yield return null;
             }
+            easedValue = 1;
         }
         else {
             yield return null;

@@ -21,6 +21,7 @@ public class GradientMultiplier : MonoBehaviour
 			// Rebuilds the texture only when a color or the size has changed since the last build.
 			if (top != _gt || bottom != _gb || _grad == null || _gs != gradientSize)
 			{
+				if (_grad) DestroyImmediate(_grad);
 				_grad = new Texture2D(1, gradientSize, TextureFormat.ARGB32, false);
 				var pixels = new Color[gradientSize];
 				for (int i = 0; i < gradientSize; i++)
@@ -77,6 +78,7 @@ public class GradientMultiplier : MonoBehaviour
 
 	protected void OnDisable()
 	{
+		if (_grad) DestroyImmediate(_grad);
 		if (m_Material)
 		{
 			DestroyImmediate(m_Material.shader);

@@ -36,4 +36,8 @@ public class RefractionRenderer : MonoBehaviour {
       camera.Render();            
       return texture;
    }
+
+   void OnDestroy() {
+      if (_texture != null) Destroy(_texture);
+   }
 }

@@ -42,7 +42,7 @@ public class SimpleCameraControl : CameraScript
 		var inf = Math.FlattenY(comama.red.worldPosition);
 		var centerTop = inf - pos;
 		var center = pos + centerTop * .5f;
-		distance = (center - transform.position).magnitude;
+		distance = (center - Math.FlattenY(transform.position)).magnitude;
 		height = transform.position.y;
 	}
 

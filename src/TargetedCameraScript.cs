@@ -42,6 +42,7 @@ public abstract class TargetedCameraScript : CameraScript {
 
     public override void OnStartMoving() {
         // completed is reset right after starting the timer. Any earlier completion is discarded.
+        StopCoroutine("WaitAndFinish");
         StartCoroutine("WaitAndFinish");
         completed = false;
 

@@ -267,7 +267,8 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 	private void UpdateFont(GUIText t, Font font) {
 		// The material is copied only when the font changes, so each object owns its material and
 		// colouring it leaves the font's shared material alone. The old copy is destroyed so it
-		// does not leak.
+		// does not leak. A shadow's copy is queued just before the foreground's, as in
+		// AddDropShadows.
 		if(t.font != font) {
 			t.font = font;
 
@@ -275,6 +276,7 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 				GameObject.Destroy(t.material); //In editor-mode, use GameObject.DestroyImmediate instead
 			}
 			t.material = new Material(font.material);
+			if(t != foreground) t.material.renderQueue = (foreground.material.renderQueue - 1);
 		}
 	}
 

@@ -53,7 +53,7 @@ public class VelocityTracker
 
 	private IEnumerator DoUpdate()
 	{
-		while (true)
+		while (target)
 		{
 			Calculate();
 			yield return null;

@@ -228,7 +228,7 @@ public class AidTests : System.IDisposable {
 			return main.transform;
 		});
 		Wait(3);
-		Assert.True((new Vector3(0, 3, -System.MathF.Sqrt(16 + 9 + 64)) - camera.position).magnitude < 0.05f);
+		Assert.True((new Vector3(0, 3, -System.MathF.Sqrt(16 + 64)) - camera.position).magnitude < 0.05f);
 		Assert.True(Vector3.Angle(new Vector3(0, 0.9f, 0) - camera.position, camera.forward) < 1);
 	}
 

@@ -182,6 +182,43 @@ public class FightRuleTests : IDisposable {
 	}
 
 	[Fact]
+	public void ACameraLayerFadingInBlendsWithThePoseBelowAndACrossfadeAskedForDuringAFadeOutFollowsIt() {
+		var camera = new GameObject("Camera").AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 3, -8);
+		var control = camera.gameObject.AddComponent<CameraControl>();
+		// A still shot: a pan from a spot with no destination (as the fight's next-round shot).
+		CameraPanToTarget Shot(float x) {
+			var shot = new GameObject("Shot").AddComponent<CameraPanToTarget>();
+			(shot.originPos, shot.duration) = (new GameObject("From").transform, 60);
+			shot.originPos.position = new Vector3(x, 3, -8);
+			return shot;
+		}
+		Wait(0.1f);
+		control.CrossFade(Shot(4), 1, 4);
+		Wait(0.5f);
+		// Half faded in: on the way from the camera's pose to the shot's, at their height and field of view.
+		Assert.Equal(3f, camera.transform.position.y, 3);
+		Assert.Equal(60f, camera.fieldOfView, 3);
+		Wait(1);
+		control.CrossFade(null, 1, 4);
+		Wait(0.5f);
+		control.CrossFade(Shot(-4), 0.2f, 4);
+		Wait(2);
+		Assert.True((new Vector3(-4, 3, -8) - camera.transform.position).magnitude < 0.01f);
+	}
+
+	[Fact]
+	public void AWeaponTrailStoppedTwiceFadesOnceAndTheNextTrailStays() {
+		WeaponTrailRenderer trail = blue.GetComponentInChildren<WeaponTrails>().refractionRenderer;
+		trail.StartTrail();
+		trail.StopTrail();
+		trail.StopTrail();
+		trail.StartTrail();
+		Wait(trail.fadeTime + 0.2f);
+		Assert.False(trail.empty);
+	}
+
+	[Fact]
 	public void AtZeroHealthAFighterKneelsThenYieldsAndTheResetForTheNextRoundStandsItUp() {
 		var events = new System.Collections.Generic.List<GameEventType>();
 		GameEvents.gameStateEvent.Subscribe(events.Add);
