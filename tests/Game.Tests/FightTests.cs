@@ -200,6 +200,8 @@ public class FightRuleTests : IDisposable {
 		Assert.Equal(3f, camera.transform.position.y, 3);
 		Assert.Equal(60f, camera.fieldOfView, 3);
 		Wait(1);
+		// Over a shot on layer 0 the top layer fades out, and another shot is asked for on it halfway.
+		control.HardCut(Shot(0), 0);
 		control.CrossFade(null, 1, 4);
 		Wait(0.5f);
 		control.CrossFade(Shot(-4), 0.2f, 4);

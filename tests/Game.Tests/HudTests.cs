@@ -128,7 +128,7 @@ public class HudRuleTests {
 		EngineHost.Frame();
 		new GameObject("Master2D").AddComponent<Master2D>();
 		var style = new TextGeneratorNew.StyleInfo(Scenes.Font("Regular"), 20, TextAnchor.MiddleCenter, Color.white, Color.black, new Vector2(1, -1));
-		new TextGeneratorNew(200, 50, style, "Hello");
+		new TextGeneratorNew(200, 50, style).text = "Hello";
 		Transform camera = GameObject.FindWithTag("TextGenerator").transform;
 		Assert.Equal(camera.Find("foreground").GetComponent<GUIText>().material.renderQueue - 1, camera.Find("dropshadow 0").GetComponent<GUIText>().material.renderQueue);
 	}
