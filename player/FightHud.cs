@@ -38,8 +38,6 @@ public static partial class Scenes {
 		(dots.leftDot1, dots.leftDot2, dots.rightDot1, dots.rightDot2) = (HudIcon("RW_Left1", dots.transform, emptyDot), HudIcon("RW_Left2", dots.transform, emptyDot),
 			HudIcon("RW_Right1", dots.transform, emptyDot), HudIcon("RW_Right2", dots.transform, emptyDot));
 		dots.filledDot = Texture("roundDotFilled", 16, 16);
-		// The bars and dots stay hidden until they fade in (at ReadyToStart, at RoundStart).
-		foreach (HUDIcon icon in hud.GetComponentsInChildren<HUDIcon>()) icon.startAlpha = 0;
 		var score = Object("ScoreHud", null, hud).AddComponent<ScoreHud>();
 		(score.scoreTitle, score.scoreIcon) = (HudIcon("SCORE_TITLE", score.transform), HudIcon("SCORE_VALUE", score.transform));
 		score.titleStyle = new TextGeneratorNew.StyleInfo(Font("Regular"), 16, Color.white);

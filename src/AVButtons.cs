@@ -35,7 +35,7 @@ public class AVButtons : MonoBehaviour
 
 	void SetupFullscreenButton ()
 	{
-		fullscreenButton.texture = fullscreen_off_normal;
+		fullscreenButton.texture = Screen.fullScreen ? fullscreen_on_normal : fullscreen_off_normal;
 
 		fullscreenButton.onDown.Subscribe(() =>
 		{

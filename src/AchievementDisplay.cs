@@ -67,6 +67,11 @@ public class AchievementDisplay : MonoBehaviour
         GameService.onAchievementUnlocked.Subscribe(AchievementUnlocked);
     }
 
+    void OnDestroy()
+    {
+        GameService.onAchievementUnlocked.Unsubscribe(AchievementUnlocked);
+    }
+
     void Initalize()
     {
         titleText = CreateText(title, titleStyle);

@@ -608,11 +608,12 @@ public class CharSelectionScreen : MonoBehaviour
 
 		cellRect.width = 81;
 		cellRect.height = 82;
-		// The frame colour pulses between the two p1 colours as colorPhase moves through 0..1.
-		GUI.color = Color.Lerp (p1Color_1, p1Color_2, colorPhase);
+		// The frame colour pulses between the two colours of the side choosing (p1 for the player,
+		// p2 for the opponent) as colorPhase moves through 0..1.
+		GUI.color = selectionMode == SelectionMode.Player ? Color.Lerp (p1Color_1, p1Color_2, colorPhase) : Color.Lerp (p2Color_1, p2Color_2, colorPhase);
 		GUI.DrawTexture (cellRect, (Texture)iconHover);
 
-		GUI.color = Color.Lerp (p1Color_1, p1Color_2, colorPhase);
+		GUI.color = selectionMode == SelectionMode.Player ? Color.Lerp (p1Color_1, p1Color_2, colorPhase) : Color.Lerp (p2Color_1, p2Color_2, colorPhase);
 
 		//Selected - who is choosing this guy
 		Rect selectedRect = cellRect;
@@ -732,10 +733,10 @@ public class CharSelectionScreen : MonoBehaviour
 		}
 		
 		if (!String.IsNullOrEmpty(playerCharName) && !String.IsNullOrEmpty(cpuCharName)) {
-			string playerName = translator.Translate (playerCharName);
+			string playerName = translator.Translate (playerCharName.ToLower ());
 			string cpuName = translator.Translate (cpuCharName.ToLower ());
 			
-			string vsString = translator.Translate (playerName.ToLower ()).ToUpper () + " " + translator.Translate ("vs") + " " + cpuName.ToUpper ();
+			string vsString = playerName.ToUpper () + " " + translator.Translate ("vs") + " " + cpuName.ToUpper ();
 			
 			GUI.Label (Master2D.Rectangle ("TopBarRight"), vsString, opponentsStyleAsset.guiStyle);//"chars selected - click button to go to game"
 		}

@@ -30,7 +30,8 @@ public class Floater : MonoBehaviour
         set
         {
             // Visibility is done through alpha; draw also marks whether the pool slot is in use.
-            icon.alpha = value ? 1 : 0;
+            // Showing leaves the alpha to the fade-in, which starts from it.
+            if (!value) icon.alpha = 0;
             _draw = value;
         }
     }

@@ -392,7 +392,7 @@ public class HUDIcon : MonoBehaviour
 				initalized = true;
 				// Every non-null assignment adds another subscription. HUDIconLayer assigns itself
 				// only while this is still null.
-				value.onAlphaUpdated.Subscribe(delegate{UpdateAlpha();});
+				value.onAlphaUpdated.Subscribe(UpdateAlpha);
 			}
 			
 			_layer = value;
@@ -524,6 +524,8 @@ public class HUDIcon : MonoBehaviour
 	protected virtual void OnDestroy()
 	{
 		HUDIconLayer.Unregister(this);
+		if(layer != null) layer.onAlphaUpdated.Unsubscribe(UpdateAlpha);
+		Destroy(mesh);
 	}
 	
 	public struct FadeData
@@ -561,8 +563,8 @@ public class HUDIcon : MonoBehaviour
 	IEnumerator FadeImpl(FadeData f)
 	{
 		Timer t = new Timer(f.duration,f.useRealTime);
-		// Reads the effective alpha, which already includes the layer factor.
-		float from = alpha;
+		// Reads the icon's own alpha, without the layer factor, as the loop writes it.
+		float from = _alpha;
 		while(t)
 		{
 			alpha = Mathf.Lerp(from,f.alpha,t.progress);
@@ -679,12 +681,12 @@ public class HUDIcon : MonoBehaviour
 		
 		Camera c = layer.HUDCamera;
 		
-		// Cutoff fractions: left and right scale the rectangle width, top scales r.height, but
-		// bottom scales Screen.height. Y is flipped because rectangles count from the top and
-		// ScreenToWorldPoint from the bottom. Z runs from nearClip+1.1 at depth 0 to nearClip+0.1
-		// at depth 1.
-		Vector3 bl = c.ScreenToWorldPoint(new Vector3(r.x + r.width*cutoffSettings.left,Screen.height - (Screen.height*cutoffSettings.bottom + r.y),c.nearClipPlane + 1.1f - depth));
-		Vector3 ur = c.ScreenToWorldPoint(new Vector3(r.x + r.width*cutoffSettings.right,Screen.height - (Screen.height*cutoffSettings.bottom + r.y + r.height*cutoffSettings.top),c.nearClipPlane + 1.1f - depth));
+		// Cutoff fractions: left and right scale the rectangle width, bottom and top its height,
+		// counted from its lower edge as the uvs are. Y is flipped because rectangles count from
+		// the top and ScreenToWorldPoint from the bottom. Z runs from nearClip+1.1 at depth 0 to
+		// nearClip+0.1 at depth 1.
+		Vector3 bl = c.ScreenToWorldPoint(new Vector3(r.x + r.width*cutoffSettings.left,Screen.height - (r.y + r.height - r.height*cutoffSettings.bottom),c.nearClipPlane + 1.1f - depth));
+		Vector3 ur = c.ScreenToWorldPoint(new Vector3(r.x + r.width*cutoffSettings.right,Screen.height - (r.y + r.height - r.height*cutoffSettings.top),c.nearClipPlane + 1.1f - depth));
 		
 		Vector3 diff = ur - bl;
 		

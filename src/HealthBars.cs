@@ -27,8 +27,6 @@ public class HealthBars : MonoBehaviour
         FontChecker.ModifyStyle(leftNameStyle);
         FontChecker.ModifyStyle(rightNameStyle);
 
-        // Disabled until ReadyToStart, so Update never reads statuses that are still null.
-        enabled = false;
         combatantManager =  Hierarchy.GetComponentWithTag<CombatantManager>("CombatantManager");
         GameEvents.gameStateEvent.Subscribe(OnGameEvent);
         
@@ -84,6 +82,9 @@ public class HealthBars : MonoBehaviour
     {
         foreach (HUDIcon icon in icons)
             icon.alpha = 0;
+
+        // Disabled until ReadyToStart, so Update never reads statuses that are still null.
+        enabled = false;
     }
 
     void Update()

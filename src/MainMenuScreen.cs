@@ -82,9 +82,9 @@ public class MainMenuScreen : MonoBehaviour {
 	}
 
 	void Update() {
-		if ( Input.GetKeyUp(KeyCode.Joystick1Button9) || 
+		if ( !fadingOut && ( Input.GetKeyUp(KeyCode.Joystick1Button9) || 
 			 Input.GetKeyUp(KeyCode.Joystick1Button0) || 
-			 Input.GetKeyUp(KeyCode.Space) ) {
+			 Input.GetKeyUp(KeyCode.Space) ) ) {
 			FadeOutAndLoad();
 		}
 	}

@@ -21,9 +21,8 @@ public class Master2D : MonoBehaviour
 		{
 			if (!Application.isPlaying)
 			{
-				// FindWithTag returns null when no object carries the tag, so GetComponent would
-				// throw before the null check below is reached.
-				Master2D component = GameObject.FindWithTag("Master2D").GetComponent<Master2D>();
+				GameObject master = GameObject.FindWithTag("Master2D");
+				Master2D component = master == null ? null : master.GetComponent<Master2D>();
 				if (component == null)
 				{
 					throw new Exception("A Master2D object is required to use Element2D objects!");
@@ -152,11 +151,12 @@ public class Master2D : MonoBehaviour
 	{
 		currentWidth = Screen.width;
 		currentHeight = Screen.height;
-		// A second master in play mode destroys its own GameObject, yet execution continues and
-		// instance is still reassigned to this one.
+		// A second master in play mode destroys its own GameObject and leaves instance to the
+		// first.
 		if (Application.isPlaying && instance)
 		{
 			Destroy(gameObject);
+			return;
 		}
 		
 		instance = this;
@@ -180,8 +180,11 @@ public class Master2D : MonoBehaviour
 			foreach(GameObject go in GUIObjects)
 			{
 				Element2D elem = go.GetComponent<Element2D>();
-				// The earlier loop only warns; an object tagged Element2D without the script
-				// reaches here with elem null and throws.
+				// An object tagged Element2D without the script was warned of above and is skipped.
+				if(elem == null)
+				{
+					continue;
+				}
 				if(namesToElement.ContainsKey(elem.identifier))
 				{
 					Debug.LogError("Duplicate identifier '"+elem.identifier+"' detected", elem.gameObject);
@@ -690,8 +693,8 @@ public class Master2D : MonoBehaviour
 		foreach(GameObject go in GUIObjects)
 		{
 			Element2D element = go.GetComponent<Element2D>();
-			// Elements with the tag but no Element2D script throw here.
-			if(element.wasClicked && !element.lockPosition)
+			// Elements with the tag but no Element2D script are skipped.
+			if(element != null && element.wasClicked && !element.lockPosition)
 			{
 				sortList.Add(element);
 			}
@@ -727,8 +730,8 @@ public class Master2D : MonoBehaviour
 		{
 			Element2D e2d = go.GetComponent<Element2D>();
 			// Only root elements are told directly; elements whose parent is also tagged Element2D
-			// are left to their parents.
-			if(e2d.transform.parent == null || e2d.transform.parent.tag != "Element2D")
+			// are left to their parents. Objects tagged without the script are skipped.
+			if(e2d != null && (e2d.transform.parent == null || e2d.transform.parent.tag != "Element2D"))
 			{
 				e2d.OnResolutionChanged(currentWidth, currentHeight);
 			}

@@ -170,11 +170,11 @@ public class PauseScreen : MonoBehaviour {
 
         GUI.enabled = buttonsEnabled;
 
-        // Drawn twice in the same rectangle, once in each title style.
-        GUI.Label(Master2D.Rectangle("PAUSE_TITLE"), translator.Translate("pausePaused").ToUpper(),
-                  titleStyle.guiStyle);
+        // Drawn twice in the same rectangle, the shadow style first so the title sits on top.
         GUI.Label(Master2D.Rectangle("PAUSE_TITLE"), translator.Translate("pausePaused").ToUpper(),
                   titleShadowStyle.guiStyle);
+        GUI.Label(Master2D.Rectangle("PAUSE_TITLE"), translator.Translate("pausePaused").ToUpper(),
+                  titleStyle.guiStyle);
 
         if (buttonManager.HandleButton("PAUSE_CONTINUE_BUTTON", translator.Translate("continue").ToUpper(), buttonStyleCopy)) {
             Deactivate();

@@ -33,8 +33,6 @@ public class RoundWinIcons : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-	    // Stays off until the first RoundStart, when the combatants are known.
-	    enabled = false;
 	    GameEvents.gameStateEvent.Subscribe(OnGameEvent);
 	    icons.AddRange(GetComponentsInChildren<HUDIcon>());
 	}
@@ -102,6 +100,8 @@ public class RoundWinIcons : MonoBehaviour {
         foreach (HUDIcon icon in icons) {
             icon.alpha = 0;
         }
+        // Stays off until the first RoundStart, when the combatants are known.
+        enabled = false;
     }
 
 }

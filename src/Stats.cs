@@ -12,10 +12,10 @@ public static class Stats {
 	static GUISkin _empty = null;
 	static GUISkin emptySkin {
 		get {
-			// Assigns the live GUI.skin, not a copy, so the custom styles and scrollbar changes
-			// below change that skin itself.
+			// A copy of the live GUI.skin, so the custom styles and scrollbar changes below leave
+			// that skin itself as it was.
 			if (_empty == null) {
-				_empty = GUI.skin;
+				_empty = (GUISkin)Object.Instantiate(GUI.skin);
 				_empty.customStyles = new GUIStyle[3];
 				GUIStyle s = new GUIStyle(GUIStyle.none);
 				s.name = "verticalscrollbardownbuttonthumb";

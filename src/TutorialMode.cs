@@ -187,6 +187,12 @@ public class TutorialMode : MonoBehaviour {
 		}
 	}
 	
+	private void OnDestroy () {
+		GameEvents.gameStateEvent.Unsubscribe(OnGameEvent);
+		GameEvents.combatHitEvent.Unsubscribe(OnCombatHit);
+		GameEvents.combatHitEvent.Unsubscribe(CheckForParry);
+	}
+	
 	/// <summary>
 	/// Start runs as a coroutine: it waits one frame and then for any cutscene to finish before the
 	/// lessons begin.

@@ -91,6 +91,13 @@ public class HudTests {
 	}
 
 	[Fact]
+	public void TheBarsAndRoundDotsStayHiddenThroughTheIntroAndFadeInAtTheStart() {
+		string[] shows = Play.Run(Play.ToLoading + "click DifficultySelectorEasy\nwait 2\nshow\nkey Space\nwait 0.2\nshow").Split("> show");
+		Assert.DoesNotMatch("tex=(healthBar|roundDot)", shows[1]);
+		Assert.Matches(@"hud \(80,10 300x20\) tex=healthBar alpha=0\.[1-9][^>]*hud \(80,62 16x16\) tex=roundDotEmpty alpha=0\.[1-9]", shows[2]);
+	}
+
+	[Fact]
 	public void ThePagesSetPausedPausesTheFight() {
 		string output = Play.Run(Play.ToFight + "page GetUnity().SendMessage('PauseScreen', 'SetPaused', 'true')\nwait 0.5\nshow");
 		Assert.Matches(@"""PAUSED""[^>]*time scale 0\.000001 ", output.Split("> show")[2]);
@@ -120,6 +127,61 @@ public class HudRuleTests {
 		TimeManager.RemoveTimeModifier(a);
 		Assert.Equal(0.5f, Time.timeScale, 5);
 		Time.timeScale = 1;
+	}
+
+	[Fact]
+	public void AnIconFadesFromItsOwnAlphaShowsTheRestOfACutoffAndLeavesItsLayerWhenDestroyed() {
+		Application.LoadLevel("HudRules");
+		EngineHost.Frame();
+		var layer = new GameObject("Main Camera").AddComponent<Camera>().gameObject.AddComponent<HUDIconLayer>();
+		new GameObject("Master2D").AddComponent<Master2D>();
+		HUDIcon Icon() {
+			var icon = new GameObject("Icon").AddComponent<HUDIcon>();
+			(icon.texture, icon.rectangleSettings.rect) = (Scenes.Texture("icon"), new Rect(100, 100, 200, 100));
+			return icon;
+		}
+		HUDIcon faded = Icon(), cut = Icon();
+		cut.cutoffSettings.bottom = 0.5f;
+		EngineHost.Frame();
+		// The texture's upper half fills the rectangle's upper half: screen y 400 down to 350 (from the bottom).
+		Vector3[] corners = cut.GetComponent<MeshFilter>().mesh.vertices;
+		float Y(int i) { return Mathf.Round(layer.camera.WorldToScreenPoint(cut.transform.TransformPoint(corners[i])).y); }
+		Assert.Equal((400f, 350f), (Y(0), Y(2)));
+		// Under a half-faded layer a fade starts from the icon's own alpha: 0.1 s into one second it shows 0.5 x 0.9.
+		layer.alpha = 0.5f;
+		faded.FadeAlphaTo(0, 1);
+		for (int i = 0; i < 3; i++) EngineHost.Frame();
+		Assert.InRange(faded.alpha, 0.4f, 0.5f);
+		GameObject gone = faded.gameObject;
+		UnityEngine.Object.Destroy(gone);
+		EngineHost.Frame();
+		// The layer no longer calls the destroyed icon (whose update would give its object a new renderer).
+		layer.alpha = 1;
+		Assert.Empty(gone.GetComponents<MeshRenderer>());
+	}
+
+	class Listener : Master2D.IResolutionListener {
+		public int heard;
+		public void OnResolutionChanged(int oldWidth, int oldHeight) { heard++; }
+	}
+
+	[Fact]
+	public void TheFirstMasterLaysOutAndTellsItsListenersPastAnObjectTaggedWithoutTheScript() {
+		Application.LoadLevel("HudRules");
+		EngineHost.Frame();
+		new GameObject("Stray").tag = "Element2D";
+		var element = new GameObject("A").AddComponent<Element2D>();
+		(element.tag, element.identifier, element.rect) = ("Element2D", "A", new Rect(100, 100, 200, 100));
+		// A second master leaves at once; the first registers and lays out A, passing over the object without the script.
+		new GameObject("Master2D").AddComponent<Master2D>();
+		new GameObject("Master2D").AddComponent<Master2D>();
+		for (int i = 0; i < 3; i++) EngineHost.Frame();
+		var listener = new Listener();
+		Master2D.SubscribeToResolutionUpdates(listener);
+		Screen.SetResolution(1900, 1000, false);
+		for (int i = 0; i < 3; i++) EngineHost.Frame();
+		Screen.SetResolution(950, 500, false);
+		Assert.Equal((new Rect(200, 200, 400, 200), true), (Master2D.Rectangle("A"), listener.heard > 0));
 	}
 
 	[Fact]

@@ -142,11 +142,14 @@ public class PageRequestTests : IClassFixture<PageRequestTests.Server> {
 
 	[Fact]
 	public void AStatBarShowsTheShareOfItsTextureOnTheSideItDrainsFrom() {
+		GUISkin skin = GUI.skin;
 		Add<StatBars>("StatBars");
 		Wait(0.1f);
 		string shown = string.Join("\n", GUI.Draws);
 		Assert.Contains("texture (250,10 50x20) tex=bar", shown);
 		Assert.Contains("texture (10,100 20x50) tex=bar", shown);
+		// The skin every other GUI draws with keeps its scrollbars.
+		Assert.Equal("verticalscrollbar", skin.verticalScrollbar.name);
 	}
 
 	[Fact]
