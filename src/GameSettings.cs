@@ -76,20 +76,20 @@ public class GameSettings : MonoBehaviour
         windowedResolution.width = 950;
         windowedResolution.height = 500;
 
-        System.Text.StringBuilder errorString = new System.Text.StringBuilder("Resolutions acquired:\n");
+        System.Text.StringBuilder resolutionLog = new System.Text.StringBuilder("Resolutions acquired:\n");
         for (int j = 0; j < resolutions.Length; j++)
         {
-            Resolution ac = resolutions[j];
-            errorString.Append("Resolution[").Append(j).Append("] = (").Append(ac.width).Append("x").Append(ac.height).Append(")\n");
+            Resolution resolution = resolutions[j];
+            resolutionLog.Append("Resolution[").Append(j).Append("] = (").Append(resolution.width).Append("x").Append(resolution.height).Append(")\n");
             // The maximum equals the last entry, so every entry passes this check and the last one
             // wins.
-            if (ac.width <= maxResolution.width && ac.height <= maxResolution.height)
-                fullScreenResolution = ac;
+            if (resolution.width <= maxResolution.width && resolution.height <= maxResolution.height)
+                fullScreenResolution = resolution;
         }
 
-        errorString.Append("FullScreen Resolution = (").Append(fullScreenResolution.width).Append("x").Append(fullScreenResolution.height).Append(")");
+        resolutionLog.Append("FullScreen Resolution = (").Append(fullScreenResolution.width).Append("x").Append(fullScreenResolution.height).Append(")");
 
-        Debug.Log(errorString.ToString());
+        Debug.Log(resolutionLog.ToString());
 
     }
 
