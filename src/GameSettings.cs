@@ -108,7 +108,7 @@ public class GameSettings : MonoBehaviour
     public static AudioMode ToggleAudio()
     {
         // The mode steps to the next enum value, so with two values it flips between on and off.
-        SetAudio((AudioMode)Arrays.CycleEnum(audioMode, 1));
+        SetAudio(Arrays.CycleEnum(audioMode, 1));
         return audioMode;
     }
 

@@ -29,7 +29,7 @@ public class LevelInitialization : MonoBehaviour {
 				yield return StartCoroutine(init.Initialize());
 				yield return null;
 			}
-			internalProgress += (1f / (float)initializers.Count);
+			internalProgress += (1f / initializers.Count);
 		}
 
 		ready = true;
@@ -40,7 +40,7 @@ public class LevelInitialization : MonoBehaviour {
 		while(!ready) {
 			// current is null until the first non-null initializer starts, so this dereference
 			// fails if that is delayed.
-			progress = internalProgress + (1f / (float)initializers.Count) * current.progress;
+			progress = internalProgress + (1f / initializers.Count) * current.progress;
 			yield return null;
 		}
 
