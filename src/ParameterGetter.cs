@@ -82,22 +82,22 @@ public class ParameterGetter : MonoBehaviour
 	/// Gets the parameter specified by query name. If value does not exist, returns an empty string.
 	/// </summary>
 	/// <returns>The parameter.</returns>
-	/// <param name="s">Query name.</param>
-	public static string GetParameter(string s)
+	/// <param name="name">Query name.</param>
+	public static string GetParameter(string name)
 	{
-		return GetParameter(s, string.Empty);
+		return GetParameter(name, string.Empty);
 	}
 	
 	/// <summary>
 	/// Gets the parameter specified by query name. If value does not exist, returns the default.
 	/// </summary>
 	/// <returns>The parameter.</returns>
-	/// <param name="s">Query name.</param>
+	/// <param name="name">Query name.</param>
 	/// <param name="defaultValue">The default value, if one exists.</param>
-	public static string GetParameter(string s, string defaultValue)
+	public static string GetParameter(string name, string defaultValue)
 	{
 		string result;
-		if (parameters.TryGetValue(s, out result))
+		if (parameters.TryGetValue(name, out result))
 		{
 			return result;
 		}
@@ -126,11 +126,11 @@ public class ParameterGetter : MonoBehaviour
 		Debug.Log("Receiving parameters: " + query);
 		
 		// Our query will be encoded with special characters, se we need to correct it.
-		string query2 = WWW.UnEscapeURL(query);
+		string unescapedQuery = WWW.UnEscapeURL(query);
 		
 		// The page escapes the whole query, so each key and value is unescaped once more after
 		// splitting, and an escaped '&' or '=' inside a value stays in it.
-		string[] variables = query2.Split('&');
+		string[] variables = unescapedQuery.Split('&');
 		foreach (var v in variables)
 		{
 			string[] columns = v.Split('=');
