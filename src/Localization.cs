@@ -69,8 +69,8 @@ public class Localization : Initializer{
 			if(timer.expired) {
 
 				float timeNow = Time.timeSinceLevelLoad;
-				float texp = timeNow - startTime;
-				Debug.Log("Busy downloading translator from '" + address + "' for " + texp + " second(s)... Progress: " + www.progress);
+				float elapsed = timeNow - startTime;
+				Debug.Log("Busy downloading translator from '" + address + "' for " + elapsed + " second(s)... Progress: " + www.progress);
 				timer = new Timer(waitTime);
 			}
 			yield return null;
