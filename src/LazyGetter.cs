@@ -46,17 +46,17 @@ public class LazyGetter {
 	/// <summary>
 	/// Keyed by component type, so two entries of one type throw on Add.
 	/// </summary>
-	public LazyGetter(params LGTBase[] s)
+	public LazyGetter(params LGTBase[] getters)
 	{
-		foreach (var item in s)
+		foreach (var item in getters)
 			components.Add(item.type, item);
 	}
 
 	public T Get<T>() where T : Component
 	{
 		// An unregistered type throws KeyNotFoundException.
-		var b = components[typeof(T)];
-		var v = (LGT<T>)b;
-		return v.value;
+		var entry = components[typeof(T)];
+		var getter = (LGT<T>)entry;
+		return getter.value;
 	}
 }
