@@ -146,12 +146,12 @@ namespace SLinq
 		/// </summary>
 		public static IEnumerable<T> Distinct<T>(this IEnumerable<T> that)
 		{
-			var types = new List<T>();
+			var seen = new List<T>();
 			foreach (var item in that)
 			{
-				if (!types.Contains(item))
+				if (!seen.Contains(item))
 				{
-					types.Add(item);
+					seen.Add(item);
 					yield return item;
 				}
 			}
@@ -315,8 +315,8 @@ namespace SLinq
 		{
 			foreach (var item in that)
 				yield return item;
-			foreach (var item0 in others)
-				foreach (var item in item0)
+			foreach (var other in others)
+				foreach (var item in other)
 					yield return item;
 		}
 
