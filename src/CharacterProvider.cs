@@ -48,8 +48,8 @@ public class CharacterProvider : MonoBehaviour {
     /// </summary>
     public Coroutine GetDwarf(string name, out DwarfHandle h ) {
         h = new DwarfHandle();
-        string n = characterPrefix + name;
-        return StartCoroutine(GetDwarfImpl(n, h));
+        string bundleName = characterPrefix + name;
+        return StartCoroutine(GetDwarfImpl(bundleName, h));
     }
 
     IEnumerator GetDwarfImpl(string name, DwarfHandle h) {
