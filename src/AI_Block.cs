@@ -163,8 +163,8 @@ public class AI_Block : AI_Combat {
 
     StartCombatAction(lastCombatAction);
     yield return StartCoroutine("GotoStance", 
-        new Cheesecake(toStanceSet.GetClipForStance(footwork.footing), 
-                       0.1f));
+        new ClipFade(toStanceSet.GetClipForStance(footwork.footing), 
+                     0.1f));
     yield return StartCoroutine("WaitForIdle");
     yield return StartCoroutine("GoBackFromStance", 
         backToIdleSet.GetClipForStance(footwork.footing));
@@ -172,17 +172,17 @@ public class AI_Block : AI_Combat {
     isBusy = false;
   }
 
-  private struct Cheesecake {
+  private struct ClipFade {
     public string clipName;
     public float duration;
 
-    public Cheesecake(string clipName, float duration) {
+    public ClipFade(string clipName, float duration) {
       this.clipName = clipName;
       this.duration = duration;
     }
   }
 
-  private IEnumerator GotoStance(Cheesecake input) {
+  private IEnumerator GotoStance(ClipFade input) {
     string stanceAnim = input.clipName;
     currentAnim = stanceAnim;
     var anis = animator[currentAnim];
@@ -243,13 +243,13 @@ public class AI_Block : AI_Combat {
       StartCoroutine("DoTimeTrick");
     }
 
-    StancedAnimationSet saset = parryWasOpen ? successSet : failSet;
-    string followup = saset.GetClipForStance(footwork.footing);
+    StancedAnimationSet reactionSet = parryWasOpen ? successSet : failSet;
+    string followup = reactionSet.GetClipForStance(footwork.footing);
 
     parryWasOpen = false;
     yield return StartCoroutine("GotoStance", 
-        new Cheesecake(followup, 
-                       0f)); // no blending
+        new ClipFade(followup, 
+                     0f)); // no blending
     animator.Blend(currentAnim, 0f, 0.15f);
 
     // Clears any clips of this component still blended in, so no block pose lingers after the
