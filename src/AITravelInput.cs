@@ -24,7 +24,7 @@ public class AITravelInput : MonoBehaviour {
 
     void ChooseSomething() {
 
-        var action = (MoveDirectionType)Arrays.PickRandom(inputs);
+        var action = Arrays.PickRandom(inputs);
 
         travelInput.SetWalkInput(action);
 
