@@ -97,14 +97,14 @@ public class AI_Combat : AI_Action {
   }
 
   protected string GetAnim(CombatActionType input) {
-    StancedAnimationSet anis = GetAnimSet(input);
-    if (anis == null) {
+    StancedAnimationSet animSet = GetAnimSet(input);
+    if (animSet == null) {
       throw new System.Exception("No animation set for action '" + 
                                  input.ToString() + "!!");
     }
     // Any footing other than Left uses the right-hand clip.
     return (footwork.footing == Footwork.Footing.Left) ? 
-        anis.clip_Left : anis.clip_Right;
+        animSet.clip_Left : animSet.clip_Right;
   }
 
   protected virtual StancedAnimationSet GetAnimSet(CombatActionType input) {
