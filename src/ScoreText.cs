@@ -28,8 +28,8 @@ public class ScoreText : MonoBehaviour {
 		GUI.DrawTexture(rect, texgen.texture);
 		
 		//Debug to try and center the text
-		rect.width = texgen.c.width;
-		rect.height = texgen.c.height;
+		rect.width = texgen.bounds.width;
+		rect.height = texgen.bounds.height;
 		GUI.Box(rect, string.Empty);
 	}
 }

@@ -27,7 +27,7 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 	private GUIText foreground;
 	private GradientMultiplier gradient;
 	
-	public Rect c;
+	public Rect bounds;
 
 	/// <summary>
 	/// Collection of dropshadows.
@@ -336,7 +336,7 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 		Rect r = GetSize(text, style);
 
 		// Last measured bounds, kept public for callers.
-		c = r;
+		bounds = r;
 		SetOffsets(text, style, r);
 
 		// Reassigned on each render because the camera is shared with other generators.
@@ -380,7 +380,7 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 	/// </summary>
 	private int WordWrap(ref string text, float width, float height, StyleInfo info) {
 		// Width that one space adds: ". ." at 30 with "." at 10 gives 10.
-		float spaceWidth = GetSize(".", info).width, spaceWidth2 = GetSize(". .", info).width - spaceWidth * 2;
+		float dotWidth = GetSize(".", info).width, spaceWidth = GetSize(". .", info).width - dotWidth * 2;
 		// Splitting on ' ' only keeps newlines inside words. Empty entries from repeated spaces
 		// are skipped, so runs of spaces collapse to one.
 		string[] words = text.Split(' ');
@@ -464,7 +464,7 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 				lineWidth -= wordWidth;
 			}
 			
-			lineWidth -= spaceWidth2; //Calculation of spaces that lie between words - not appreciated by GUIStyle.CalcSize (Unity)
+			lineWidth -= spaceWidth; //Calculation of spaces that lie between words - not appreciated by GUIStyle.CalcSize (Unity)
 			
 			// Every kept word gets a trailing space, including the last.
 			textNew += word + " ";
@@ -556,7 +556,7 @@ public class TextGeneratorNew : Master2D.IResolutionListener {
 		public StyleInfo() : this(null, 16, TextAnchor.MiddleCenter, Color.white, Color.black, Color.white, Color.white) {}
 		public StyleInfo(Font font, int fontSize, Color color) : this(font, fontSize, TextAnchor.MiddleCenter, color, Color.black, Color.white, Color.white) {}
 		public StyleInfo(Font font, int fontSize, TextAnchor anchor, Color color) : this(font, fontSize, anchor, color, Color.black, Color.white, Color.white) {}
-		public StyleInfo(Font font, int fontSize, TextAnchor anchor, Color color, Color shadowColor, params Vector2[] offets) : this(font, fontSize, anchor, color, shadowColor, Color.white, Color.white, offets) {}
+		public StyleInfo(Font font, int fontSize, TextAnchor anchor, Color color, Color shadowColor, params Vector2[] offsets) : this(font, fontSize, anchor, color, shadowColor, Color.white, Color.white, offsets) {}
 		public StyleInfo(Font font, int fontSize, TextAnchor anchor, Color color, Color shadowColor, Color gradientBottom, Color gradientTop, params Vector2[] offsets)
 			: this(font, fontSize, anchor, color, shadowColor, gradientBottom, gradientTop, 1, false, 10, offsets) { }
 
