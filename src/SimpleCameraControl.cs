@@ -7,15 +7,15 @@ public class SimpleCameraControl : CameraScript
 	public float lookHeightOffset = 0.9f;
 
 	#region Unity Callbacks
-	private CombatantManager _comama;
+	private CombatantManager _combatantManager;
 
-	private CombatantManager comama {
+	private CombatantManager combatantManager {
 		get {
-			if (_comama == null) {
-				var foo = GameObject.FindWithTag ("Managers");
-				_comama = foo.GetComponentInChildren<CombatantManager> ();
+			if (_combatantManager == null) {
+				var managers = GameObject.FindWithTag ("Managers");
+				_combatantManager = managers.GetComponentInChildren<CombatantManager> ();
 			}
-			return _comama;
+			return _combatantManager;
 		}
 	}
 
@@ -38,10 +38,10 @@ public class SimpleCameraControl : CameraScript
 	/// ground-plane midpoint.
 	/// </summary>
 	void Start () {
-		var pos = Math.FlattenY(comama.blue.worldPosition);
-		var inf = Math.FlattenY(comama.red.worldPosition);
-		var centerTop = inf - pos;
-		var center = pos + centerTop * .5f;
+		var bluePos = Math.FlattenY(combatantManager.blue.worldPosition);
+		var redPos = Math.FlattenY(combatantManager.red.worldPosition);
+		var between = redPos - bluePos;
+		var center = bluePos + between * .5f;
 		distance = (center - Math.FlattenY(transform.position)).magnitude;
 		height = transform.position.y;
 	}
@@ -54,10 +54,10 @@ public class SimpleCameraControl : CameraScript
 	public override void GetPositionAndLookVector(ref Vector3 pos, 
 			ref Vector3 forward, ref Vector3 up) {
 				// find the central line
-				var pPos = Math.FlattenY(comama.blue.worldPosition);
-				var pInf = Math.FlattenY(comama.red.worldPosition);
-				var pBetween = pInf - pPos;
-				var pCenter = pPos + pBetween * .5f;
+				var pBlue = Math.FlattenY(combatantManager.blue.worldPosition);
+				var pRed = Math.FlattenY(combatantManager.red.worldPosition);
+				var pBetween = pRed - pBlue;
+				var pCenter = pBlue + pBetween * .5f;
 				
 				pBetween.Normalize();
 				// find a line perpendicular to the central line
