@@ -10,8 +10,8 @@ public class GradientMultiplier : MonoBehaviour
 
 	public Color top, bottom;
 
-	private Color _gt = Color.clear, _gb = Color.clear;
-	private int _gs = -1;
+	private Color _builtTop = Color.clear, _builtBottom = Color.clear;
+	private int _builtSize = -1;
 	public int gradientSize = 32;
 	private Texture2D _grad = null;
 	private Texture2D gradient
@@ -19,7 +19,7 @@ public class GradientMultiplier : MonoBehaviour
 		get
 		{
 			// Rebuilds the texture only when a color or the size has changed since the last build.
-			if (top != _gt || bottom != _gb || _grad == null || _gs != gradientSize)
+			if (top != _builtTop || bottom != _builtBottom || _grad == null || _builtSize != gradientSize)
 			{
 				if (_grad) DestroyImmediate(_grad);
 				_grad = new Texture2D(1, gradientSize, TextureFormat.ARGB32, false);
@@ -28,9 +28,9 @@ public class GradientMultiplier : MonoBehaviour
 					pixels[i] = Color.Lerp(bottom, top, (float)i / (gradientSize - 1));
 				_grad.SetPixels(pixels);
 				_grad.Apply();
-				_gt = top;
-				_gb = bottom;
-				_gs = gradientSize;
+				_builtTop = top;
+				_builtBottom = bottom;
+				_builtSize = gradientSize;
 			}
 			return _grad;
 		}
