@@ -10,13 +10,13 @@ public class CycleCampositions : MonoBehaviour
 	public int currentCam;
 	public List<Transform> cameraPosition = new List<Transform>();
 	
-	private MouseLook mouso;
+	private MouseLook mouseLook;
 	
 	// Use this for initialization
 	void Start () {
 		transform.position = cameraPosition[currentCam].position;
 		transform.rotation = cameraPosition[currentCam].rotation;	
-		mouso = this.gameObject.GetComponent<MouseLook>();
+		mouseLook = this.gameObject.GetComponent<MouseLook>();
 	}
 	
 	// Update is called once per frame
@@ -50,7 +50,7 @@ public class CycleCampositions : MonoBehaviour
 			transform.rotation = cameraPosition[currentCam].rotation;
 			
 			// MouseLook receives the new rotation so its own rotation starts from this position.
-			mouso.SetRotation(transform.rotation);
+			mouseLook.SetRotation(transform.rotation);
 		}
 	}
 }

@@ -15,7 +15,7 @@ public class ManagedAudio : MonoBehaviour {
     private Dictionary<string, AudioAsset> assetDict {
         get {
             // Built on first lookup only, so later edits to audioAssets are not picked up.
-            _assetDict = _assetDict ?? audioAssets.ToDictionary(henk => henk.identifier, henk => henk.asset);
+            _assetDict = _assetDict ?? audioAssets.ToDictionary(link => link.identifier, link => link.asset);
             return _assetDict;
         }
     }

@@ -27,12 +27,12 @@ public class TestAnimScrippie : MonoBehaviour {
 		animator.Blend( animUp, 0.5f, 0f );
 
 		while( true ){
-			float drollie = Mathf.Sin( Time.timeSinceLevelLoad );
+			float weight = Mathf.Sin( Time.timeSinceLevelLoad );
 	
 			// Maps sine from -1..1 to 0..1, e.g. sin 0 gives weight 0.5.
-			drollie += 1f;
-			drollie /= 2f;
-			animator.Blend( animUp, drollie, 0f );
+			weight += 1f;
+			weight /= 2f;
+			animator.Blend( animUp, weight, 0f );
 
 			yield return null;
 		}
