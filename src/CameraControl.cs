@@ -61,7 +61,7 @@ public class CameraControl : MonoBehaviour {
 		additiveCameraScripts.Remove(c);
 	}
 	
-	public Coroutine CrossFade(CameraScript script, float duration, int layer, EasingType t, bool useTimeScale) {
+	public Coroutine CrossFade(CameraScript script, float duration, int layer, EasingType easingType, bool useTimeScale) {
 		CameraLayer camLayer = null;
 		if(!layerIndex.TryGetValue(layer, out camLayer)) {
 			camLayer = CreateLayer(layer);
@@ -74,7 +74,7 @@ public class CameraControl : MonoBehaviour {
 			}
 		}
 		
-		return camLayer.CrossFade(script, duration, t, useTimeScale);
+		return camLayer.CrossFade(script, duration, easingType, useTimeScale);
 	}
 	
 	public Coroutine CrossFade(CameraScript script, float duration) {
@@ -85,8 +85,8 @@ public class CameraControl : MonoBehaviour {
 		return CrossFade(script, duration, layer, EasingType.none, true);
 	}
 	
-	public Coroutine CrossFade(CameraScript script, float duration, EasingType t) {
-		return CrossFade(script, duration, 0, t, true);
+	public Coroutine CrossFade(CameraScript script, float duration, EasingType easingType) {
+		return CrossFade(script, duration, 0, easingType, true);
 	}
 	
 	public Coroutine HardCut(CameraScript script, int layer) {

@@ -18,16 +18,16 @@ public class CameraLayer {
 		layerNumber = number;
 	}
 	
-	public Coroutine CrossFade(CameraScript r, float duration, EasingType t, bool useTimeScale) {
-		return coroutineRunner.StartCoroutine(CrossFadeImpl(r, duration, t, useTimeScale));
+	public Coroutine CrossFade(CameraScript script, float duration, EasingType easingType, bool useTimeScale) {
+		return coroutineRunner.StartCoroutine(CrossFadeImpl(script, duration, easingType, useTimeScale));
 	}
 	
 	/// <summary>
 	/// Waits for any running crossfade to finish, so crossfades on a layer run one after another.
 	/// </summary>
-	IEnumerator CrossFadeImpl(CameraScript r, float duration, EasingType t, bool useTimeScale) {
-		if(r) {
-			r.StartMoving();
+	IEnumerator CrossFadeImpl(CameraScript script, float duration, EasingType easingType, bool useTimeScale) {
+		if(script) {
+			script.StartMoving();
 		}
 		while(fading) {
 			yield return null;
@@ -35,15 +35,15 @@ public class CameraLayer {
 		
 		// An empty layer fades its weight in, a script of null fades the layer out, and otherwise
 		// scripts crossfade at the current weight.
-		if(current == null && r != null) {
-			current = r;
+		if(current == null && script != null) {
+			current = script;
 			yield return coroutineRunner.StartCoroutine(FadeLayer(1, duration, useTimeScale));
 		}
-		else if(current != null && r == null) {
+		else if(current != null && script == null) {
 			yield return coroutineRunner.StartCoroutine(FadeLayer(0, duration, useTimeScale));
 		}
 		else {
-			yield return coroutineRunner.StartCoroutine(CrossFadeScript(r, duration, t, useTimeScale));
+			yield return coroutineRunner.StartCoroutine(CrossFadeScript(script, duration, easingType, useTimeScale));
 		}
 	}
 	
