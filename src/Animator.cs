@@ -56,5 +56,5 @@ public class Animator : MonoBehaviour, IEnumerable {
 	public void Sample() { animator.Sample(); }
 	public bool isPlaying { get { return animator.isPlaying; } }
 	public bool IsPlaying(string name) { return animator.IsPlaying(GetName(name)); }
-	public IEnumerator GetEnumerator() { return ((IEnumerable)animator).GetEnumerator(); }
+	public IEnumerator GetEnumerator() { return animator.GetEnumerator(); }
 }

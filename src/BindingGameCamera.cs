@@ -88,8 +88,7 @@ public class BindingGameCamera : CameraScript {
         float dist1 = (camTrans.position - cameraTargets.targetLeft.position).sqrMagnitude;
         float dist2 = (camTrans.position - cameraTargets.targetRight.position).sqrMagnitude;
 
-        bool tar2 = dist2 < dist1;
-        positionTransform = tar2 ? cameraTargets.targetRight : cameraTargets.targetLeft;
+        positionTransform = dist2 < dist1 ? cameraTargets.targetRight : cameraTargets.targetLeft;
     }
 
     //Overrides

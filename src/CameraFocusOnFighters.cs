@@ -122,9 +122,7 @@ public class CameraFocusOnFighters : CameraScript {
         float dist1 = (cameraTargets.targetLeft.position - restingPosition).sqrMagnitude;
         float dist2 = (cameraTargets.targetRight.position - restingPosition).sqrMagnitude;
 
-        bool tar2 = dist2 < dist1;
-
-        Vector3 moveTarget = tar2 ? cameraTargets.targetRight.position : cameraTargets.targetLeft.position;
+        Vector3 moveTarget = dist2 < dist1 ? cameraTargets.targetRight.position : cameraTargets.targetLeft.position;
 
         // Only the xAxis component is kept, so the curve bends sideways along the action axis
         // before rising to the target.

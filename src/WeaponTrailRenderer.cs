@@ -131,7 +131,7 @@ public class WeaponTrailRenderer : MonoBehaviour
 		if (on && trail.Count > 0)
 		{
 			// The newest mesh stays in the list while it fades.
-			StartCoroutine("Fade", (TrailMesh) trail.Last.Value);
+			StartCoroutine("Fade", trail.Last.Value);
 		}
         on = false;
 	}
