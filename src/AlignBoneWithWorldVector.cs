@@ -20,11 +20,11 @@ public class AlignBoneWithWorldVector : MonoBehaviour
 
 	Vector3 actualFacing;
 	Vector3 desiredFacing;
-	Vector3 updatedGunDir;
+	Vector3 updatedFacing;
 
 	public Vector3 forward
 	{
-		get { return updatedGunDir; }
+		get { return updatedFacing; }
 	}
 
 
@@ -67,13 +67,13 @@ public class AlignBoneWithWorldVector : MonoBehaviour
 		// actual-to-desired rotation.
 		Quaternion newRot = Quaternion.AngleAxis(Mathf.Abs(angleToFace), -rotationAxis) * trans.rotation;
 
-		float maxToProgress = Quaternion.Angle(newRot, par.rotation);
+		float angleFromParent = Quaternion.Angle(newRot, par.rotation);
 		// Slerp fraction that caps the turn: with maxAngle 45 and the target 90° from the parent,
 		// the bone moves half way; 45° or less gives a fraction of 1 or more.
-		float maxToNewRot = maxAngle / maxToProgress;
+		float slerpFraction = maxAngle / angleFromParent;
 		
-		trans.rotation = Quaternion.Slerp(trans.rotation, newRot, maxToNewRot);
-		updatedGunDir = trans.TransformDirection(boneFacing);
+		trans.rotation = Quaternion.Slerp(trans.rotation, newRot, slerpFraction);
+		updatedFacing = trans.TransformDirection(boneFacing);
 	}
 
 	void LateUpdate()

@@ -30,11 +30,11 @@ public class ArenaBoundaries : MonoBehaviour {
 	/// position from the end of the last frame.
 	/// </summary>
 	void LateUpdate () {
-		var blue = combatantManager.red.trans.position;
-		var red = combatantManager.blue.trans.position;
+		var redPosition = combatantManager.red.trans.position;
+		var bluePosition = combatantManager.blue.trans.position;
 
-		var redDistance = (arena.center - blue).magnitude;
-		var blueDistance = (arena.center - red).magnitude;
+		var redDistance = (arena.center - redPosition).magnitude;
+		var blueDistance = (arena.center - bluePosition).magnitude;
 		if (redDistance > arena.radius) {
 			Reposition(combatantManager.red, prevRedPos);
 		}

@@ -83,11 +83,11 @@ public class BrainToggler : MonoBehaviour
 	{
 		// Both player modes enable the same player inputs; the AI travel input is never toggled
 		// here.
-		bool offense = (controlMode == ControlMode.Player1 || controlMode == ControlMode.Player2) ? true : false;
+		bool playerControlled = (controlMode == ControlMode.Player1 || controlMode == ControlMode.Player2) ? true : false;
 
-		playerTravelInput.enabled = offense;
-		playerFightingInput.enabled = offense;
-		aiBrain.enabled = !offense;
+		playerTravelInput.enabled = playerControlled;
+		playerFightingInput.enabled = playerControlled;
+		aiBrain.enabled = !playerControlled;
 	}
 
 }
