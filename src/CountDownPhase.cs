@@ -62,9 +62,9 @@ public class CountDownPhase : LevelPhase{
 			floater.ShowMessage("getready",1.5f);
 		}
 		else {
-			string stri = translator.Translate("round");
-			stri += " " + (rounds + 1);
-			floater.ShowMessage(stri,1.5f);
+			string message = translator.Translate("round");
+			message += " " + (rounds + 1);
+			floater.ShowMessage(message,1.5f);
 		}
 		yield return new WaitForSeconds(2f);
 		

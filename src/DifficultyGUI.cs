@@ -139,18 +139,18 @@ public class DifficultyGUI : MonoBehaviour
         } else
         {
             
-            Rect mr = new Rect(10, 20, 230, 170);
-            GUI.Box(mr, "");
+            Rect menuRect = new Rect(10, 20, 230, 170);
+            GUI.Box(menuRect, "");
 
-            Rect ter = new Rect(mr.x, 0, mr.width, 20);
-            if (GUI.Button(ter, "HIDE"))
+            Rect hideRect = new Rect(menuRect.x, 0, menuRect.width, 20);
+            if (GUI.Button(hideRect, "HIDE"))
             {
                 shown = false;
                 return;
             }
 
 
-            var innerRect = new Rect(mr.x, mr.y, mr.width, mr.height);
+            var innerRect = new Rect(menuRect.x, menuRect.y, menuRect.width, menuRect.height);
             innerRect.x += 5; innerRect.y += 5; innerRect.width -= 10; innerRect.height = 160;
             GUI.Box(innerRect, "");
 
@@ -161,19 +161,19 @@ public class DifficultyGUI : MonoBehaviour
                 
                 // Buttons are 40 units apart: 10 + 3 * 40 + 30 = 160, which matches the inner box
                 // height.
-                var rect = new Rect(mr.x + 10, mr.y + 10 + i * 40, 210, 30);
+                var rect = new Rect(menuRect.x + 10, menuRect.y + 10 + i * 40, 210, 30);
                 DrawDiffButton(rect, presets[i]);
             }
         }
     }
     
-    void DrawDiffButton (Rect s, DifficultyPreset preset)
+    void DrawDiffButton (Rect rect, DifficultyPreset preset)
     {
         
         // The button for the active mode is greyed out so it cannot be chosen again.
         GUI.enabled = currentMode != preset.mode;
         
-        if (GUI.Button(s, preset.mode.ToString()))
+        if (GUI.Button(rect, preset.mode.ToString()))
         {
             // The player is set back to human and both fighters made vulnerable first, so leaving
             // Showfight gives control back and lets fights end; only Showfight turns both on again.

@@ -37,11 +37,11 @@ public class Grounding: MonoBehaviour
 
         // The line runs from raycastHeight above to raycastDistance below, so ground slightly
         // above the feet is still found.
-        Vector3 linecasetStart = groundingTransform.position + Vector3.up * raycastHeight;
+        Vector3 linecastStart = groundingTransform.position + Vector3.up * raycastHeight;
         Vector3 linecastEnd = groundingTransform.position - Vector3.up * raycastDistance;
 
 		RaycastHit hit;
-		if (Physics.Linecast(linecasetStart, linecastEnd, out hit, (int)groundLayers))
+		if (Physics.Linecast(linecastStart, linecastEnd, out hit, (int)groundLayers))
 		{
             Debug.DrawLine(groundingTransform.position, hit.point, Color.yellow);
 

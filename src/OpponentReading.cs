@@ -175,7 +175,7 @@ public class OpponentReading : MonoBehaviour {
 		}
 
 		// A weighted random pick between a right and a wrong reading, using each entry's odds.
-		ResponseType responseType = Arrays.PickRandom(oddsSet.responseOdds, (rob) => { return rob.odds; }).responseType;
+		ResponseType responseType = Arrays.PickRandom(oddsSet.responseOdds, (responseOdds) => { return responseOdds.odds; }).responseType;
 
 		if (!combatant.isPlayer) {
 

@@ -35,8 +35,8 @@ public class PhaseGetCharacters : LevelPhase
 		// A copy of the scene shadow follows red while the original follows blue, so each fighter
 		// gets one shadow.
 		GameObject go = GameObject.Instantiate(characterShadow.gameObject, characterShadow.transform.position, characterShadow.transform.rotation) as GameObject;
-		CharacterShadow gosha = go.GetComponentInChildren<CharacterShadow>();
-		gosha.SetTarget(combatantManager.red.gameObject);
+		CharacterShadow redShadow = go.GetComponentInChildren<CharacterShadow>();
+		redShadow.SetTarget(combatantManager.red.gameObject);
 		characterShadow.SetTarget(combatantManager.blue.gameObject);
 
 		yield return null;

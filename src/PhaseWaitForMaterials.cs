@@ -40,20 +40,20 @@ public class PhaseWaitForMaterials : LevelPhase
 		// several renderers may be listed more than once.
 		var textureQuery = from o in gameObjects
 											 from rennie in o.GetComponentsInChildren<Renderer>(true)
-											 from ren in rennie.sharedMaterials
-											 select ren;
+											 from material in rennie.sharedMaterials
+											 select material;
 
-		foreach (Material ren in textureQuery)
+		foreach (Material material in textureQuery)
 		{
-			if (ren is ProceduralMaterial)
+			if (material is ProceduralMaterial)
 			{
-				ProceduralMaterial matrens = (ProceduralMaterial)ren;
+				ProceduralMaterial proceduralMaterial = (ProceduralMaterial)material;
 				// A material already processing is not restarted, but is still waited on.
-				if (!matrens.isProcessing)
+				if (!proceduralMaterial.isProcessing)
 				{
-					matrens.RebuildTextures();
+					proceduralMaterial.RebuildTextures();
 				}
-				building.AddLast(matrens);
+				building.AddLast(proceduralMaterial);
 			}
 		}
 	}
@@ -68,8 +68,8 @@ public class PhaseWaitForMaterials : LevelPhase
 			LinkedListNode<ProceduralMaterial> node = next;
 			next = next.Next;
 
-			ProceduralMaterial mats = node.Value;
-			if (!mats.isProcessing)
+			ProceduralMaterial proceduralMaterial = node.Value;
+			if (!proceduralMaterial.isProcessing)
 			{
 				// Woo hoo. Done processing.
 				building.Remove(node);

@@ -19,13 +19,13 @@ public class WeaponContacts : MonoBehaviour {
         CombatActionType opponentInput = combatant.opponent.currentCombatAction;
 
         bool vertical = FightingInput.IsVerticalAttack(input);
-        bool vert1Kz = collider_Vertical.opponentInKillzone;
-        bool horz1Kz = collider_Horizontal.opponentInKillzone;
+        bool verticalInKillzone = collider_Vertical.opponentInKillzone;
+        bool horizontalInKillzone = collider_Horizontal.opponentInKillzone;
         bool horizontal = FightingInput.IsHorizontalAttack(input);
         bool power = FightingInput.IsPowerAttack(input);
 
         if (power) {
-            if (vert1Kz || horz1Kz) {
+            if (verticalInKillzone || horizontalInKillzone) {
                 if (opponentInput == CombatActionType.Sidestep)
                     return WeaponContactType.Sidestep;
                 if (opponentInput == CombatActionType.Evade)
@@ -35,7 +35,7 @@ public class WeaponContacts : MonoBehaviour {
         }
 
         if (vertical) {
-            if (vert1Kz) {
+            if (verticalInKillzone) {
                 if (opponentInput == CombatActionType.Parry)
                     return WeaponContactType.Parry;
                 if (opponentInput == CombatActionType.Block)
@@ -46,7 +46,7 @@ public class WeaponContacts : MonoBehaviour {
                     return WeaponContactType.Evade;
                 return WeaponContactType.Hit;
             }
-            else if (!vert1Kz) {
+            else if (!verticalInKillzone) {
                 // Outside the zone, only an evade reports anything other than Miss.
                 if (opponentInput == CombatActionType.Sidestep)
                     return WeaponContactType.Miss;
@@ -55,7 +55,7 @@ public class WeaponContacts : MonoBehaviour {
                 return WeaponContactType.Miss;
             }
         }
-        else if (horizontal && horz1Kz) {
+        else if (horizontal && horizontalInKillzone) {
             if (opponentInput == CombatActionType.Parry)
                 return WeaponContactType.Parry;
             if (opponentInput == CombatActionType.Block)
