@@ -345,7 +345,7 @@ public class BindingGame : MonoBehaviour {
         powerBalance[combatant] += 10;
         powerBalance[combatant.opponent] -= 10;
 
-        distribution = (float)powerBalance[red] / 100.0f;
+        distribution = powerBalance[red] / 100.0f;
 
         // Fires a block event on every maxCount-th call; with maxCount 3, that is calls 3, 6, 9
         // and so on.

@@ -41,7 +41,7 @@ public class Grounding: MonoBehaviour
         Vector3 linecastEnd = groundingTransform.position - Vector3.up * raycastDistance;
 
 		RaycastHit hit;
-		if (Physics.Linecast(linecastStart, linecastEnd, out hit, (int)groundLayers))
+		if (Physics.Linecast(linecastStart, linecastEnd, out hit, groundLayers))
 		{
             Debug.DrawLine(groundingTransform.position, hit.point, Color.yellow);
 
