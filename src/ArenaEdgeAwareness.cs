@@ -36,11 +36,11 @@ public class ArenaEdgeAwareness : MonoBehaviour {
 
     public MoveDirectionType bestSidestep {
         get {
-            float forward = Vector3.Dot(combatant.right, fromCenter.normalized);
+            float rightOutward = Vector3.Dot(combatant.right, fromCenter.normalized);
 
             // Compares the combatant's right axis with the outward direction; it steps left when
             // right points outward and right otherwise.
-            return forward > 0 ? MoveDirectionType.Left : MoveDirectionType.Right;
+            return rightOutward > 0 ? MoveDirectionType.Left : MoveDirectionType.Right;
         }
     }
 }
