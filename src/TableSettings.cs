@@ -28,10 +28,10 @@ public class TableSettings {
 	/// </summary>
 	private List<float> GetEqualDistribution(int count) {
 		List<float> list = new List<float>(Mathf.Max(2, count));
-		float num = 0f;
+		float fraction = 0f;
 		for (int i = 0; i < count; i++) {
-			list.Add(num);
-			num += 1f / (float)(count - 1);
+			list.Add(fraction);
+			fraction += 1f / (count - 1);
 		}
 		return list;
 	}
@@ -42,17 +42,17 @@ public class TableSettings {
 	/// custom sizes.
 	/// </summary>
 	public void UpdateArrays() {
-		int num = Mathf.Max(0, this.columns + 1);
-		int num2 = Mathf.Max(0, this.rows + 1);
-		if (this.columnWidths.Count != num) {
-			this.columnWidths = this.GetEqualDistribution(num);
+		int columnBounds = Mathf.Max(0, this.columns + 1);
+		int rowBounds = Mathf.Max(0, this.rows + 1);
+		if (this.columnWidths.Count != columnBounds) {
+			this.columnWidths = this.GetEqualDistribution(columnBounds);
 		}
-		if (this.rowHeights.Count != num2) {
-			this.rowHeights = this.GetEqualDistribution(num2);
+		if (this.rowHeights.Count != rowBounds) {
+			this.rowHeights = this.GetEqualDistribution(rowBounds);
 		}
 		// The blend grid is only rebuilt when there is at least one column and one row.
-		if (num > 1 && num2 > 1) {
-		    this.MakeBlend(num - 1, num2 - 1);
+		if (columnBounds > 1 && rowBounds > 1) {
+		    this.MakeBlend(columnBounds - 1, rowBounds - 1);
 		}
 	}
 	/// <summary>
@@ -71,58 +71,58 @@ public class TableSettings {
 	/// </summary>
 	private void BlendStyles(int col, int row) {
 
-		int index = 0;
-		int index2 = 0;
+		int columnIndex = 0;
+		int rowIndex = 0;
 		if (this.columnStyles.Count > 0) {
-			index = this.Wrap(col, this.columnStyles.Count, this.columnStyleWrapping);
+			columnIndex = this.Wrap(col, this.columnStyles.Count, this.columnStyleWrapping);
 		}
 		if (this.rowStyles.Count > 0) {
-			index2 = this.Wrap(row, this.rowStyles.Count, this.rowStyleWrapping);
+			rowIndex = this.Wrap(row, this.rowStyles.Count, this.rowStyleWrapping);
 		}
-		TableStyle tableStyle = TableStyle.defaultStyle;
-		TableStyle tableStyle2 = TableStyle.defaultStyle;
-		if (index < this.columnStyles.Count) {
-			tableStyle = this.columnStyles[index];
+		TableStyle columnStyle = TableStyle.defaultStyle;
+		TableStyle rowStyle = TableStyle.defaultStyle;
+		if (columnIndex < this.columnStyles.Count) {
+			columnStyle = this.columnStyles[columnIndex];
 		}
-		if (index2 < this.rowStyles.Count) {
-			tableStyle2 = this.rowStyles[index2];
+		if (rowIndex < this.rowStyles.Count) {
+			rowStyle = this.rowStyles[rowIndex];
 		}
 		this.styleBlend[col][row].wordWrap = true;
-		if (tableStyle.font != null) {
-			this.styleBlend[col][row].font = tableStyle.font;
+		if (columnStyle.font != null) {
+			this.styleBlend[col][row].font = columnStyle.font;
 		}
-		else if (tableStyle2.font != null) {
-			this.styleBlend[col][row].font = tableStyle2.font;
+		else if (rowStyle.font != null) {
+			this.styleBlend[col][row].font = rowStyle.font;
 		}
-		if (tableStyle.fontSize != 0) {
-			this.styleBlend[col][row].fontSize = tableStyle.fontSize;
+		if (columnStyle.fontSize != 0) {
+			this.styleBlend[col][row].fontSize = columnStyle.fontSize;
 		}
-		else if (tableStyle2.fontSize != 0) {
-			this.styleBlend[col][row].fontSize = tableStyle2.fontSize;
+		else if (rowStyle.fontSize != 0) {
+			this.styleBlend[col][row].fontSize = rowStyle.fontSize;
 		}
-		if (tableStyle.background != null) {
-			this.styleBlend[col][row].normal.background = tableStyle.background;
+		if (columnStyle.background != null) {
+			this.styleBlend[col][row].normal.background = columnStyle.background;
 		}
-		else if (tableStyle2.background != null) {
-			this.styleBlend[col][row].normal.background = tableStyle2.background;
+		else if (rowStyle.background != null) {
+			this.styleBlend[col][row].normal.background = rowStyle.background;
 		}
 
-		this.styleBlend[col][row].alignment = tableStyle.textAlignment;
+		this.styleBlend[col][row].alignment = columnStyle.textAlignment;
 		// Each colour is weighted by its own alpha before the two are added, and the result keeps
 		// the larger alpha.
-		Color color = tableStyle.textColor * tableStyle.textColor.a + tableStyle2.textColor * tableStyle2.textColor.a;
-		color.a = Mathf.Max(tableStyle.textColor.a, tableStyle2.textColor.a);
+		Color color = columnStyle.textColor * columnStyle.textColor.a + rowStyle.textColor * rowStyle.textColor.a;
+		color.a = Mathf.Max(columnStyle.textColor.a, rowStyle.textColor.a);
 		this.styleBlend[col][row].normal.textColor = color;
-		this.styleBlend[col][row].contentOffset = (tableStyle.contentOffset + tableStyle2.contentOffset) / 2f;
+		this.styleBlend[col][row].contentOffset = (columnStyle.contentOffset + rowStyle.contentOffset) / 2f;
 	}
 	private void MakeBlend(int col, int row) {
 		// The grid is reallocated only when its column or row count changes, so existing GUIStyle
 		// objects are reused and simply blended again.
-		bool flag = this.styleBlend == null || col != this.styleBlend.Length;
-		if (!flag && this.styleBlend.Length > 0) {
-			flag = (row != this.styleBlend[0].Length);
+		bool reallocate = this.styleBlend == null || col != this.styleBlend.Length;
+		if (!reallocate && this.styleBlend.Length > 0) {
+			reallocate = (row != this.styleBlend[0].Length);
 		}
-		if (flag) {
+		if (reallocate) {
 			// The array length is at least 1 even when col is 0, so the size check above fails on
 			// every call in that case.
 			this.styleBlend = new StyleArray[Mathf.Max(1, col)];
