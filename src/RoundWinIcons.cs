@@ -52,8 +52,8 @@ public class RoundWinIcons : MonoBehaviour {
         }
     }
 
-    void KaasUpdate() {
-        SchlupdateDots();
+    void FillDotsNow() {
+        FillDots();
     }
 
     void UpdateDots() {
@@ -66,14 +66,14 @@ public class RoundWinIcons : MonoBehaviour {
     IEnumerator SchmupdateDots() {
         // Waits one frame, so GamePhase has recorded the win before the count is read.
         yield return null;
-        SchlupdateDots();
+        FillDots();
     }
 
     /// <summary>
     /// Dots are only ever filled, never cleared, so the counts are assumed not to go down while
     /// this screen exists.
     /// </summary>
-    void SchlupdateDots() {
+    void FillDots() {
         int redWins = gamePhase.GetWinsFor(red);
         
         if (redWins > 0) {
