@@ -67,7 +67,7 @@ public class CharSelectionScreen : MonoBehaviour
 	private GUIStyle tabButtonThingSelectedCopiedStyle;
 	private GUIStyle tabButtonThingUnselectedCopiedStyle;
 	private GUIStyle playButtonPlaceholderStyle;
-	private GUIStyle gungnamStyle;
+	private GUIStyle takenNameStyle;
 	#endregion
 
 	/**player1 select colour **/
@@ -134,7 +134,7 @@ public class CharSelectionScreen : MonoBehaviour
 	private GUIStyle buttonStyle;
 	private GUIStyle blackTypeStyle;
 
-	private float kaasAlpha;
+	private float instructionAlpha;
 
 	private bool hovering;
 	#endregion
@@ -169,13 +169,13 @@ public class CharSelectionScreen : MonoBehaviour
 		playButtonPlaceholderStyle = new GUIStyle (selectedNameUnlockStyleAsset.guiStyle);
 		playButtonPlaceholderStyle.alignment = TextAnchor.UpperLeft;
 
-		gungnamStyle = new GUIStyle (fighterNameStyleAsset.guiStyle);
-		gungnamStyle.normal.textColor = new Color (0.2f, 0.2f, 0.2f, 1f);
+		takenNameStyle = new GUIStyle (fighterNameStyleAsset.guiStyle);
+		takenNameStyle.normal.textColor = new Color (0.2f, 0.2f, 0.2f, 1f);
 
-		Kaas ();
+		FillGridCells ();
 	}
 
-	private void Kaas ()
+	private void FillGridCells ()
 	{
 		// Cells are filled row by row. With 4 columns, index 6 lands at row 1, column 2, and the
 		// same arithmetic in DrawCharSelection must keep agreeing with this layout.
@@ -282,12 +282,12 @@ public class CharSelectionScreen : MonoBehaviour
 		}
 
 		// The tab buttons set newSelectionMode, and here it is applied on the next frame. DoToggle
-		// is not started anywhere in the code shown.
+		// is not started anywhere.
 		if (selectionMode != newSelectionMode) {
 			selectionMode = newSelectionMode;
 		}
 
-		// A change in the prompt text restarts its fade, and kaasAlpha drops to 0 and climbs back
+		// A change in the prompt text restarts its fade, and instructionAlpha drops to 0 and climbs back
 		// up over 0.2 s.
 		if (oldBottomInstruction != bottomInstruction) {
 			StartCoroutine ("FadeOutIn");
@@ -301,14 +301,14 @@ public class CharSelectionScreen : MonoBehaviour
 	/// </summary>
 	private IEnumerator FadeOutIn ()
 	{
-		kaasAlpha = 0f;
+		instructionAlpha = 0f;
 
 		Timer t = new Timer (0.2f);
 		while (t) {
-			kaasAlpha = t.progress;
+			instructionAlpha = t.progress;
 			yield return null;
 		}
-		kaasAlpha = 1f;
+		instructionAlpha = 1f;
 	}
 
 	/// <summary>
@@ -382,7 +382,7 @@ public class CharSelectionScreen : MonoBehaviour
 
 		// The welcome panel shows only when nothing has been picked yet and nothing is hovered.
 		if (String.IsNullOrEmpty (playerCharName) && String.IsNullOrEmpty (cpuCharName) && !hovering) {
-			DrawTempStuff ();
+			DrawWelcomePanel ();
 		}
 
 		DrawButtons ();
@@ -413,14 +413,14 @@ public class CharSelectionScreen : MonoBehaviour
 	private IEnumerator Pulse ()
 	{
 		while (true) {
-			float phase = 5f;
+			float speed = 5f;
 			// A speed of 5 rad/s gives a pulse period of 2π/5, about 1.26 s. The sine is then
 			// mapped from -1..1 onto 0..1 for Color.Lerp.
-			float t = (Time.timeSinceLevelLoad) * phase; 
+			float t = (Time.timeSinceLevelLoad) * speed; 
 			
-			float kaas = Mathf.Sin (t);
+			float sine = Mathf.Sin (t);
 			
-			colorPhase = (kaas + 1) / 2;
+			colorPhase = (sine + 1) / 2;
 			
 			yield return null;
 		}
@@ -430,7 +430,7 @@ public class CharSelectionScreen : MonoBehaviour
 	/// There can be a period of time where, you will have a hover character portrait, a click character portrait, both player character portraits, and both player + opponent character portraits
 	/// This function will do the additional draw that needs to be done to fill in that seemless transition
 	/// </summary>
-	private void DrawTempStuff ()
+	private void DrawWelcomePanel ()
 	{
 		Color oldColor = GUI.color;
 		
@@ -587,7 +587,7 @@ public class CharSelectionScreen : MonoBehaviour
 		miniRect.width = 81;
 		miniRect.height = 82;
 
-		DrawPiet (cellData);
+		DrawChooserLabel (cellData);
 
 		const float alpha = 1f;
 		Color oldColor = GUI.color;
@@ -596,7 +596,7 @@ public class CharSelectionScreen : MonoBehaviour
 		GUI.DrawTexture (miniRect, (Texture)dark);
 		GUI.color = oldColor;
 
-		GUI.Label (cellRect, translator.Translate (cellData.name.ToLower ()).ToUpper (), gungnamStyle);
+		GUI.Label (cellRect, translator.Translate (cellData.name.ToLower ()).ToUpper (), takenNameStyle);
 	}
 
 	private void DrawHighlightedCell (GridCellData cellData)
@@ -654,7 +654,7 @@ public class CharSelectionScreen : MonoBehaviour
 	/// Draw the black cells on already chosen characters
 	/// </summary>
 	/// <param name="cellData">Cell data</param>
-	private void DrawPiet (GridCellData cellData)
+	private void DrawChooserLabel (GridCellData cellData)
 	{
 		Rect cellRect = Master2D.Rectangle ("CharSelectionGrid", cellData.col, cellData.row);
 		cellRect.width = 81;
@@ -814,11 +814,11 @@ public class CharSelectionScreen : MonoBehaviour
 				}
 			}
 			
-			// Changing this text makes Update restart the fade, which drives kaasAlpha.
+			// Changing this text makes Update restart the fade, which drives instructionAlpha.
 			bottomInstruction = s;
 			
 			Color oldColor = GUI.color;
-			GUI.color = new Color (oldColor.r, oldColor.g, oldColor.b, kaasAlpha);
+			GUI.color = new Color (oldColor.r, oldColor.g, oldColor.b, instructionAlpha);
 			GUI.Label (Master2D.Rectangle ("ButtonPlayPlaceholderText"), s, playButtonPlaceholderStyle);
 			GUI.color = oldColor;
 		} else {
@@ -832,9 +832,9 @@ public class CharSelectionScreen : MonoBehaviour
 	}
 
 	//proxy
-	public bool HandleButton (string identifier, string label, GUIStyle cheeseStyle)
+	public bool HandleButton (string identifier, string label, GUIStyle style)
 	{
-		return buttonManager.HandleButton (identifier, label, cheeseStyle);
+		return buttonManager.HandleButton (identifier, label, style);
 	}
 
 	/// <summary>
