@@ -394,7 +394,7 @@ public class CharSelectionScreen : MonoBehaviour
 	private void DrawTopBar ()
 	{
 		//top bar
-		GUI.DrawTexture (Master2D.Rectangle ("TopBarSpan"), (Texture)topbarSpan);
+		GUI.DrawTexture (Master2D.Rectangle ("TopBarSpan"), topbarSpan);
 		
 		if (buttonManager.HandleButton("TopBarTab1", translator.Translate("choosePlayer").ToUpper(), selectionMode == SelectionMode.Player ? tabButtonThingSelectedCopiedStyle : tabButtonThingUnselectedCopiedStyle)) {
 			newSelectionMode = SelectionMode.Player;
@@ -434,7 +434,7 @@ public class CharSelectionScreen : MonoBehaviour
 	{
 		Color oldColor = GUI.color;
 		
-		GUI.DrawTexture (Master2D.Rectangle ("PortraitBorder"), (Texture)portraitBorder);
+		GUI.DrawTexture (Master2D.Rectangle ("PortraitBorder"), portraitBorder);
 		
 		// A fixed character fills the portrait slot, so portraitDict must contain this key or the
 		// lookup throws.
@@ -443,8 +443,8 @@ public class CharSelectionScreen : MonoBehaviour
 		Texture2D portrait = portraitDict [lookupName];
 		string unlockString = translator.Translate (selectionMode == SelectionMode.Player ? "charSelect_choosePlayer" : "charSelect_chooseOpponent");
 		
-		GUI.DrawTexture (Master2D.Rectangle ("Portrait"), (Texture)portrait);
-		GUI.DrawTexture (Master2D.Rectangle ("Portrait"), (Texture)dark);
+		GUI.DrawTexture (Master2D.Rectangle ("Portrait"), portrait);
+		GUI.DrawTexture (Master2D.Rectangle ("Portrait"), dark);
 		GUI.Label (Master2D.Rectangle ("SelectedName"), translator.Translate ("charSelect_welcome").ToUpper (), selectedNameStyleAsset.guiStyle);
 		GUI.Label (Master2D.Rectangle ("Portrait"), unlockString, selectedNameUnlockStyleAsset.guiStyle);
 		GUI.Label (Master2D.Rectangle ("SelectedBio"), translator.Translate ("charSelect_intro").ToUpper (), selectedBioStyleAsset.guiStyle);
@@ -487,7 +487,7 @@ public class CharSelectionScreen : MonoBehaviour
 
 			string buttonName = "CharSelectionGrid(" + col + "," + row + ")";
 
-			GUI.Button (charSelectionGrid, (Texture)nameIcon, UnityEngine.GUIStyle.none);
+			GUI.Button (charSelectionGrid, nameIcon, UnityEngine.GUIStyle.none);
 
 			// A name label is drawn only on cells the other side has not taken. Taken cells get a
 			// dimmed label from DrawBlackCell.
@@ -504,7 +504,7 @@ public class CharSelectionScreen : MonoBehaviour
 			srcRect.height = 82;
 			
 			if (!isUnlocked) {
-				GUI.DrawTexture (srcRect, (Texture)iconLocked);
+				GUI.DrawTexture (srcRect, iconLocked);
 			}
 			
 			//if hovering over a button, set hover object
@@ -593,7 +593,7 @@ public class CharSelectionScreen : MonoBehaviour
 		Color oldColor = GUI.color;
 		Color midColor = new Color (1f, 1f, 1f, alpha);
 		GUI.color = midColor;
-		GUI.DrawTexture (miniRect, (Texture)dark);
+		GUI.DrawTexture (miniRect, dark);
 		GUI.color = oldColor;
 
 		GUI.Label (cellRect, translator.Translate (cellData.name.ToLower ()).ToUpper (), takenNameStyle);
@@ -611,7 +611,7 @@ public class CharSelectionScreen : MonoBehaviour
 		// The frame colour pulses between the two colours of the side choosing (p1 for the player,
 		// p2 for the opponent) as colorPhase moves through 0..1.
 		GUI.color = selectionMode == SelectionMode.Player ? Color.Lerp (p1Color_1, p1Color_2, colorPhase) : Color.Lerp (p2Color_1, p2Color_2, colorPhase);
-		GUI.DrawTexture (cellRect, (Texture)iconHover);
+		GUI.DrawTexture (cellRect, iconHover);
 
 		GUI.color = selectionMode == SelectionMode.Player ? Color.Lerp (p1Color_1, p1Color_2, colorPhase) : Color.Lerp (p2Color_1, p2Color_2, colorPhase);
 
@@ -621,14 +621,14 @@ public class CharSelectionScreen : MonoBehaviour
 		selectedRect.y -= 10;
 		selectedRect.width = 101;
 		selectedRect.height = 101;
-		GUI.DrawTexture (selectedRect, (Texture)selected);
+		GUI.DrawTexture (selectedRect, selected);
 
 		Rect blackStuffRect = cellRect;
 		blackStuffRect.x += 5;
 		blackStuffRect.y += 57;
 		blackStuffRect.width = 71;
 		blackStuffRect.height = 21;
-		GUI.DrawTexture (blackStuffRect, (Texture)blackOverlay);
+		GUI.DrawTexture (blackStuffRect, blackOverlay);
 
 		string vsString = string.Empty;
 
@@ -688,7 +688,7 @@ public class CharSelectionScreen : MonoBehaviour
 		Rect cellRect = Master2D.Rectangle ("CharSelectionGrid", cellData.col, cellData.row);
 		cellRect.width = 81;
 		cellRect.height = 82;
-		GUI.DrawTexture (cellRect, (Texture)iconHover);
+		GUI.DrawTexture (cellRect, iconHover);
 	}
 
 	/// <summary>
@@ -697,7 +697,7 @@ public class CharSelectionScreen : MonoBehaviour
 	private void DrawBigPortrait (string hoverName, string pname)
 	{
 		Color oldColor = GUI.color;
-		GUI.DrawTexture (Master2D.Rectangle ("PortraitBorder"), (Texture)portraitBorder);
+		GUI.DrawTexture (Master2D.Rectangle ("PortraitBorder"), portraitBorder);
 		// The hovered name wins over the current pick. Any name shown here must be a key of
 		// portraitDict.
 		string lookupName = (!String.IsNullOrEmpty (hoverName)) ? hoverName : pname;
@@ -705,7 +705,7 @@ public class CharSelectionScreen : MonoBehaviour
 		if (!String.IsNullOrEmpty (lookupName)) {
 			Texture2D portrait = portraitDict [lookupName];
 			string unlockString = GetUnlockString (lookupName);
-			GUI.DrawTexture (Master2D.Rectangle ("Portrait"), (Texture)portrait);
+			GUI.DrawTexture (Master2D.Rectangle ("Portrait"), portrait);
 
 			//check for incomplete
 			bool blockedToPlay = false;
@@ -724,7 +724,7 @@ public class CharSelectionScreen : MonoBehaviour
 			
 			bool isLocked = unlocksData.locked.Contains (lookupName.ToLower ());
 			if (isLocked || blockedToPlay) {
-				GUI.DrawTexture (Master2D.Rectangle ("Portrait"), (Texture)dark);
+				GUI.DrawTexture (Master2D.Rectangle ("Portrait"), dark);
 			}
 			
 			GUI.Label (Master2D.Rectangle ("SelectedName"), translator.Translate (lookupName.ToLower ()).ToUpper (), selectedNameStyleAsset.guiStyle);
