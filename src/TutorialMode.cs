@@ -23,7 +23,7 @@ public class TutorialMode : MonoBehaviour {
 	private Combatant player;
 	private Combatant cpu;
 	
-	private Translator trannie;
+	private Translator translator;
 	
 	private string title = "BLOCKING TUTORIAL";
 	
@@ -198,8 +198,8 @@ public class TutorialMode : MonoBehaviour {
 	/// lessons begin.
 	/// </summary>
 	private IEnumerator Start () {
-		trannie = Localization.GetTranslator();
-		title = trannie.Translate("tutorial_blocking");
+		translator = Localization.GetTranslator();
+		title = translator.Translate("tutorial_blocking");
 		
 		// The player is whichever side is flagged isPlayer, and the CPU is always the other side.
 		player = combatantManager.blue.isPlayer ? combatantManager.blue : combatantManager.red;
@@ -323,7 +323,7 @@ public class TutorialMode : MonoBehaviour {
 			return;
 		}
 		if (hitEvent.contactType==WeaponContacts.WeaponContactType.Parry) {
-			message = trannie.Translate("tutorial_00");
+			message = translator.Translate("tutorial_00");
 			StartCoroutine("SlowMotion",new Vector2(0.05f,1.5f));
 		}
 	}
@@ -367,7 +367,7 @@ public class TutorialMode : MonoBehaviour {
 		while(playerFightingInput.combatInput==CombatActionType.Block) {
 			yield return null;
 		}
-		message = trannie.Translate("tutorial_01");
+		message = translator.Translate("tutorial_01");
 		yield return new WaitForSeconds(0.5f);
 		while (player.currentCombatAction != CombatActionType.Block) {
 			yield return null;
@@ -378,12 +378,12 @@ public class TutorialMode : MonoBehaviour {
 		// that, the hold prompt is shown again.
 		while (playerFightingInput.combatInput!=CombatActionType.None || player.currentCombatAction==CombatActionType.Block) {
 			if (t.expired) {
-				message = trannie.Translate("tutorial_01");
+				message = translator.Translate("tutorial_01");
 			}
 			yield return null;
 		}
 		
-		message = trannie.Translate("tutorial_03");
+		message = translator.Translate("tutorial_03");
 		yield return WaitForText(message);
 	}
 	
@@ -393,7 +393,7 @@ public class TutorialMode : MonoBehaviour {
 	
 	private IEnumerator HoldBlockWhileAttacked () {
 		//The opponent will now attack you. Hold the block key to defend yourself from their attack.
-		message = trannie.Translate("tutorial_04");
+		message = translator.Translate("tutorial_04");
 		yield return WaitForText(message);
 		
 		bool success = false;
@@ -402,21 +402,21 @@ public class TutorialMode : MonoBehaviour {
 			// The lesson passes only if block is still held when the attack phase ends. Otherwise
 			// it explains and repeats.
 			if (playerFightingInput.combatInput!=CombatActionType.Block) {
-				message = trannie.Translate("tutorial_05");
+				message = translator.Translate("tutorial_05");
 				yield return WaitForText(message);
-				message = trannie.Translate("tutorial_06");
+				message = translator.Translate("tutorial_06");
 				yield return new WaitForSeconds(2f);	
 			}
 			else {
 				success = true;
 			}
 		}
-		message = trannie.Translate("tutorial_07");
+		message = translator.Translate("tutorial_07");
 		yield return new WaitForSeconds(3f);
 	}
 	
 	private IEnumerator ImplBlockWhileAttacking() {
-		message = trannie.Translate("tutorial_08");
+		message = translator.Translate("tutorial_08");
 		while (playerFightingInput.combatInput != CombatActionType.Block) {
 			yield return null;
 		}
@@ -425,7 +425,7 @@ public class TutorialMode : MonoBehaviour {
 		bool ready = false;
 		// ready is set at the end of the first pass, so this loop body runs at most once.
 		while (isBlocking && !ready) {
-			message = trannie.Translate("tutorial_09");
+			message = translator.Translate("tutorial_09");
 			Timer t = new Timer(3);
 			while (t && isBlocking) {
 				isBlocking = (playerFightingInput.combatInput==CombatActionType.Block);
@@ -449,17 +449,17 @@ public class TutorialMode : MonoBehaviour {
 	
 	private IEnumerator QuickBlock () {
 		while (playerFightingInput.combatInput==CombatActionType.Block) {
-			message = trannie.Translate("tutorial_10");
+			message = translator.Translate("tutorial_10");
 			yield return null;
 		}
 		yield return new WaitForSeconds(0.5f);
 		
 		//Quick blocks are a little different. But not too much...
-		message = trannie.Translate("tutorial_11");
+		message = translator.Translate("tutorial_11");
 		yield return WaitForText(message);
 		
 		//Press the block button again to try a quick block.
-		message = trannie.Translate("tutorial_12");
+		message = translator.Translate("tutorial_12");
 		while (!playerIsBlocking) {
 			yield return null;
 		}
@@ -468,7 +468,7 @@ public class TutorialMode : MonoBehaviour {
 		while (playerFightingInput.combatInput!=CombatActionType.None || playerIsBlocking) {
 			yield return null;
 		}
-		message = trannie.Translate("tutorial_13");
+		message = translator.Translate("tutorial_13");
 		yield return new WaitForSeconds(3f);
 		message = string.Empty;
 		
@@ -477,28 +477,28 @@ public class TutorialMode : MonoBehaviour {
 	private IEnumerator QuickBlockWhileAttacked() {
 		while (playerIsBlocking) {
 			//"Watch the shield indicator to determine when a quick block can be performed again."
-			message = trannie.Translate("tutorial_14");
+			message = translator.Translate("tutorial_14");
 			yield return null;
 		}
 		yield return new WaitForSeconds(1f);
-		message = trannie.Translate("tutorial_59");
+		message = translator.Translate("tutorial_59");
 		yield return WaitForText(message); 
 		
 		//Incoming attacks interrupt your quick block cooldown and make you vulnerable."
-		message = trannie.Translate("tutorial_15");
+		message = translator.Translate("tutorial_15");
 		yield return WaitForText(message);
 		
 		//Good luck
 		yield return StartCoroutine("WaitForAttackRow",1);
 		
-		message = trannie.Translate("tutorial_16");
+		message = translator.Translate("tutorial_16");
 		Timer k = new Timer(2);
 		// This waits at least 2 s and also until the block is released.
 		while (k || playerIsBlocking) {
 			yield return null;
 		}
 		if(playerIsBlocking) {
-			message = trannie.Translate("tutorial_17");
+			message = translator.Translate("tutorial_17");
 			Timer t = new Timer(2);
 			while (t || playerIsBlocking) {
 				yield return null;
@@ -509,7 +509,7 @@ public class TutorialMode : MonoBehaviour {
 	
 	private IEnumerator QuickBlockWhileAttackedSeries () {
 		int attacks = 3;
-		message = trannie.TranslateReplace("tutorial_18",attacks.ToString());
+		message = translator.TranslateReplace("tutorial_18",attacks.ToString());
 		yield return WaitForText(message);
 
 		//Disable all controls for our player
@@ -526,9 +526,9 @@ public class TutorialMode : MonoBehaviour {
 		
 		yield return new WaitForSeconds(0.5f);
 		//"Perfect!"
-		message = trannie.TranslateReplace("tutorial_60",attacks.ToString());
+		message = translator.TranslateReplace("tutorial_60",attacks.ToString());
 		yield return new WaitForSeconds(1.5f);
-		message = trannie.Translate("tutorial_19");
+		message = translator.Translate("tutorial_19");
 		yield return new WaitForSeconds(2f);
 	}
 	
@@ -560,11 +560,11 @@ public class TutorialMode : MonoBehaviour {
 				if (!alreadyPainful) {
 					alreadyPainful = true;
 					//Ouch! [P1], if you get hit too often you'll take damage!
-					message = trannie.Translate("tutorial_20");
+					message = translator.Translate("tutorial_20");
 					yield return new WaitForSeconds(2f);
 				}
 				//Ouch! Keep defending yourself from the oncoming attacks.";
-				message = trannie.Translate("tutorial_21");
+				message = translator.Translate("tutorial_21");
 				yield return new WaitForSeconds(2f);
 			}
 			// The flag is cleared, so only hits during the next attempt count.
@@ -577,13 +577,13 @@ public class TutorialMode : MonoBehaviour {
 			// so each quick block is a new press.
 			if (playerIsBlocking) {
 				//"Oops, you shouldn't have blocked there..."
-				message = trannie.Translate("tutorial_22");
+				message = translator.Translate("tutorial_22");
 				Timer t = new Timer(2);
 				while (t || playerIsBlocking) {
 					yield return null;		
 				}
 				//Unless, of course, we're persistently blocking and you're trying to block an attack..."
-				message = trannie.Translate("tutorial_23");
+				message = translator.Translate("tutorial_23");
 				yield return new WaitForSeconds(2f);
 				success = false;
 			}
@@ -605,7 +605,7 @@ public class TutorialMode : MonoBehaviour {
 					}
 					else {
 					//"Perfect!"
-						message = trannie.TranslateReplace("tutorial_60",counts.ToString());	
+						message = translator.TranslateReplace("tutorial_60",counts.ToString());	
 					}
 					Timer t = new Timer(0.5f);
 					// Between attacks, the loop waits at least 0.5 s and until the block is
@@ -626,21 +626,21 @@ public class TutorialMode : MonoBehaviour {
 	
 	private IEnumerator ParryAttack() {
 		while (playerIsBlocking) {
-			message = trannie.Translate("tutorial_24");
+			message = translator.Translate("tutorial_24");
 			yield return null;
 		}
 		yield return new WaitForSeconds(1f);
-		message = trannie.Translate("tutorial_25");
+		message = translator.Translate("tutorial_25");
 		yield return WaitForText(message);
-		title = trannie.Translate("tutorial_parrying");
+		title = translator.Translate("tutorial_parrying");
 		//Sometimes, you'll have a chance to Parry an attack..."
-		message = trannie.Translate("tutorial_26");
+		message = translator.Translate("tutorial_26");
 		yield return WaitForText(message);
 		//"A parry is the same as a well timed block and is easier to execute than a quick block"
-		message = trannie.Translate("tutorial_27");
+		message = translator.Translate("tutorial_27");
 		yield return WaitForText(message);
 		//"If you successfully parry an attack, you're counter meter will grow and your opponent will be thrown off balance."
-		message = trannie.Translate("tutorial_28");
+		message = translator.Translate("tutorial_28");
 		yield return WaitForText(message);
 		
 		playerParried = false;
@@ -651,7 +651,7 @@ public class TutorialMode : MonoBehaviour {
 		while(parries<2) {
 			//"Parries are an important part of getting good at the game, so practice this!"
 			if (parries>0) {
-				message = trannie.Translate("tutorial_29");
+				message = translator.Translate("tutorial_29");
 				yield return WaitForText(message);
 			}
 			
@@ -659,10 +659,10 @@ public class TutorialMode : MonoBehaviour {
 			if (playerParried ){
 				parries++;
 				// The first parry and the second parry get different praise.
-				message = parries==1? trannie.Translate("tutorial_30") : trannie.Translate("tutorial_42");
+				message = parries==1? translator.Translate("tutorial_30") : translator.Translate("tutorial_42");
 			}
 			else {
-				message = trannie.Translate("tutorial_31");
+				message = translator.Translate("tutorial_31");
 			}
 			// The flag is cleared after each attempt, so a parry is not counted twice.
 			playerParried = false;
@@ -670,20 +670,20 @@ public class TutorialMode : MonoBehaviour {
 		}
 		GameEvents.combatHitEvent.Unsubscribe(CheckForParry);
 		
-		message = trannie.Translate("tutorial_32");
+		message = translator.Translate("tutorial_32");
 		yield return WaitForText(message);
 	}
 
 	private IEnumerator TryAttacks () {
-		title = trannie.Translate("tutorial_countering");
+		title = translator.Translate("tutorial_countering");
 		//Good work. Now it's time to go on the offence!
-		message = trannie.Translate("tutorial_33");
+		message = translator.Translate("tutorial_33");
 		yield return WaitForText(message);
 		
 		AI_State_Offence playerOffence = player.GetComponentInChildren<AI_State_Offence>();
 		playerOffence.enabled = true;
 		//"To perform a counter attack, press your attack key(s) just after a successful block or parry."
-		message = trannie.Translate("tutorial_34") + " " + trannie.Translate("tutorial_35");
+		message = translator.Translate("tutorial_34") + " " + translator.Translate("tutorial_35");
 		
 		CPUPerfectDefence();
 		
@@ -720,16 +720,16 @@ public class TutorialMode : MonoBehaviour {
 					if (!alreadyPainful) {
 						alreadyPainful = true;
 						//Ouch! [P1], if you get hit too often you'll take damage!
-						message = trannie.Translate("tutorial_20");
+						message = translator.Translate("tutorial_20");
 						yield return new WaitForSeconds(2f);
 					}
 					//Ouch! Keep defending yourself from the oncoming attacks.";
-					message = trannie.Translate("tutorial_21");
+					message = translator.Translate("tutorial_21");
 					yield return new WaitForSeconds(2f);
 				}
 				else if (playerBlocked) {
 					Debug.Log("Apparently they blocked rather than parried...");
-					message = trannie.Translate("tutorial_31");
+					message = translator.Translate("tutorial_31");
 					yield return WaitForText(message);
 				}
 			}
@@ -740,13 +740,13 @@ public class TutorialMode : MonoBehaviour {
 			
 			if (playerIsBlocking) {
 				//"Oops, you shouldn't have blocked there..."
-				message = trannie.Translate("tutorial_22");
+				message = translator.Translate("tutorial_22");
 				Timer t = new Timer(2);
 				while (t || playerIsBlocking) {
 					yield return null;		
 				}
 				//Unless, of course, we're persistently blocking and you're trying to block an attack..."
-				message = trannie.Translate("tutorial_23");
+				message = translator.Translate("tutorial_23");
 				yield return new WaitForSeconds(2f);
 				
 				success = false;
@@ -786,16 +786,16 @@ public class TutorialMode : MonoBehaviour {
 		playerOffence.enabled = false;
 		
 		//"One key to getting good is learning patterns of attacks, both for you and for your opponents."
-		message = trannie.Translate("tutorial_36");
+		message = translator.Translate("tutorial_36");
 		yield return WaitForText(message);
 		//"After you parry an attack point in the direction the opponent is coming, then quickly counter with a move..."
-		message = trannie.Translate("tutorial_37");
+		message = translator.Translate("tutorial_37");
 		yield return WaitForText(message);
 		//"[P1], you are currently dodging to the right side of your opponent and countering with an attack."
-		message = trannie.Translate("tutorial_38");
+		message = translator.Translate("tutorial_38");
 		yield return WaitForText(message);
 		//"Try it out!"
-		message = trannie.Translate("tutorial_39");
+		message = translator.Translate("tutorial_39");
 		yield return WaitForText(message);
 		
 		playerParried = false;
@@ -823,7 +823,7 @@ public class TutorialMode : MonoBehaviour {
 			}
 			
 			//Parried!
-			message = trannie.Translate("tutorial_00");
+			message = translator.Translate("tutorial_00");
 			playerOffence.enabled = true;
 		
 			//Now wait..
@@ -843,10 +843,10 @@ public class TutorialMode : MonoBehaviour {
 			if (!playerCountered) {
 				success = false;
 				playerOffence.enabled = false;
-				message = trannie.Translate("tutorial_55");
+				message = translator.Translate("tutorial_55");
 				yield return WaitForText(message);
 				//Ouch! Keep defending yourself from the oncoming attacks.";
-				message = trannie.Translate("tutorial_21");
+				message = translator.Translate("tutorial_21");
 				yield return WaitForText(message);
 			}
 			else {
@@ -878,7 +878,7 @@ public class TutorialMode : MonoBehaviour {
 		TimeManager.RemoveTimeModifier(this);
 		
 		//"You hit my attack and countered. Good job!"
-		message = trannie.Translate("tutorial_42");
+		message = translator.Translate("tutorial_42");
 		AI_Attack playerAttack = player.GetComponentInChildren<AI_Attack>();
 		// Player offence is turned off only after the current attack finishes or resets, so the
 		// counter is not cut off.
@@ -899,28 +899,28 @@ public class TutorialMode : MonoBehaviour {
 		playerOffence.enabled = false;
 		
 		//Sometimes, you won't want to block or parry an attack. In those cases you should sidestep...
-		message = trannie.Translate("tutorial_43");
+		message = translator.Translate("tutorial_43");
 		yield return WaitForText(message);
 		
 		//"Sidestepping is more of an offensive move, so it's usually a bad idea to do when you're being attacked."
-		message = trannie.Translate("tutorial_44");
+		message = translator.Translate("tutorial_44");
 		yield return WaitForText(message);
 		
 		//"Instead, press the sidestep key when your opponent is about to use an Evade Breaker..."
-		message = trannie.Translate("tutorial_45");
+		message = translator.Translate("tutorial_45");
 		yield return WaitForText(message);
 		
 		//"Evade Breakers are attacks that can hit your sidestep during the first half of the sidestep..."
-		message = trannie.Translate("tutorial_46");
+		message = translator.Translate("tutorial_46");
 		yield return WaitForText(message);
 		//"Now put this into practice..."
-		message = trannie.Translate("tutorial_47");
+		message = translator.Translate("tutorial_47");
 		yield return WaitForText(message);
 		
 		//"Press your sidestep key just before you get hit to sidestep the attack..."
-		message = trannie.Translate("tutorial_48");
+		message = translator.Translate("tutorial_48");
 		yield return new WaitForSeconds(2f);
-		message = trannie.Translate("tutorial_49");
+		message = translator.Translate("tutorial_49");
 		
 		AI_State_Block playerBlock = player.GetComponentInChildren<AI_State_Block>();
 		// Block is turned off, and so are walk and sidestep, leaving evade as the only defence in
@@ -949,7 +949,7 @@ public class TutorialMode : MonoBehaviour {
 		}
 		
 		//Show them where to go
-		message = trannie.Translate("tutorial_50");
+		message = translator.Translate("tutorial_50");
 		yield return WaitForText(message);
 		yield return new WaitForSeconds(3f);
 		
@@ -958,12 +958,12 @@ public class TutorialMode : MonoBehaviour {
 		// of the tutorial.
 		cpuAttackType = CombatActionType.AttackVertical;
 		
-		message = trannie.Translate("tutorial_47");
+		message = translator.Translate("tutorial_47");
 		yield return new WaitForSeconds(1f);
 		yield return WaitForText(message);
 		
 		//"Try it out!"
-		message = trannie.Translate("tutorial_39");
+		message = translator.Translate("tutorial_39");
 		yield return WaitForText(message);
 		
 		success = false;
@@ -986,7 +986,7 @@ public class TutorialMode : MonoBehaviour {
 			}
 			//Successful sidestep. Now go into semi-slow motion and have them try to counter.
 			
-			message = trannie.Translate("tutorial_00");
+			message = translator.Translate("tutorial_00");
 			playerOffence.enabled = true;
 			// Slow motion starts only after the next impact, then runs at 0.01 for 1 s while the
 			// player tries to counter.
@@ -1003,9 +1003,9 @@ public class TutorialMode : MonoBehaviour {
 			if (!playerCountered) {
 				success = false;
 				playerOffence.enabled = false;
-				message = trannie.Translate("tutorial_55");
+				message = translator.Translate("tutorial_55");
 				yield return WaitForText(message);
-				message = trannie.Translate("tutorial_23");
+				message = translator.Translate("tutorial_23");
 				yield return WaitForText(message);
 			}
 			else {
@@ -1014,7 +1014,7 @@ public class TutorialMode : MonoBehaviour {
 		}
 		#endregion
 		
-		message = trannie.Translate("tutorial_56");
+		message = translator.Translate("tutorial_56");
 		yield return WaitForText(message);
 		yield return new WaitForSeconds(2f);
 	}
@@ -1029,17 +1029,17 @@ public class TutorialMode : MonoBehaviour {
 					if (!alreadyPainful) {
 						alreadyPainful = true;
 						//Ouch! [P1], if you get hit too often you'll take damage!
-						message = trannie.Translate("tutorial_20");
+						message = translator.Translate("tutorial_20");
 						yield return new WaitForSeconds(2f);
 					}
 					//Ouch! Keep defending yourself from the oncoming attacks.";
-					message = trannie.Translate("tutorial_51");
+					message = translator.Translate("tutorial_51");
 					yield return new WaitForSeconds(2f);
 				}
 				else if (playerSidestepped) {
 					
 					//Yeah, you cannot sidestep and hit with an attack, sorry. 
-					message = trannie.Translate("tutorial_31");
+					message = translator.Translate("tutorial_31");
 					yield return WaitForText(message);
 				}
 			}
@@ -1072,7 +1072,7 @@ public class TutorialMode : MonoBehaviour {
 	}
 	
 	private IEnumerator RoundUp () {
-		message = trannie.Translate("tutorial_57");
+		message = translator.Translate("tutorial_57");
 
 		//Re-enable player movement
 		AI_State_Offence playerOffence = player.GetComponentInChildren<AI_State_Offence>();
@@ -1102,8 +1102,8 @@ public class TutorialMode : MonoBehaviour {
 	
 	private IEnumerator DoWaitForText(string txt) {
 		float t = CalculateMessageTime(txt);
-		Timer tinus = new Timer(t);
-		while (tinus) {
+		Timer timer = new Timer(t);
+		while (timer) {
 			yield return null;
 		}
 	}
@@ -1120,12 +1120,12 @@ public class TutorialMode : MonoBehaviour {
 	/// </summary>
 	private IEnumerator Countdown () {
 		//wait until player stops pressing block
-		message = trannie.Translate("tutorial_58");
+		message = translator.Translate("tutorial_58");
 		Timer t = new Timer(1.5f);
 		while (t && !playerIsBlocking) {
 			yield return null;
 		}
-		message = trannie.Translate("tutorial_49");
+		message = translator.Translate("tutorial_49");
 	}
 	
 }
