@@ -43,8 +43,8 @@ public class FloaterPool : MonoBehaviour
 
     Floater CreateFloater(GameObject prefab)
     {
-        GameObject a = Instantiate(prefab) as GameObject;
-        return a.GetComponent<Floater>();
+        GameObject go = Instantiate(prefab) as GameObject;
+        return go.GetComponent<Floater>();
     }
 
     public Floater GetFloater(GameObject floater)

@@ -126,8 +126,8 @@ public class LoadingScreen : MonoBehaviour {
 
 			// Each term runs from 0 to 1, so the sum divided by 3 is the overall fraction. For
 			// example, 1 + 0.5 + 0.5 = 2 gives 0.667.
-			float cheese = h1.progress + h2.progress + Application.GetStreamProgressForLevel(nextSceneName) ;
-			progress = cheese / 3.0f;
+			float progressSum = h1.progress + h2.progress + Application.GetStreamProgressForLevel(nextSceneName) ;
+			progress = progressSum / 3.0f;
 			yield return new WaitForSeconds ( 0.1f );
 		}
 
@@ -289,8 +289,8 @@ public class LoadingScreen : MonoBehaviour {
 
 
 
-	bool HandleButton ( string identifier , string label , GUIStyle cheeseStyle ) {
-		return buttonManager.HandleButton(identifier, label, cheeseStyle);
+	bool HandleButton ( string identifier , string label , GUIStyle style ) {
+		return buttonManager.HandleButton(identifier, label, style);
 	}
 
 

@@ -129,12 +129,12 @@ public class PlayerHints : MonoBehaviour
 
 	Combatant GetPlayer(ControlMode controlMode)
 	{
-		foreach (Combatant comba in combatantManager.combatants)
+		foreach (Combatant combatant in combatantManager.combatants)
 		{
 			// Returns the first combatant with the mode, or null if none.
-			if (comba.GetComponentInChildren<BrainToggler>().controlMode == controlMode)
+			if (combatant.GetComponentInChildren<BrainToggler>().controlMode == controlMode)
 			{
-				return comba;
+				return combatant;
 			}
 		}
 		return null;
@@ -147,7 +147,7 @@ public class PlayerHints : MonoBehaviour
 			return;
 		}
 
-		string laText = currentTip;
+		string tip = currentTip;
 		// Tip sits 1 unit above the midpoint of the two fighters.
 		Vector3 worldPos = Math.Average(player.worldPosition, cpuPlayer.worldPosition) + Vector3.up * 1.0f;
 		Vector3 screenPos = Camera.mainCamera.WorldToScreenPoint(worldPos);
@@ -167,11 +167,11 @@ public class PlayerHints : MonoBehaviour
 				textPos.x = shadowPos.x + i;
 				textPos.y = shadowPos.y + j;
 
-				GUI.Label(textPos, laText, tipStyleAsset.guiStyle);
+				GUI.Label(textPos, tip, tipStyleAsset.guiStyle);
 			}
 		}
 
 		tipStyleAsset.guiStyle.normal.textColor = tipColor;
-		GUI.Label(shadowPos, laText, tipStyleAsset.guiStyle);
+		GUI.Label(shadowPos, tip, tipStyleAsset.guiStyle);
 	}
 }

@@ -94,11 +94,11 @@ public class QualitySettingsGUI : MonoBehaviour
 	{
 		// All panel rects come from Master2D by name; the SHOW button sits in a 20 pixel strip at
 		// the bottom of the screen.
-		Rect rekt = Master2D.Rectangle("QA_Box");
+		Rect panel = Master2D.Rectangle("QA_Box");
 		if (shown == false)
 		{
-			Rect reckt = new Rect(rekt.x, Screen.height - 20, rekt.width, 20);
-			if (GUI.Button(reckt, "SHOW"))
+			Rect toggleRect = new Rect(panel.x, Screen.height - 20, panel.width, 20);
+			if (GUI.Button(toggleRect, "SHOW"))
 			{
 				shown = true;
 			}
@@ -106,8 +106,8 @@ public class QualitySettingsGUI : MonoBehaviour
 		}
 		else
 		{
-			Rect reckt = new Rect(rekt.x, rekt.y - 20, rekt.width, 20);
-			if (GUI.Button(reckt, "HIDE"))
+			Rect toggleRect = new Rect(panel.x, panel.y - 20, panel.width, 20);
+			if (GUI.Button(toggleRect, "HIDE"))
 			{
 				shown = false;
 				// Return right away so the hidden panel is not drawn in the same pass.
@@ -115,7 +115,7 @@ public class QualitySettingsGUI : MonoBehaviour
 			}
 		}
 
-		GUI.Box(rekt, string.Empty);
+		GUI.Box(panel, string.Empty);
 
 		int olddepth = GUI.depth;
 
