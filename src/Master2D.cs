@@ -198,23 +198,23 @@ public class Master2D : MonoBehaviour
 		OnResolutionChanged();
 	}
 
-	public static void SubscribeToResolutionUpdates(Component go)
+	public static void SubscribeToResolutionUpdates(Component component)
 	{
 		// All subscribe methods assume Awake has already set instance.
-		instance.subscribed.Add(go);
+		instance.subscribed.Add(component);
 	}
-	public static void UnsubscribeFromResolutionUpdates(Component go)
+	public static void UnsubscribeFromResolutionUpdates(Component component)
 	{
-		instance.subscribed.Remove(go);
+		instance.subscribed.Remove(component);
 	}
 	
-	public static void SubscribeToResolutionUpdates(IResolutionListener list)
+	public static void SubscribeToResolutionUpdates(IResolutionListener listener)
 	{
-		instance.subscribedListeners.Add(list);
+		instance.subscribedListeners.Add(listener);
 	}
-	public static void UnsubscribeFromResolutionUpdates(IResolutionListener list)
+	public static void UnsubscribeFromResolutionUpdates(IResolutionListener listener)
 	{
-		instance.subscribedListeners.Remove(list);
+		instance.subscribedListeners.Remove(listener);
 	}
 
 	void OnDisable()
@@ -635,7 +635,7 @@ public class Master2D : MonoBehaviour
 	}
 	
 	
-	static bool ButtonWithStyle(Rect art, Rect click, GUIStyle t, GUIContent content, bool forceHover)
+	static bool ButtonWithStyle(Rect art, Rect click, GUIStyle style, GUIContent content, bool forceHover)
 	{
 		// On Repaint the style is only drawn and false is returned. The click is reported by an
 		// invisible GUI.Button in the input events, so art and click rects can differ.
@@ -645,7 +645,7 @@ public class Master2D : MonoBehaviour
 			// Reads the real mouse button, so a forced highlight alone still shows as pressed
 			// while the button is held.
 			bool clicked = hover && Input.GetMouseButton(0);
-			t.Draw(art, content, hover, clicked, false, false);
+			style.Draw(art, content, hover, clicked, false, false);
 			return false;
 		}
 		else if(!disableMouse)
@@ -658,18 +658,18 @@ public class Master2D : MonoBehaviour
 		}
 	}
 	
-	public static bool ButtonWithStyle(Rect art, GUIStyle t, GUIContent content)
+	public static bool ButtonWithStyle(Rect art, GUIStyle style, GUIContent content)
 	{
-		return ButtonWithStyle(art, art, t, content, highlight);
+		return ButtonWithStyle(art, art, style, content, highlight);
 	}
 
-	static bool RepeatButtonWithStyle(Rect art, Rect click, GUIStyle t, GUIContent content, bool forceHover)
+	static bool RepeatButtonWithStyle(Rect art, Rect click, GUIStyle style, GUIContent content, bool forceHover)
 	{
 		if(Event.current.type == EventType.Repaint)
 		{
 			bool hover = (click.Contains(Event.current.mousePosition) && !disableMouse) || forceHover;
 			bool clicked = hover && Input.GetMouseButton(0);
-			t.Draw(art, content, hover, clicked, false, false);
+			style.Draw(art, content, hover, clicked, false, false);
 			return false;
 		}
 		else if(!disableMouse)
