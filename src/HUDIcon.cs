@@ -449,7 +449,7 @@ public class HUDIcon : MonoBehaviour
 			
 			// Stored as fractions of the screen, and the getter scales back. Example: x=480 on a
 			// 1920-wide screen is stored as 0.25.
-			Vector4 rectangle = new Vector4(value.x / (float)Screen.width,value.y / (float)Screen.height,value.width / (float)Screen.width,value.height / (float)Screen.height);
+			Vector4 rectangle = new Vector4(value.x / Screen.width,value.y / Screen.height,value.width / Screen.width,value.height / Screen.height);
 			ren.material.SetVector("_Rectangle",rectangle);
 		}
 	}
@@ -672,7 +672,7 @@ public class HUDIcon : MonoBehaviour
 			// Fit-width keeps the texture aspect at the rectangle height. Example: a 256x64
 			// texture in a 200x32 rectangle gives ratio 0.5 and width 128. Right alignment then
 			// shifts x by 72, and center alignment shifts it by 36.
-			float ratio = r.height / (float)texture.height;
+			float ratio = r.height / texture.height;
 			float newWidth = texture.width * ratio;
 			if(stretching == ContentStretch.fitWidthRightAligned) r.x += r.width - newWidth;
 			if(stretching == ContentStretch.fitWidthCenterAligned) r.x += (r.width - newWidth) * 0.5f;

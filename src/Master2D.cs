@@ -123,7 +123,7 @@ public class Master2D : MonoBehaviour
 		for (int cnt = 0; cnt < GUIObjects.Length; cnt++)
 		{
 			Element2D elem = GUIObjects[cnt].GetComponent<Element2D>();
-			if ((bool)elem && elem.depth < minimumDepth)
+			if (elem && elem.depth < minimumDepth)
 			{
 				minimumDepth = elem.depth;
 			}
