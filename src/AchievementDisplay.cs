@@ -10,9 +10,6 @@ public class AchievementDisplay : MonoBehaviour
 {
     private const float fadeInTime = 0.20f;
     private const float activeTime = 2.0f;
-    /// <summary>
-    /// fadeOutTime is not used; ShowAchievementUnlocked passes 1.0f directly.
-    /// </summary>
     private const float fadeOutTime = 1.00f;
 
     public HUDIcon background;
@@ -107,7 +104,7 @@ public class AchievementDisplay : MonoBehaviour
 
         yield return new WaitForSeconds(activeTime);
 
-        yield return StartCoroutine(Fade(0, 1.0f));
+        yield return StartCoroutine(Fade(0, fadeOutTime));
     }
 
     IEnumerator Fade(float to, float time)
