@@ -46,8 +46,7 @@ public class ButtonManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The callers pass null, null and 0 for the third to fifth settings; what they were is not
-	/// known, so they are ignored.
+	/// The callers pass null, null and 0 for the third to fifth settings, which are ignored.
 	/// </summary>
 	public void SubscribeButton(string id, SoundType sound, object unused1, object unused2, int unused3, bool keyboardSelect) {
 		Subscribe(id, null, keyboardSelect, true);
