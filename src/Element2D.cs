@@ -37,10 +37,10 @@ public class Element2D : MonoBehaviour {
 		if (layoutWidth > 0 && layoutHeight > 0 && (oldWidth != Screen.width || oldHeight != Screen.height)) {
 			float sx = Screen.width / (float)layoutWidth;
 			float sy = Screen.height / (float)layoutHeight;
-			Vector2 a = aspectSettings.anchor;
+			Vector2 anchor = aspectSettings.anchor;
 			Rect r = layout;
-			r.x = (r.x + r.width * a.x) * sx - r.width * a.x;
-			r.y = (r.y + r.height * a.y) * sy - r.height * a.y;
+			r.x = (r.x + r.width * anchor.x) * sx - r.width * anchor.x;
+			r.y = (r.y + r.height * anchor.y) * sy - r.height * anchor.y;
 			float s = Mathf.Min(sx, sy);
 			rect = aspectSettings.ScaleAroundAnchor(r, new Vector2(s, s));
 		}
