@@ -37,27 +37,27 @@ public static class Program {
 	static void Run(TextReader input, Page page) {
 		string line;
 		while ((line = input.ReadLine()) != null) {
-			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0 || w[0].StartsWith("#")) continue;
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
-			switch (w[0]) {
+			switch (words[0]) {
 			case "wait":
-				Frames(page, Seconds(w, 1));
+				Frames(page, Seconds(words, 1));
 				break;
 			case "key":
 				// Keys held together are joined by '+' and released last first, a frame apart (LeftShift+Alpha0).
-				string unknown = Array.Find(w[1].Split('+'), k => !Enum.TryParse(k, true, out KeyCode _));
+				string unknown = Array.Find(words[1].Split('+'), k => !Enum.TryParse(k, true, out KeyCode _));
 				if (unknown != null) { Console.WriteLine("no key " + unknown); break; }
-				KeyCode[] keys = Array.ConvertAll(w[1].Split('+'), k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true));
+				KeyCode[] keys = Array.ConvertAll(words[1].Split('+'), k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true));
 				foreach (KeyCode k in keys) Input.SetKey(k, true);
-				Frames(page, System.Math.Max(1, Seconds(w, 2)));
+				Frames(page, System.Math.Max(1, Seconds(words, 2)));
 				for (int i = keys.Length - 1; i >= 0; i--) { Input.SetKey(keys[i], false); Frames(page, 1); }
 				break;
 			case "click":
 				// A table cell is named as ButtonManager subscribes it: "name(column,row)".
-				var cell = System.Text.RegularExpressions.Regex.Match(w[1], @"^(.+)\((\d+),(\d+)\)$");
-				string id = cell.Success ? cell.Groups[1].Value : w[1];
-				if (!Master2D.HasElement2D(id)) { Console.WriteLine("no element " + w[1]); break; }
+				var cell = System.Text.RegularExpressions.Regex.Match(words[1], @"^(.+)\((\d+),(\d+)\)$");
+				string id = cell.Success ? cell.Groups[1].Value : words[1];
+				if (!Master2D.HasElement2D(id)) { Console.WriteLine("no element " + words[1]); break; }
 				Rect r = cell.Success ? Master2D.Rectangle(id, int.Parse(cell.Groups[2].Value), int.Parse(cell.Groups[3].Value)) : Master2D.Rectangle(id);
 				Input.SetMousePosition(new Vector3(r.x + r.width / 2, Screen.height - (r.y + r.height / 2), 0));
 				Input.SetMouseButton(0, true);
@@ -70,11 +70,11 @@ public static class Program {
 				foreach (var d in GUI.Draws) Console.WriteLine("  " + d);
 				// The HUD camera's visible icons (a text texture shows its text) and the sounds playing.
 				// A bar's fill (its material's _Progress) and a sound's volume below 1 follow them.
-				foreach (HUDIcon i in UnityEngine.Object.FindObjectsOfType(typeof(HUDIcon))) {
-					if (!i.visible) continue;
-					Material m = i.renderer != null ? i.renderer.sharedMaterial : null;
-					Console.WriteLine("  " + new GUI.DrawRecord { kind = "hud", rect = i.rectangleSettings.rect, enabled = true, color = new Color(1, 1, 1, i.alpha),
-						text = i.texture is RenderTexture ? i.texture.name : null, texture = i.texture is RenderTexture ? null : i.texture.name }
+				foreach (HUDIcon icon in UnityEngine.Object.FindObjectsOfType(typeof(HUDIcon))) {
+					if (!icon.visible) continue;
+					Material m = icon.renderer != null ? icon.renderer.sharedMaterial : null;
+					Console.WriteLine("  " + new GUI.DrawRecord { kind = "hud", rect = icon.rectangleSettings.rect, enabled = true, color = new Color(1, 1, 1, icon.alpha),
+						text = icon.texture is RenderTexture ? icon.texture.name : null, texture = icon.texture is RenderTexture ? null : icon.texture.name }
 						+ (m != null && m.HasProperty("_Progress") ? " fill=" + Number(m.GetFloat("_Progress")) : ""));
 				}
 				foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
@@ -93,7 +93,7 @@ public static class Program {
 			case "quit":
 				return;
 			default:
-				Console.WriteLine("unknown command " + w[0]);
+				Console.WriteLine("unknown command " + words[0]);
 				break;
 			}
 		}
@@ -101,8 +101,8 @@ public static class Program {
 
 	static string Number(float f) { return f.ToString("0.######", CultureInfo.InvariantCulture); }
 
-	static int Seconds(string[] w, int at) {
-		float s = w.Length > at ? float.Parse(w[at], CultureInfo.InvariantCulture) : 0f;
+	static int Seconds(string[] words, int at) {
+		float s = words.Length > at ? float.Parse(words[at], CultureInfo.InvariantCulture) : 0f;
 		return (int)System.Math.Round(s / EngineHost.FrameTime);
 	}
 
