@@ -60,10 +60,10 @@ public static class Fighter {
 		Child(r, "leftfoot", -0.15f, 0, 0.1f);
 		Child(r, "rightfoot", 0.15f, 0, -0.1f);
 		Transform hand = Child(r, "lefthand", -0.3f, 1, 0.3f), sweetSpot = Child(hand, "SweetSpot", 0, 0, 0.8f);
-		foreach (string targets in new[] { "CameraTargets", "BindingCameraTargets" }) {
-			var pct = Child(r, targets, 0, 0, 0).gameObject.AddComponent<PlayerCameraTargets>();
-			pct.targetLeft = Child(pct.transform, "Left", -2.5f, 2.2f, -2.5f);
-			pct.targetRight = Child(pct.transform, "Right", 2.5f, 2.2f, -2.5f);
+		foreach (string limb in new[] { "CameraTargets", "BindingCameraTargets" }) {
+			var cameraTargets = Child(r, limb, 0, 0, 0).gameObject.AddComponent<PlayerCameraTargets>();
+			cameraTargets.targetLeft = Child(cameraTargets.transform, "Left", -2.5f, 2.2f, -2.5f);
+			cameraTargets.targetRight = Child(cameraTargets.transform, "Right", 2.5f, 2.2f, -2.5f);
 		}
 		var body = Box<CombatDamageCollider>(r, "Body", new Vector3(0, 0.9f, 0), new Vector3(0.6f, 1.8f, 0.6f), 0, false);
 		var renderer = body.gameObject.AddComponent<MeshRenderer>();
