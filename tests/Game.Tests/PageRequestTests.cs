@@ -8,7 +8,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The page requests and the public calls that no scene makes yet, run in-process on the stand-in engine with the page
+// The page requests and the public calls that no scene makes, run in-process on the stand-in engine with the page
 // stand-in and the server stand-in (one collection: the engine is static). Each test starts in an empty scene.
 [Collection("Engine")]
 public class PageRequestTests : IClassFixture<PageRequestTests.Server> {

@@ -4,7 +4,7 @@ using SLinq;
 using UnityEngine;
 using Xunit;
 
-// Rules the coming jobs rest on, run in-process on the stand-in engine (one collection: the engine is static).
+// Rules the scripts rest on, run in-process on the stand-in engine (one collection: the engine is static).
 [Collection("Engine")]
 public class RuleTests {
 	[Fact]
