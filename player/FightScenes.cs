@@ -94,19 +94,19 @@ public static partial class Scenes {
 		messages.floater = floater;
 
 		// The managers: fighters, difficulty, scoring, events and the level phases linked through their unlocks.
-		Transform m = Object("Managers", "Managers").transform;
-		var manager = Object("CombatantManager", "CombatantManager", m).AddComponent<CombatantManager>();
+		Transform managers = Object("Managers", "Managers").transform;
+		var manager = Object("CombatantManager", "CombatantManager", managers).AddComponent<CombatantManager>();
 		manager.arena = arena;
-		manager.flockCreator = Object("Flock", null, m).AddComponent<FlockCreator>();
-		var difficulty = Object("DifficultyGUI", null, m).AddComponent<DifficultyGUI>();
+		manager.flockCreator = Object("Flock", null, managers).AddComponent<FlockCreator>();
+		var difficulty = Object("DifficultyGUI", null, managers).AddComponent<DifficultyGUI>();
 		difficulty.combatantManager = manager;
 		difficulty.styleAsset = Style("difficulty");
 		difficulty.presets = new List<DifficultyGUI.DifficultyPreset> { Preset(DifficultyGUI.Mode.Easy, 0.4f, 0.2f, 0.35f, 0.3f), Preset(DifficultyGUI.Mode.Normal, 0.6f, 0.4f, 0.2f, 0.4f),
 			Preset(DifficultyGUI.Mode.Hard, 0.8f, 0.6f, 0.15f, 0.5f), Preset(DifficultyGUI.Mode.Epic, 0.9f, 0.8f, 0.1f, 0.6f), Preset(DifficultyGUI.Mode.Showfight, 0.8f, 0.6f, 0.15f, 0.5f) };
-		Object("BindingGame", null, m).AddComponent<BindingGame>();
-		Object("Scoring", null, m).AddComponent<Scoring>().combatantManager = manager;
-		Object("GameEvents", null, m).AddComponent<GameEvents>();
-		GameObject phases = Object("Phases", null, m);
+		Object("BindingGame", null, managers).AddComponent<BindingGame>();
+		Object("Scoring", null, managers).AddComponent<Scoring>().combatantManager = manager;
+		Object("GameEvents", null, managers).AddComponent<GameEvents>();
+		GameObject phases = Object("Phases", null, managers);
 		var getCharacters = phases.AddComponent<PhaseGetCharacters>();
 		getCharacters.characterProvider = manager.gameObject.AddComponent<CharacterProvider>();
 		getCharacters.combatantManager = manager;
