@@ -1,5 +1,5 @@
 // Stand-in for the CnControls namespace: AI_Die names it in a using but calls nothing in it.
 namespace CnControls {
-	internal static class CnInputManager {
+	internal static class Placeholder {
 	}
 }
