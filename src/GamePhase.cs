@@ -30,7 +30,7 @@ public class GamePhase : LevelPhase {
 	Combatant red;
 	Combatant lastWinner;
 
-	private Translator trannie;
+	private Translator translator;
 
 	/// <summary>
 	/// The match is decided once either side has 2 wins, e.g. 2-0 or 2-1.
@@ -50,7 +50,7 @@ public class GamePhase : LevelPhase {
 
 	public override void Initialize () {
 		base.Initialize ();
-		trannie = Localization.GetTranslator();
+		translator = Localization.GetTranslator();
 		GameEvents.gameStateEvent.Subscribe(OnGameEvent);
 		GameEvents.onCombatantWins.Subscribe(OnCombatantWins);
 	}
@@ -98,14 +98,14 @@ public class GamePhase : LevelPhase {
 		Combatant loser = lastWinner.opponent;
 
 		CharacterInfo info = loser.GetComponentInChildren<CharacterInfo>();
-		string name = trannie.Translate(info.name);
+		string name = translator.Translate(info.name);
 
-		string text = trannie.TranslateReplace("characteryields", new string[]{name});
+		string text = translator.TranslateReplace("characteryields", new string[]{name});
 
 		// In the deciding round the yield message is replaced by a win or lose message from the
 		// player's side.
 		if ( hasBestOfThree ) {
-			text = lastWinner.isPlayer ? trannie.Translate("youwin") : trannie.Translate("youlose");
+			text = lastWinner.isPlayer ? translator.Translate("youwin") : translator.Translate("youlose");
 		}
 		
 		floater.ShowMessage( text , 3f );

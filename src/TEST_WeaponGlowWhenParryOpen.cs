@@ -5,7 +5,7 @@ public class TEST_WeaponGlowWhenParryOpen : MonoBehaviour
 	public ParryCounterWindow parryCounterWindow;
 	public WeaponPower weaponPower;
 	
-	Material mattie;
+	Material material;
 	
 	public Color openColor = Color.red;
 	public Color powerColor_1 = Color.green;
@@ -19,8 +19,8 @@ public class TEST_WeaponGlowWhenParryOpen : MonoBehaviour
 	{
 		// renderer.material gives this renderer its own material instance, so recolouring leaves
 		// other objects sharing it untouched.
-		mattie = renderer.material;
-		origCol = Imaging.GetColor(mattie);
+		material = renderer.material;
+		origCol = Imaging.GetColor(material);
 	}
 	
 	// Update is called once per frame
@@ -30,6 +30,6 @@ public class TEST_WeaponGlowWhenParryOpen : MonoBehaviour
 		
 		Color finalCol = open ? openColor : baseCol;
 		// Writes only when the colour differs, so the material isn't set every frame.
-		if(finalCol != Imaging.GetColor(mattie)) Imaging.SetColor(mattie, open ? openColor : baseCol);
+		if(finalCol != Imaging.GetColor(material)) Imaging.SetColor(material, open ? openColor : baseCol);
 	}
 }
