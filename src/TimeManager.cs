@@ -49,8 +49,10 @@ public static class TimeManager {
 	static IEnumerator DropDestroyedOwners() {
 		do {
 			yield return null;
-			TakeDirectScale();
-			Apply();
+			if (Time.timeScale != appliedScale) {
+				TakeDirectScale();
+				Apply();
+			}
 			List<Object> destroyed = new List<Object>();
 			foreach (Object owner in modifiers.Keys) {
 				if (owner == null) {
