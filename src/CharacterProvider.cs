@@ -73,9 +73,11 @@ public class CharacterProvider : MonoBehaviour {
             }
 
             // A failed download drops the cache entry, so a later request loads again, and
-            // finishes the handle without a prefab.
-            if ( !string.IsNullOrEmpty(download.error) )
+            // leaves the handle unfinished, as no prefab came.
+            if ( !string.IsNullOrEmpty(download.error) ) {
                 Bundles.Remove(name);
+                yield break;
+            }
             // A main asset that is not a GameObject throws, leaving h.finished false.
             else if ( download.assetBundle.mainAsset is GameObject ) {
                 mainAsset = download.assetBundle.mainAsset as GameObject;

@@ -87,13 +87,13 @@ public class PageRequestTests : IClassFixture<PageRequestTests.Server> {
 	}
 
 	[Fact]
-	public void AFailedCharacterDownloadFinishesItsHandleAndALaterRequestLoadsAgain() {
+	public void AFailedCharacterDownloadLeavesItsHandleUnfinishedAndALaterRequestDownloadsAgain() {
 		var provider = Add<CharacterProvider>("CombatantManager");
 		provider.GetDwarf("Nobody", out DwarfHandle first);
-		Assert.True(Until(() => first.finished));
+		Assert.True(Bundles.Has("Char_Nobody") && Until(() => !Bundles.Has("Char_Nobody")));
 		provider.GetDwarf("Nobody", out DwarfHandle again);
-		Assert.True(Until(() => again.finished));
-		Assert.Null(again.prefab);
+		Assert.True(Bundles.Has("Char_Nobody") && Until(() => !Bundles.Has("Char_Nobody")));
+		Assert.False(first.finished || again.finished);
 	}
 
 	class UnlockedRequest : WWWRequest<Hashtable> {
