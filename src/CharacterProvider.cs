@@ -79,7 +79,7 @@ public class CharacterProvider : MonoBehaviour {
                 yield break;
             }
             // A main asset that is not a GameObject throws, leaving h.finished false.
-            else if ( download.assetBundle.mainAsset is GameObject ) {
+            if ( download.assetBundle.mainAsset is GameObject ) {
                 mainAsset = download.assetBundle.mainAsset as GameObject;
                 Bundles.Assign(name, mainAsset);
             }
